@@ -1,0 +1,62 @@
+namespace Prisavex.Ralnevio.App.HY
+{
+    /// <summary>
+    /// Static hub that lets the scan and send sides signal each other; all state and subscribers
+    /// are process-wide.
+    /// </summary>
+    public class SmToTaiZhang
+    {
+        public delegate void SM();
+        private static bool m_Send = false;
+        public delegate void Send();
+        private static bool m_scanFinished=false;
+        private static event SM m_onFinishedChange;
+        public static event SM OnFinishedChange
+        {
+            add { m_onFinishedChange += value; }
+            remove { m_onFinishedChange -= value; }
+        }
+        public static bool ScanFinished
+        {
+            set
+            {
+                if (m_scanFinished != value)
+                {
+                    // The handler runs before the new value is stored, so a subscriber reading
+                    // ScanFinished still sees the old value; with no subscriber this throws
+                    // NullReferenceException and the value stays unchanged.
+                    m_onFinishedChange();
+                    m_scanFinished = value;
+                }
+            }
+            get
+            {
+                return m_scanFinished;
+            }
+        }
+        private static event Send m_afterSend;
+        public static event Send AfterSend
+        {
+            add { m_afterSend += value; }
+            remove { m_afterSend -= value; }
+        }
+
+        public static bool IsSend
+        {
+            set
+            {
+                if (m_Send != value)
+                {
+                    // Same order as ScanFinished: the handler sees the old IsSend, and with no
+                    // subscriber the call throws before the value is stored.
+                    m_afterSend();
+                    m_Send = value;
+                }
+            }
+            get
+            {
+                return m_Send;
+            }
+        }
+    }
+}
