@@ -6,7 +6,7 @@ using System.Text;
 namespace Prisavex.Ralnevio.CA
 {
 	#region CAAPI对象
-	public class CAAPI
+	public partial class CAAPI
 	{
 		#region CA动态库
 		public class CA
