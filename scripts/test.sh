@@ -9,9 +9,8 @@ Xvfb "$display" -screen 0 1280x900x24 >/dev/null 2>&1 &
 xvfb_pid=$!
 trap 'kill $xvfb_pid 2>/dev/null || true' EXIT
 sleep 2
-runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 set +e
-(cd tests/bin && DISPLAY="$display" MONO_IOMAP=all mono "$runner" Prisavex.Ralnevio.Tests.dll -noappdomain) | tee /tmp/prisavex-tests.log
+(cd build/test/bin && DISPLAY="$display" MONO_IOMAP=all mono xunit.console.exe Prisavex.Ralnevio.Tests.dll -noappdomain) | tee /tmp/prisavex-tests.log
 status=${PIPESTATUS[0]}
 set -e
 # The plain closing line: passed and failed counts from the runner's summary.

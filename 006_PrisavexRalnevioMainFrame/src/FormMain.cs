@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Prisavex.Ralnevio.Data;
 
 namespace Prisavex.Ralnevio.MainFrame
 {
@@ -13,11 +12,8 @@ namespace Prisavex.Ralnevio.MainFrame
         private System.Windows.Forms.MenuItem menuItemSystem;
         private System.Windows.Forms.MenuItem menuItemExit;
         private System.Windows.Forms.StatusBar statusBar;
-        private readonly LocalSetting localSetting;
-
-        public FormMain(LocalSetting localSetting)
+        public FormMain()
         {
-            this.localSetting = localSetting;
             InitializeComponent();
         }
 

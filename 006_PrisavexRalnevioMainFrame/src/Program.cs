@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Windows.Forms;
-using Prisavex.Ralnevio.Data;
 
 namespace Prisavex.Ralnevio.MainFrame
 {
@@ -14,11 +12,10 @@ namespace Prisavex.Ralnevio.MainFrame
         public static void Main()
         {
             Application.EnableVisualStyles();
-            // Config/ sits beside the exe's folder, in its parent.
-            string configDirectory = Path.Combine(new DirectoryInfo(Application.StartupPath).Parent.FullName, "Config");
-            LocalSetting localSetting;
-            LocalSetting.DeSerial(Path.Combine(configDirectory, "LocalSetting.xml"), out localSetting);
-            Application.Run(new FormMain(localSetting));
+            // The Manager reads the settings, opens the database and loads groups and accounts
+            // before the main window shows them.
+            Manager.Manager.GetManagerInstance();
+            Application.Run(new FormMain());
         }
     }
 }

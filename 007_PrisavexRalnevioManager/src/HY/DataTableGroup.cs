@@ -2,7 +2,6 @@ using System.Data;
 using System.Collections;
 
 using Prisavex.Ralnevio.CA;
-using Prisavex.Ralnevio.Project;
 
 namespace Prisavex.Ralnevio.Manager.HY
 {

@@ -8,7 +8,6 @@ using System.Threading;
 using Prisavex.Ralnevio.Util;
 using Prisavex.Ralnevio.CA;
 using Prisavex.Ralnevio.Manager;
-using Prisavex.Ralnevio.Manager.UI;
 
 using Prisavex.Ralnevio.ScannerBase;
 
@@ -161,11 +160,11 @@ namespace Prisavex.Ralnevio.Manager.HY
 			}
 		}
 
-		private HY.Manager hyManager
+		private Manager hyManager
 		{
 			get
 			{
-				return HY.Manager.GetManagerInstance();
+				return Manager.GetManagerInstance();
 			}
 		}
 

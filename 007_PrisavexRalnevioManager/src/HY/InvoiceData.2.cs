@@ -4,8 +4,6 @@ using System.Data;
 using Prisavex.Ralnevio.Data;
 using Prisavex.Ralnevio.ServerMetaData;
 using Prisavex.Ralnevio.Util;
-using Prisavex.Ralnevio.Util.Crypto;
-using Prisavex.Ralnevio.Xml;
 
 namespace Prisavex.Ralnevio.Manager.HY
 {

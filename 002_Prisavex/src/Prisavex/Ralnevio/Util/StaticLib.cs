@@ -33,6 +33,23 @@ namespace Prisavex.Ralnevio.Util
         }
 
         /// <summary>
+        /// "True"/"False" (any case) as a bool; anything else gives defaultValue
+        /// </summary>
+        public static bool ParseBooleanString(string value, bool defaultValue)
+        {
+            bool result;
+            return bool.TryParse(value, out result) ? result : defaultValue;
+        }
+
+        /// <summary>
+        /// 删除目录及其下的全部文件
+        /// </summary>
+        public static void DeleteDirectory(string directory)
+        {
+            Directory.Delete(directory, true);
+        }
+
+        /// <summary>
         /// 对象序列化到流
         /// </summary>
         public static void Serial(object obj, MemoryStream ms)
