@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
@@ -30,6 +31,71 @@ namespace Prisavex.Ralnevio.Util
         {
             XmlNode child = node.SelectSingleNode(elementName);
             return child == null ? "" : child.InnerText;
+        }
+
+        /// <summary>
+        /// 字符串转为整数，不是整数时为0
+        /// </summary>
+        public static int ToInt(string value)
+        {
+            int result;
+            return int.TryParse(value, out result) ? result : 0;
+        }
+
+        /// <summary>
+        /// 字符串转为数值，不是数值时为0
+        /// </summary>
+        public static decimal ToDecimal(string value)
+        {
+            decimal result;
+            return decimal.TryParse(value, out result) ? result : 0;
+        }
+
+        /// <summary>
+        /// DataTable.Select 的过滤条件：column 在 month 所在的月份内
+        /// </summary>
+        public static string GetMonthFilterString(string column, DateTime month)
+        {
+            DateTime first = new DateTime(month.Year, month.Month, 1);
+            return GetDayFilterString(first, first.AddMonths(1).AddDays(-1), column);
+        }
+
+        /// <summary>
+        /// DataTable.Select 的过滤条件：column 在 beginDay 到 endDay 这几天内（含两头）
+        /// </summary>
+        public static string GetDayFilterString(DateTime beginDay, DateTime endDay, string column)
+        {
+            return "(" + column + ">=#" + beginDay.Date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + "# AND "
+                + column + "<#" + endDay.Date.AddDays(1).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + "#)";
+        }
+
+        /// <summary>
+        /// 复制目录；recursive 时连同子目录
+        /// </summary>
+        public static void DirectoryCopy(string sourceDirectory, string destinationDirectory, bool recursive)
+        {
+            Directory.CreateDirectory(destinationDirectory);
+            foreach (string file in Directory.GetFiles(sourceDirectory))
+                File.Copy(file, Path.Combine(destinationDirectory, Path.GetFileName(file)), true);
+            if (recursive)
+                foreach (string dir in Directory.GetDirectories(sourceDirectory))
+                    DirectoryCopy(dir, Path.Combine(destinationDirectory, Path.GetFileName(dir)), true);
+        }
+
+        /// <summary>
+        /// 错误提示
+        /// </summary>
+        public static void ErrMsg(string message)
+        {
+            MessageBox.Show(message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        /// <summary>
+        /// 信息提示
+        /// </summary>
+        public static void PromptMsg(string message)
+        {
+            MessageBox.Show(message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         /// <summary>
@@ -91,6 +157,22 @@ namespace Prisavex.Ralnevio.Util
         public static void WriteLog(string message)
         {
             AppendLog("Run", message);
+        }
+
+        /// <summary>
+        /// 写错误日志
+        /// </summary>
+        public static void WrtieErrorLog(string message)
+        {
+            AppendLog("Error", message);
+        }
+
+        /// <summary>
+        /// 写业务日志
+        /// </summary>
+        public static void WrtieBusinessLog(string message)
+        {
+            AppendLog("Business", message);
         }
 
         /// <summary>
