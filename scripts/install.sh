@@ -1,9 +1,10 @@
 #!/usr/bin/env bash
-# Installs what the build, the tests and the start need (Debian packages; NuGet packages come with the build).
+# Installs what the build, the tests and the start need (Debian packages; NuGet packages come with the build;
+# gcc builds the native stand-ins in stubs/Scanner).
 set -euo pipefail
 PACKAGES="mono-devel libmono-system-windows-forms4.0-cil libmono-system-data4.0-cil libmono-sqlite4.0-cil
   libmono-i18n-cjk4.0-cil libsqlite3-0 sqlite3
-  libgdiplus xvfb fonts-wqy-microhei"
+  libgdiplus xvfb fonts-wqy-microhei gcc libc6-dev"
 if ! dpkg -s $PACKAGES >/dev/null 2>&1; then
   export DEBIAN_FRONTEND=noninteractive
   apt-get update

@@ -16,10 +16,10 @@ namespace Prisavex.Ralnevio.ScannerBase
 	public class EPScanner : Scanner, IScanner
 	{
 		/// <summary>
-		/// SaveFilePath is marshalled as an ANSI BSTR, so the path must fit the system code page.
+		/// SaveFilePath is marshalled as an ANSI string (Mono has no ANSI BSTR), so the path must fit the system code page.
 		/// </summary>
 		[DllImport("EPTwain.dll", EntryPoint="EpsonScan")]
-		public static extern int EpsonScan(int ImageType, int Res, int Brightness, int Contrast, int Left, int Top, int Right, int Bottom, [MarshalAs(UnmanagedType.AnsiBStr)] string SaveFilePath, int Rotate, bool RedFilter, int Bit, int FeederEnable);
+		public static extern int EpsonScan(int ImageType, int Res, int Brightness, int Contrast, int Left, int Top, int Right, int Bottom, [MarshalAs(UnmanagedType.LPStr)] string SaveFilePath, int Rotate, bool RedFilter, int Bit, int FeederEnable);
 
 		private EventHandler AfterScanHandle;
 

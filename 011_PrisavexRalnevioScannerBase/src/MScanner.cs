@@ -3,7 +3,6 @@ using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Prisavex.Ralnevio;
-using Prisavex.Ralnevio.ImgOCR;
 
 namespace Prisavex.Ralnevio.ScannerBase
 {

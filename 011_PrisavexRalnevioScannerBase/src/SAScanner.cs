@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using Prisavex.Ralnevio.TwainScan;
 using Prisavex.Ralnevio.Util;
 namespace Prisavex.Ralnevio.ScannerBase
 {
@@ -11,7 +10,7 @@ namespace Prisavex.Ralnevio.ScannerBase
 
         #region ScannerDll
         [DllImport("ScanTax.dll")]
-        public static extern int SamsungnScan(int ImageType, int Res, int Brightness, int Contrast, int Left, int Top, int Right, int Bottom, [MarshalAs(UnmanagedType.AnsiBStr)] string SaveFilePath, int Rotate, bool RedFilter, int Bit, int FeederEnable, int nScannerType);
+        public static extern int SamsungnScan(int ImageType, int Res, int Brightness, int Contrast, int Left, int Top, int Right, int Bottom, [MarshalAs(UnmanagedType.LPStr)] string SaveFilePath, int Rotate, bool RedFilter, int Bit, int FeederEnable, int nScannerType);
         [DllImport("ScanTax.dll")]
         public static extern int ScannerInitialize();
         [DllImport("ScanTax.dll")]
