@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using System.Drawing;
+using Prisavex.Ralnevio.App.HY;
 
 namespace Prisavex.Ralnevio.App
 {

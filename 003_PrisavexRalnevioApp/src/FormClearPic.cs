@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Data;
 using System.IO;
 using Prisavex.Ralnevio.Manager;
+using Prisavex.Ralnevio.Manager.HY;
 
 namespace Prisavex.Ralnevio.App
 {

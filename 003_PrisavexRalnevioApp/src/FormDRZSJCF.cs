@@ -6,7 +6,7 @@ using System.Data;
 using System.Windows.Forms;
 using Prisavex.Ralnevio;
 using Prisavex.Ralnevio.Manager;
-using Prisavex.Ralnevio.WorkGrant;
+using Prisavex.Ralnevio.App.HY;
 using Prisavex.Ralnevio.WinControls;
 
 
@@ -48,7 +48,7 @@ namespace Prisavex.Ralnevio.App
 		/// </summary>
 		private System.ComponentModel.Container components = null;
 
-		private Manager.InvoiceData invoiceData = new Manager.InvoiceData();
+		private Manager.HY.InvoiceData invoiceData = new Manager.HY.InvoiceData();
 		#endregion
 
 		#region 构造函数~初始化代码

@@ -5,11 +5,10 @@ using System.Windows.Forms;
 using System.Data.OleDb;
 using Prisavex.Ralnevio.Data;
 using Prisavex.Ralnevio.Manager;
+using Prisavex.Ralnevio.Manager.HY;
+using Prisavex.Ralnevio.App.HY;
 using Prisavex.Ralnevio.WinControls;
-using Prisavex.Ralnevio.CheckInvoice;
 using Prisavex.Ralnevio.Validation;
-using Prisavex.Ralnevio.ScanTR;
-using Prisavex.RALNEVIO.COM;
 using Prisavex.Ralnevio;
 namespace Prisavex.Ralnevio.App
 {
@@ -34,7 +33,7 @@ namespace Prisavex.Ralnevio.App
         private   const int tzcxTabIndex=6;
         private Crownwood.Magic.Controls.TabControl tabControlFptz;
         private FormFpxg formFpxg=new FormFpxg();
-        private  Prisavex.Ralnevio.Manager.InvoiceData invoiceData;
+        private  Prisavex.Ralnevio.Manager.HY.InvoiceData invoiceData;
 
 		private  Prisavex.Ralnevio.Manager.Manager manager
 		{
@@ -307,22 +306,22 @@ namespace Prisavex.Ralnevio.App
 			this.WFS = new Crownwood.Magic.Controls.TabPage();
 			this.userControlTZWFS1 = new Prisavex.Ralnevio.App.UserControlTZWFS();
 			this.WSHZ = new Crownwood.Magic.Controls.TabPage();
-			this.userControlTZWSHZ1 = new Prisavex.Ralnevio.App.UserControlTZWSHZ();
+			this.userControlTZWSHZ1 = new Prisavex.Ralnevio.App.HY.UserControlTZWSHZ();
 			this.tabPageRZWTG = new Crownwood.Magic.Controls.TabPage();
-			this.userControlTZRZWTG1 = new Prisavex.Ralnevio.App.UserControlTZRZWTG();
+			this.userControlTZRZWTG1 = new Prisavex.Ralnevio.App.HY.UserControlTZRZWTG();
 			this.tabPageRZTG = new Crownwood.Magic.Controls.TabPage();
 			this.userControlTZRZTG1 = new Prisavex.Ralnevio.App.UserControlTZRZTG();
 			this.tabPageQTFP = new Crownwood.Magic.Controls.TabPage();
-			this.userControlTZQTFP1 = new Prisavex.Ralnevio.App.UserControlTZQTFP();
+			this.userControlTZQTFP1 = new Prisavex.Ralnevio.App.HY.UserControlTZQTFP();
 			this.CLZT = new Crownwood.Magic.Controls.TabPage();
-			this.userControlTZCLZT1 = new Prisavex.Ralnevio.App.UserControlTZCLZT();
+			this.userControlTZCLZT1 = new Prisavex.Ralnevio.App.HY.UserControlTZCLZT();
 			this.TZCX = new Crownwood.Magic.Controls.TabPage();
 			this.statusBar = new System.Windows.Forms.StatusBar();
 			this.statusBarPanelPosition = new System.Windows.Forms.StatusBarPanel();
 			this.statusBarPanelFPFS = new System.Windows.Forms.StatusBarPanel();
 			this.statusBarPanelJEHJ = new System.Windows.Forms.StatusBarPanel();
 			this.statusBarPanelSEHJ = new System.Windows.Forms.StatusBarPanel();
-			this.userControlTZCX1 = new Prisavex.Ralnevio.App.UserControlTZCX();
+			this.userControlTZCX1 = new Prisavex.Ralnevio.App.HY.UserControlTZCX();
 			this.tabControlFptz.SuspendLayout();
 			this.WFS.SuspendLayout();
 			this.WSHZ.SuspendLayout();

@@ -49,7 +49,7 @@ namespace Prisavex.Ralnevio.App
 		/// 必需的设计器变量。
 		/// </summary>
 		private System.ComponentModel.Container components = null;
-		private Prisavex.Ralnevio.Manager.InvoiceData invoiceData = new InvoiceData();
+		private Prisavex.Ralnevio.Manager.HY.InvoiceData invoiceData = new Prisavex.Ralnevio.Manager.HY.InvoiceData();
 		
 		public UserControlTZRZTG()
 		{

@@ -1,26 +1,12 @@
 using System.Windows.Forms;
 using Prisavex.Ralnevio.Data;
 using Prisavex.Ralnevio.WinControls;
-using Prisavex.Ralnevio.Common;
 using Prisavex.Ralnevio.App.HY;
-using Prisavex.Ralnevio.Print;
 using Prisavex.Ralnevio.ScannerBase;
 using Prisavex.Ralnevio.Manager;
 using Prisavex.Ralnevio.Validation;
 
-using DevExpress;
-using DevExpress.Utils;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraEditors;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Layout;
-using DevExpress.XtraGrid.Views.Layout.ViewInfo;
-using DevExpress.XtraGrid.Views.Layout.Customization;
 
-using Prisavex.Ralnevio.Manager.Skin;
-using Prisavex.Ralnevio.InputAndOutPut;
-using Prisavex.Ralnevio.Validation.DZBService;
 namespace Prisavex.Ralnevio.App
 {
 	/// <summary>

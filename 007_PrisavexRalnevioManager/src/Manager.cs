@@ -105,6 +105,9 @@ namespace Prisavex.Ralnevio.Manager
             set
             {
                 currentAccount = value;
+                // 台帐各页的数据属于原来的帐户
+                TZWFSDataValid = TZWSHZDataValid = TZRZWTGDataValid = TZRZTGDataValid = false;
+                TZQTFPDataValid = TZCLZTDataValid = TZCXDataValid = false;
                 if (OnAccountSelectChanged != null)
                     OnAccountSelectChanged(this, EventArgs.Empty);
             }
@@ -251,5 +254,24 @@ namespace Prisavex.Ralnevio.Manager
             foreach (Group group in Groups)
                 group.Deserialize();
         }
+
+        #region 认证错误代码
+
+        /// <summary>
+        /// 错误代码 CWDM 依次为下列字段各给一位，'1' 表示该字段与密文不符
+        /// </summary>
+        private static readonly string[] ErrorCodeFields = new string[] {
+            "FPDM", "FPHM", "GFSBH", "XFSBH", "JE", "SE", "KPRQ", "MW" };
+
+        /// <summary>
+        /// 认证未通过发票的错误代码 cwdm 是否标出字段 field 有错
+        /// </summary>
+        public static bool FieldHasError(string cwdm, string field)
+        {
+            int index = Array.IndexOf(ErrorCodeFields, field);
+            return cwdm != null && index >= 0 && index < cwdm.Length && cwdm[index] == '1';
+        }
+
+        #endregion
     }
 }

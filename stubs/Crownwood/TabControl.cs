@@ -56,6 +56,22 @@ namespace Crownwood.Magic.Controls
 
         public int ControlTopOffset { get; set; }
 
+        private readonly DockPaddingEdges dockPadding = new DockPaddingEdges();
+
+        /// <summary>
+        /// Space the Crownwood control keeps free along its edges; the WinForms tab control lays
+        /// out its own tabs, so the value is only kept.
+        /// </summary>
+        public DockPaddingEdges DockPadding
+        {
+            get { return dockPadding; }
+        }
+
+        public class DockPaddingEdges
+        {
+            public int Top { get; set; }
+        }
+
         /// <summary>
         /// Tabs above the pages when true, below when false.
         /// </summary>

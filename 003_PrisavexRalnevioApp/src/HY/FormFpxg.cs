@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
 using System.Data;
+using Prisavex.Ralnevio.Manager;
 using Prisavex.Ralnevio.Manager.HY;
 using Prisavex.Ralnevio.Data;
 
@@ -269,11 +270,11 @@ namespace Prisavex.Ralnevio.App.HY
 		}
 		#endregion
 
-		private Prisavex.Ralnevio.Manager.HY.Manager manager
+		private Prisavex.Ralnevio.Manager.Manager manager
 		{
 			get
 			{
-				return Prisavex.Ralnevio.Manager.HY.Manager.GetManagerInstance();
+				return Prisavex.Ralnevio.Manager.Manager.GetManagerInstance();
 			}
 		}
 

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using DevExpress.XtraEditors;
 
 using Prisavex.Ralnevio.Validation;
 using Prisavex.Ralnevio.Data;

@@ -2,12 +2,8 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using ExceptionReport;
-using Prisavex.Ralnevio.DBAccess;
 using Prisavex.Ralnevio.WinControls;
 using Prisavex.Ralnevio.Manager.HY;
-using Prisavex.Ralnevio.Authen;
-using Prisavex.Ralnevio.InputAndOutput;
 
 namespace Prisavex.Ralnevio.App.HY
 {
@@ -522,17 +518,17 @@ namespace Prisavex.Ralnevio.App.HY
             }
         }
 
-        private Prisavex.Ralnevio.Manager.HY.Manager manager
+        private Prisavex.Ralnevio.Manager.Manager manager
         {
             get
             {
                 // The manager is fetched from the shared instance on every access. The account
                 // therefore always reflects the manager's current one.
-                return Prisavex.Ralnevio.Manager.HY.Manager.GetManagerInstance();
+                return Prisavex.Ralnevio.Manager.Manager.GetManagerInstance();
             }
         }
 
-        private Prisavex.Ralnevio.Manager.HY.Account account
+        private Prisavex.Ralnevio.Manager.Account account
         {
             get
             {

@@ -17,7 +17,7 @@ namespace Prisavex.Ralnevio.App.HY
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.Label label3;
         private System.Windows.Forms.Button buttonRefresh;
-        private Prisavex.Ralnevio.App.HY.TZDataGridBase dataGridCLZT;
+        private Prisavex.Ralnevio.App.TZDataGridBase dataGridCLZT;
         private System.Windows.Forms.ComboBox comboBoxFSYF;
         private System.Windows.Forms.ComboBox comboBoxFSPC;
         private System.Windows.Forms.DataGridTableStyle dataGridTableStyleCLZT;
@@ -118,7 +118,7 @@ namespace Prisavex.Ralnevio.App.HY
             this.comboBoxFSYF = new System.Windows.Forms.ComboBox();
             this.label3 = new System.Windows.Forms.Label();
             this.buttonRefresh = new System.Windows.Forms.Button();
-            this.dataGridCLZT = new Prisavex.Ralnevio.App.HY.TZDataGridBase();
+            this.dataGridCLZT = new Prisavex.Ralnevio.App.TZDataGridBase();
             this.dataGridTableStyleCLZT = new System.Windows.Forms.DataGridTableStyle();
             this.panel1.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.dataGridCLZT)).BeginInit();
@@ -335,11 +335,11 @@ namespace Prisavex.Ralnevio.App.HY
 
         #region 属性
 
-        private Prisavex.Ralnevio.Manager.HY.Manager manager
+        private Prisavex.Ralnevio.Manager.Manager manager
         {
             get
             {
-                return Prisavex.Ralnevio.Manager.HY.Manager.GetManagerInstance();
+                return Prisavex.Ralnevio.Manager.Manager.GetManagerInstance();
             }
         }
 

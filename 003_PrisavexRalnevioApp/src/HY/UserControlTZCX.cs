@@ -20,7 +20,7 @@ namespace Prisavex.Ralnevio.App.HY
 		System.Windows.Forms.StatusBarPanel statusBarPanelSEHJ;
 		System.Windows.Forms.StatusBar statusBar;
 		private System.Data.DataSet dataSet;
-		private Prisavex.Ralnevio.Manager.HY.DataTableDKL dataTableDKL;
+		private Prisavex.Ralnevio.Manager.DataTableDKL dataTableDKL;
 		private Prisavex.Ralnevio.WinControls.DataGridNoActiveCellColumn dataGridTextBoxColumnTZCXSMPC;
 		private Prisavex.Ralnevio.WinControls.DataGridNoActiveCellColumn dataGridTextBoxColumnTZCXXH;
 		private Prisavex.Ralnevio.WinControls.DataGridNoActiveCellColumn dataGridTextBoxColumnTZCXRZZT;
@@ -51,7 +51,7 @@ namespace Prisavex.Ralnevio.App.HY
 			InitializeTZCXDataGrid();
 
 			dataSet=new DataSet();
-			dataTableDKL=new Prisavex.Ralnevio.Manager.HY.DataTableDKL();
+			dataTableDKL=new Prisavex.Ralnevio.Manager.DataTableDKL();
 			dataSet.Tables.Add(dataTableDKL);
 
 			// Binding is set up after the table is added; the DataMember "DKL" and the table style
@@ -89,7 +89,7 @@ namespace Prisavex.Ralnevio.App.HY
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.dataGridTZCX = new Prisavex.Ralnevio.App.HY.TZDataGridBase();
+			this.dataGridTZCX = new Prisavex.Ralnevio.App.TZDataGridBase();
 			this.dataGridTableStyleTZCX = new System.Windows.Forms.DataGridTableStyle();
 			this.labelCX1 = new System.Windows.Forms.Label();
 			this.linklableCX = new System.Windows.Forms.LinkLabel();
@@ -444,11 +444,11 @@ namespace Prisavex.Ralnevio.App.HY
 			this.dataGridTextBoxColumnTZCXRZXH.NullText = "";
 		}
 
-		private Prisavex.Ralnevio.Manager.HY.Manager hyManager
+		private Prisavex.Ralnevio.Manager.Manager hyManager
 		{
 			get
 			{
-				return Prisavex.Ralnevio.Manager.HY.Manager.GetManagerInstance();
+				return Prisavex.Ralnevio.Manager.Manager.GetManagerInstance();
 			}
 		}
 

@@ -65,8 +65,8 @@ namespace Prisavex.Ralnevio.App.HY
 		private Prisavex.Ralnevio.WinControls.DataGridFormattableTextBoxColumn dataGridTextBoxColumnRZLCYTGFPZL;
 		private System.Data.DataSet dataSetCLYC;
 		private System.Data.DataSet dataSetRZLCWTG;
-		private Prisavex.Ralnevio.Manager.HY.DataTableDKL dataTableDKLCLYC;
-		private Prisavex.Ralnevio.Manager.HY.DataTableDKL dataTableDKLRZLCWTG;
+		private Prisavex.Ralnevio.Manager.DataTableDKL dataTableDKLCLYC;
+		private Prisavex.Ralnevio.Manager.DataTableDKL dataTableDKLRZLCWTG;
 		/// <summary> 
 		/// 必需的设计器变量。
 		/// </summary>
@@ -88,10 +88,10 @@ namespace Prisavex.Ralnevio.App.HY
 			// Each tab gets its own data set holding one DataTableDKL, so the two lists load and
 			// clear independently even though both tables carry the same name.
 			dataSetCLYC = new DataSet();
-			dataTableDKLCLYC = new Prisavex.Ralnevio.Manager.HY.DataTableDKL();
+			dataTableDKLCLYC = new Prisavex.Ralnevio.Manager.DataTableDKL();
 			dataSetCLYC.Tables.Add(dataTableDKLCLYC);
 			dataSetRZLCWTG = new DataSet();
-			dataTableDKLRZLCWTG = new Prisavex.Ralnevio.Manager.HY.DataTableDKL();
+			dataTableDKLRZLCWTG = new Prisavex.Ralnevio.Manager.DataTableDKL();
 			dataSetRZLCWTG.Tables.Add(dataTableDKLRZLCWTG);
 
 			dataGridRZLCWTG.DataSource = this.dataSetRZLCWTG;
@@ -776,11 +776,11 @@ namespace Prisavex.Ralnevio.App.HY
 			this.dataGridTextBoxColumnRZLCYTGSY.Width = 120;
 		}
 
-		private Prisavex.Ralnevio.Manager.HY.Manager hyManager
+		private Prisavex.Ralnevio.Manager.Manager hyManager
 		{
 			// A shared manager instance is fetched on every access and never cached in this
 			// control.
-			get{ return Prisavex.Ralnevio.Manager.HY.Manager.GetManagerInstance(); }
+			get{ return Prisavex.Ralnevio.Manager.Manager.GetManagerInstance(); }
 		}
 
 		private Prisavex.Ralnevio.Manager.Manager manager

@@ -15,7 +15,7 @@ namespace Prisavex.Ralnevio.App.HY
 		private System.Windows.Forms.DateTimePicker dateTimePicker1;
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.DateTimePicker dateTimePicker2;
-		private Prisavex.Ralnevio.App.HY.TZDataGridBase dataGrid1;
+		private Prisavex.Ralnevio.App.TZDataGridBase dataGrid1;
 		private System.Windows.Forms.DataGridTableStyle dataGridTableStyle1;
         private RadioButton radioButtonALL;
         private CheckBox checkBoxBXSLCWTGFP;
@@ -106,11 +106,11 @@ namespace Prisavex.Ralnevio.App.HY
         /// <summary>
         /// Both managers are process-wide instances fetched on each access, not kept in a field.
         /// </summary>
-        private Prisavex.Ralnevio.Manager.HY.Manager hyManager
+        private Prisavex.Ralnevio.Manager.Manager hyManager
         {
             get
             {
-                return Prisavex.Ralnevio.Manager.HY.Manager.GetManagerInstance();
+                return Prisavex.Ralnevio.Manager.Manager.GetManagerInstance();
             }
         }
 
@@ -391,7 +391,7 @@ namespace Prisavex.Ralnevio.App.HY
             this.label1 = new System.Windows.Forms.Label();
             this.radioButtonFSRQ = new System.Windows.Forms.RadioButton();
             this.dateTimePicker1 = new System.Windows.Forms.DateTimePicker();
-            this.dataGrid1 = new Prisavex.Ralnevio.App.HY.TZDataGridBase();
+            this.dataGrid1 = new Prisavex.Ralnevio.App.TZDataGridBase();
             this.dataGridTableStyle1 = new System.Windows.Forms.DataGridTableStyle();
             this.statusBar = new System.Windows.Forms.StatusBar();
             this.statusBarPanelWXGFS = new System.Windows.Forms.StatusBarPanel();
@@ -677,7 +677,7 @@ namespace Prisavex.Ralnevio.App.HY
                     case "SE":
                     case"KPRQ":
                     case "MW":
-                        e.PrintRect = Prisavex.Ralnevio.Manager.HY.Manager.FieldHasError(row["CWDM"] as string,column.MappingName);
+                        e.PrintRect = Prisavex.Ralnevio.Manager.Manager.FieldHasError(row["CWDM"] as string,column.MappingName);
                         e.RectColor = Color.Red;
                         break;
                 }

@@ -7,8 +7,6 @@ using Prisavex.Ralnevio.Manager;
 using Prisavex.Ralnevio.Manager.HY;
 using Prisavex.Ralnevio.WinControls;
 using Prisavex.Ralnevio.Data;
-using Prisavex.Ralnevio.InputAndOutPut;
-using Prisavex.Ralnevio.Common;
 namespace Prisavex.Ralnevio.App.HY
 {
 	public class UserControlTZWSHZ : System.Windows.Forms.UserControl
@@ -86,7 +84,7 @@ namespace Prisavex.Ralnevio.App.HY
 		/// </summary>
 		private void InitializeComponent()
 		{
-            this.dataGridWSHZ = new Prisavex.Ralnevio.App.HY.TZDataGridBase();
+            this.dataGridWSHZ = new Prisavex.Ralnevio.App.TZDataGridBase();
             this.dataGridTableStyleWSHZ = new System.Windows.Forms.DataGridTableStyle();
             this.statusBar = new System.Windows.Forms.StatusBar();
             this.statusBarPanelPosition = new System.Windows.Forms.StatusBarPanel();
@@ -353,9 +351,9 @@ namespace Prisavex.Ralnevio.App.HY
 			this.dataGridTextBoxColumnWSHZSY.MappingName = "SY";
 			this.dataGridTextBoxColumnWSHZSY.Width = 100;
 		}
-		private Prisavex.Ralnevio.Manager.HY.Manager hyManager
+		private Prisavex.Ralnevio.Manager.Manager hyManager
 		{
-			get{return Prisavex.Ralnevio.Manager.HY.Manager.GetManagerInstance();}
+			get{return Prisavex.Ralnevio.Manager.Manager.GetManagerInstance();}
 		}
 		private Prisavex.Ralnevio.Manager.Manager manager
 		{

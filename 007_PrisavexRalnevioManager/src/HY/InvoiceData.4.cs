@@ -67,14 +67,21 @@ namespace Prisavex.Ralnevio.Manager.HY
                 sql += " AND " + db.GetYYYYMMDDFilterString("KPRQ", sqlSelect.KPRQFrom, sqlSelect.KPRQTo);
             if (sqlSelect.UseLRSJ)
                 sql += " AND " + db.GetYYYYMMDDFilterString("LRSJ", sqlSelect.LRSJFrom, sqlSelect.LRSJTo);
+            if (sqlSelect.UseFSSJ)
+                sql += " AND " + db.GetYYYYMMDDFilterString("FSSJ", sqlSelect.FSSJFrom, sqlSelect.FSSJTo);
             if (!String.IsNullOrEmpty(sqlSelect.FPDM))
                 sql += " AND FPDM=" + Quote(sqlSelect.FPDM);
             if (!String.IsNullOrEmpty(sqlSelect.FPHM))
                 sql += " AND FPHM=" + Quote(sqlSelect.FPHM);
             if (!String.IsNullOrEmpty(sqlSelect.XFSBH))
                 sql += " AND XFSBH=" + Quote(sqlSelect.XFSBH);
-            if (!String.IsNullOrEmpty(sqlSelect.RZZT))
-                sql += " AND RZZT=" + Quote(sqlSelect.RZZT);
+            if (sqlSelect.RZZT != null && sqlSelect.RZZT.Length > 0)
+            {
+                string[] list = new string[sqlSelect.RZZT.Length];
+                for (int i = 0; i < list.Length; i++)
+                    list[i] = Quote(sqlSelect.RZZT[i]);
+                sql += " AND RZZT IN (" + String.Join(", ", list) + ")";
+            }
             return sql + " ORDER BY LRSJ";
         }
 

@@ -27,13 +27,20 @@ namespace Prisavex.Ralnevio.Manager.HY
         public DateTime LRSJFrom;
         public DateTime LRSJTo;
 
+        /// <summary>
+        /// 按发送时间查询
+        /// </summary>
+        public bool UseFSSJ;
+        public DateTime FSSJFrom;
+        public DateTime FSSJTo;
+
         public string FPDM;
         public string FPHM;
         public string XFSBH;
 
         /// <summary>
-        /// 认证状态，空为全部
+        /// 认证状态（可有几个），空为全部
         /// </summary>
-        public string RZZT;
+        public string[] RZZT;
     }
 }
