@@ -21,6 +21,91 @@ namespace Prisavex.Ralnevio.App
 		{
 		}
 
+		/// <summary>
+		/// 数据源；DataMember 不是新数据源中的表时先清空它（设计器先写了 DataMember）
+		/// </summary>
+		public new object DataSource
+		{
+			get { return base.DataSource; }
+			set
+			{
+				System.Data.DataSet dataSet = value as System.Data.DataSet;
+				if (value is System.Data.DataViewManager)
+					dataSet = ((System.Data.DataViewManager)value).DataSet;
+				if (dataSet != null && this.DataMember.Length > 0 && !dataSet.Tables.Contains(this.DataMember.Split('.')[0]))
+					base.DataMember = string.Empty;
+				base.DataSource = value;
+				WatchListManager();
+			}
+		}
+
+		/// <summary>
+		/// 监视其重新载入的数据；Mono 的表格在数据整个重新载入（Reset）后不再画出行，要重新绑定
+		/// </summary>
+		private CurrencyManager watchedManager;
+		private bool rebindPending;
+
+		private void WatchListManager()
+		{
+			CurrencyManager cm = currencyManager;
+			if (cm == watchedManager)
+				return;
+			if (watchedManager != null)
+				watchedManager.ItemChanged -= new ItemChangedEventHandler(watchedManager_ItemChanged);
+			watchedManager = cm;
+			if (watchedManager != null)
+				watchedManager.ItemChanged += new ItemChangedEventHandler(watchedManager_ItemChanged);
+		}
+
+		private void watchedManager_ItemChanged(object sender, ItemChangedEventArgs e)
+		{
+			if (e.Index == -1 && !rebindPending && this.IsHandleCreated)
+			{
+				rebindPending = true;
+				this.BeginInvoke(new MethodInvoker(Rebind));
+			}
+		}
+
+		/// <summary>
+		/// 按现在的行重新绑定，当前行不变（有行时总有当前行）
+		/// </summary>
+		private void Rebind()
+		{
+			rebindPending = false;
+			CurrencyManager cm = currencyManager;
+			if (cm == null)
+				return;
+			int current = cm.Position;
+			object dataSource = this.DataSource;
+			string dataMember = this.DataMember;
+			base.SetDataBinding(null, string.Empty);
+			base.SetDataBinding(dataSource, dataMember);
+			if (cm.Count > 0)
+				cm.Position = current < 0 ? 0 : Math.Min(current, cm.Count - 1);
+		}
+
+		public new void SetDataBinding(object dataSource, string dataMember)
+		{
+			base.SetDataBinding(dataSource, dataMember);
+			WatchListManager();
+		}
+
+		protected override void OnBindingContextChanged(EventArgs e)
+		{
+			base.OnBindingContextChanged(e);
+			WatchListManager();
+		}
+
+		public new string DataMember
+		{
+			get { return base.DataMember; }
+			set
+			{
+				base.DataMember = value;
+				WatchListManager();
+			}
+		}
+
 		private CurrencyManager currencyManager
 		{
 			get
@@ -77,10 +162,33 @@ namespace Prisavex.Ralnevio.App
 			set
 			{
 				if (selectedRowIndex >= 0 && selectedRowIndex < this.Count)
-					this.UnSelect(selectedRowIndex);
+					SelectRow(selectedRowIndex, false);
 				selectedRowIndex = value;
 				if (selectedRowIndex >= 0 && selectedRowIndex < this.Count)
-					this.Select(selectedRowIndex);
+					SelectRow(selectedRowIndex, true);
+			}
+		}
+
+		/// <summary>
+		/// Mono 的表格在数据重新载入后稍后才按新行数建立行；那时还选不了的行在消息处理完后再选
+		/// </summary>
+		private void SelectRow(int row, bool select)
+		{
+			try
+			{
+				if (select)
+					this.Select(row);
+				else
+					this.UnSelect(row);
+			}
+			catch (IndexOutOfRangeException)
+			{
+				if (select && this.IsHandleCreated)
+					this.BeginInvoke(new MethodInvoker(delegate
+					{
+						if (selectedRowIndex == row && row < this.Count)
+							try { this.Select(row); } catch (IndexOutOfRangeException) { }
+					}));
 			}
 		}
 
@@ -89,6 +197,9 @@ namespace Prisavex.Ralnevio.App
 		/// </summary>
 		public void RefreshSelect()
 		{
+			// 数据表整个重新载入后，表格按现在的行重新建立
+			WatchListManager();
+			Rebind();
 			int position = this.Position;
 			if (position >= 0 && this.CurrentRowIndex != position)
 				this.CurrentRowIndex = position;
