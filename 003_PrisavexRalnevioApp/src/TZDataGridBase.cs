@@ -227,6 +227,20 @@ namespace Prisavex.Ralnevio.App
 				RefreshSelect();
 		}
 
+		/// <summary>
+		/// 表格是只读的，得到焦点时不进入编辑；Mono 的表格在还没有（或还没建好）行时进入编辑会越界
+		/// </summary>
+		protected override void OnEnter(EventArgs e)
+		{
+			try
+			{
+				base.OnEnter(e);
+			}
+			catch (IndexOutOfRangeException)
+			{
+			}
+		}
+
 		protected override bool ProcessDialogKey(Keys keyData)
 		{
 			if (keyData == Keys.Delete && this.Count > 0)

@@ -1,0 +1,274 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.IO;
+using System.Windows.Forms;
+using Prisavex.Ralnevio.App;
+using Prisavex.Ralnevio.App.HY;
+using Prisavex.Ralnevio.Data.Net;
+using Prisavex.Ralnevio.Manager.HY;
+using Xunit;
+
+namespace Prisavex.Ralnevio.Tests
+{
+    /// <summary>
+    /// Part 003's invoice ledger (发票台帐) on an account with invoices of every status.
+    /// </summary>
+    public class LedgerViewsTests
+    {
+        private readonly Manager.Manager manager = TestLayout.Manager();
+
+        private static string[] FPHMs(DataTable table)
+        {
+            ArrayList list = new ArrayList();
+            foreach (DataRow row in table.Rows)
+                if (row.RowState != DataRowState.Deleted)
+                    list.Add(row["FPHM"]);
+            list.Sort();
+            return (string[])list.ToArray(typeof(string));
+        }
+
+        private static bool InDatabase(string zhh, string fphm)
+        {
+            Manager.DataBase db = Manager.DataBaseFactory.CreateDataBase();
+            Manager.DBCommandWrapper command = db.GetSqlStringCommandWrapper("SELECT COUNT(*) FROM DKL WHERE ZHH=" + db.ParameterToken + "ZHH AND FPHM=" + db.ParameterToken + "FPHM");
+            command.AddInParameter(db.ParameterToken + "ZHH", DbType.String, zhh);
+            command.AddInParameter(db.ParameterToken + "FPHM", DbType.String, fphm);
+            return int.Parse(db.ExecuteScalar(command).ToString()) > 0;
+        }
+
+        [Fact]
+        public void EachTabOfTheLedgerShowsTheRowsOfItsStatus()
+        {
+            LedgerData data = LedgerData.EveryStatus(manager, "3200000001");
+            using (UserControlHYFptz fptz = new UserControlHYFptz())
+            using (Form form = Dialogs.Host(fptz))
+            {
+                fptz.RefreshData();
+                Assert.Equal(2, Dialogs.Find<TZDataGridBase>(fptz.GetCurrentControl()).Count);
+                fptz.ShiftPage2WSHZ();
+                Assert.Equal(4, Dialogs.Find<TZDataGridBase>(fptz.GetCurrentControl()).Count);
+                fptz.ShiftPage2RZWTG();
+                Assert.Equal(2, Dialogs.Find<TZDataGridBase>(fptz.GetCurrentControl()).Count);
+                fptz.ShifPage2CLYC();
+                Assert.Equal(3, Dialogs.Find<TZDataGridBase>(fptz.GetCurrentControl()).Count);
+            }
+
+            InvoiceData invoiceData = new InvoiceData();
+            DataSet dataSet = new DataSet();
+            dataSet.Tables.Add(new Manager.DataTableDKL());
+            invoiceData.LoadWSHZData(data.Account.Dzbszhh, dataSet);
+            Assert.Equal(new string[] { "00000013", "00000021", "00000022", "00000061" }, FPHMs(dataSet.Tables["DKL"]));
+            invoiceData.LoadRZWTGFPData(data.Account.Dzbszhh, dataSet);
+            Assert.Equal(new string[] { "00000012", "00000031" }, FPHMs(dataSet.Tables["DKL"]));
+            invoiceData.LoadRZLCWTGData(data.Account.Dzbszhh, dataSet);
+            Assert.Equal(new string[] { "00000031" }, FPHMs(dataSet.Tables["DKL"]));
+            invoiceData.LoadCLYCData(data.Account.Dzbszhh, dataSet);
+            Assert.Equal(new string[] { "00000041", "00000042", "00000051" }, FPHMs(dataSet.Tables["DKL"]));
+            // 认证通过 by send date: batch A was sent 40 days ago, batch D an hour ago.
+            invoiceData.LoadRZTGFPData(data.Account.Dzbszhh, dataSet, data.Now.AddDays(-10), data.Now);
+            Assert.Equal(new string[] { "00000043" }, FPHMs(dataSet.Tables["DKL"]));
+            invoiceData.LoadRZTGFPData(data.Account.Dzbszhh, dataSet, data.Now.AddDays(-41), data.Now);
+            Assert.Equal(new string[] { "00000011", "00000043" }, FPHMs(dataSet.Tables["DKL"]));
+        }
+
+        [Fact]
+        public void InvoiceWithoutReceiptIsDeletedOnly31DaysAfterSending()
+        {
+            LedgerData data = LedgerData.EveryStatus(manager, "3200000002");
+            using (UserControlTZWSHZ wshz = new UserControlTZWSHZ())
+            using (Form form = Dialogs.Host(wshz))
+            {
+                wshz.RefreshData();
+                TZDataGridBase grid = Dialogs.Find<TZDataGridBase>(wshz);
+                // Row 0 is batch A's invoice 13, sent 40 days ago; row 1 is batch B's 21, sent 2 hours ago.
+                grid.Position = 1;
+                using (Dialogs dialogs = new Dialogs(Dialogs.Answer(DialogResult.OK)))
+                {
+                    wshz.DeleteFP();
+                    Assert.Contains("31天以内", dialogs.Texts[0]);
+                }
+                Assert.True(InDatabase(data.Account.Dzbszhh, "00000021"));
+                grid.Position = 0;
+                using (Dialogs dialogs = new Dialogs(Dialogs.Answer(DialogResult.Yes)))
+                    wshz.DeleteFP();
+                Assert.False(InDatabase(data.Account.Dzbszhh, "00000013"));
+                Assert.Equal(3, grid.Count);
+            }
+        }
+
+        [Fact]
+        public void TwiceFailedInvoiceOfThisMonthIsDeletedOnlyAfterItsDataIsTypedAgain()
+        {
+            LedgerData data = LedgerData.EveryStatus(manager, "3200000003");
+            data.Account.TSXG = true;
+            using (UserControlTZRZWTG rzwtg = new UserControlTZRZWTG())
+            using (Form form = Dialogs.Host(rzwtg))
+            {
+                using (new Dialogs(Dialogs.Answer(DialogResult.OK)))
+                    rzwtg.RefreshData();
+                TZDataGridBase grid = Dialogs.Find<TZDataGridBase>(rzwtg);
+                grid.Position = 1;
+                Assert.Equal("00000031", ((DataRowView)grid.BindingContext[grid.DataSource, grid.DataMember].Current)["FPHM"]);
+
+                // The confirmation is cancelled: the invoice stays.
+                using (new Dialogs(Dialogs.Answer(DialogResult.Yes), Dialogs.Answer(DialogResult.Cancel)))
+                    rzwtg.DeleteFP();
+                Assert.True(InDatabase(data.Account.Dzbszhh, "00000031"));
+
+                // A wrong invoice number is refused; the right data deletes it.
+                Action<Form> confirm = delegate(Form confirmForm)
+                {
+                    Dialogs.Named(confirmForm, "textBoxFPDM").Text = LedgerData.FPDM;
+                    Dialogs.Named(confirmForm, "textBoxFPHM").Text = "00000031";
+                    Dialogs.Named(confirmForm, "textBoxGFSBH").Text = data.Account.Nsrsbm;
+                    Dialogs.Named(confirmForm, "textBoxXFSBH").Text = "310115000000777";
+                    Dialogs.Named(confirmForm, "textBoxJE").Text = "1031";
+                    Dialogs.Named(confirmForm, "textBoxSE").Text = "110";
+                    Dialogs.Named(confirmForm, "textBoxKPRQ").Text = data.Now.AddHours(-3).Date.AddDays(-3).ToString("yyyy-MM-dd");
+                    ((Button)Dialogs.Named(confirmForm, "buttonDelete")).PerformClick();
+                };
+                using (new Dialogs(Dialogs.Answer(DialogResult.Yes), confirm, Dialogs.Answer(DialogResult.Yes)))
+                    rzwtg.DeleteFP();
+                Assert.False(InDatabase(data.Account.Dzbszhh, "00000031"));
+            }
+        }
+
+        [Fact]
+        public void ProcessingStatusFollowsReceiptTypeAndTimeSinceSending()
+        {
+            LedgerData data = LedgerData.EveryStatus(manager, "3200000004");
+            using (Prisavex.Ralnevio.App.HY.UserControlTZCLZT clzt = new Prisavex.Ralnevio.App.HY.UserControlTZCLZT())
+            using (Form form = Dialogs.Host(clzt))
+            {
+                clzt.RefreshData();
+                TZDataGridBase grid = Dialogs.Find<TZDataGridBase>(clzt);
+                DataTable table = ((DataSet)grid.DataSource).Tables["CLZT"];
+                Hashtable status = new Hashtable();
+                foreach (DataRow row in table.Rows)
+                    status[row["FSPC"]] = row["CLZT"];
+                Assert.Equal("已发送到网站", status["F"]);
+                Assert.Equal("已收到处理异常", status["E"]);
+                Assert.Equal("税务机关处理中，请耐心等待…", status["B"]);
+            }
+        }
+
+        [Fact]
+        public void LedgerQuerySelectsWhatTheQueryDialogAsks()
+        {
+            LedgerData data = LedgerData.EveryStatus(manager, "3200000005");
+            InvoiceData invoiceData = new InvoiceData();
+            DataSet dataSet = new DataSet();
+            dataSet.Tables.Add(new Manager.DataTableDKL());
+            using (FormTzcx formTzcx = new FormTzcx())
+            {
+                ((ComboBox)Dialogs.Named(formTzcx, "comboBoxRZZT")).SelectedIndex = 4;
+                invoiceData.LoadTZCXResult(formTzcx.SQLSELECT, dataSet);
+                Assert.Equal(new string[] { "00000012", "00000031" }, FPHMs(dataSet.Tables["DKL"]));
+
+                Dialogs.Named(formTzcx, "textBoxFPHM").Text = "00000031";
+                invoiceData.LoadTZCXResult(formTzcx.SQLSELECT, dataSet);
+                Assert.Equal(new string[] { "00000031" }, FPHMs(dataSet.Tables["DKL"]));
+
+                ((ComboBox)Dialogs.Named(formTzcx, "comboBoxRZZT")).SelectedIndex = 0;
+                Dialogs.Named(formTzcx, "textBoxFPHM").Text = "";
+                ((CheckBox)Dialogs.Named(formTzcx, "checkBoxLRSJ")).Checked = true;
+                ((DateTimePicker)Dialogs.Named(formTzcx, "dateTimePickerLRSJFrom")).Value = data.Now.AddDays(-50);
+                ((DateTimePicker)Dialogs.Named(formTzcx, "dateTimePickerLRSJTo")).Value = data.Now.AddDays(-30);
+                invoiceData.LoadTZCXResult(formTzcx.SQLSELECT, dataSet);
+                Assert.Equal(new string[] { "00000011", "00000012", "00000013" }, FPHMs(dataSet.Tables["DKL"]));
+            }
+        }
+
+        [Fact]
+        public void EditedInvoiceIsSavedAndShownInItsTab()
+        {
+            LedgerData data = LedgerData.EveryStatus(manager, "3200000006");
+            using (UserControlFptz fptz = new UserControlFptz())
+            using (Form form = Dialogs.Host(fptz))
+            {
+                fptz.ShiftPage2WFS();
+                fptz.RefreshData();
+                Action<Form> edit = delegate(Form formFpxg)
+                {
+                    ((FormFpxg)formFpxg).userControlSglr1.JE = 2345m;
+                    formFpxg.GetType().GetMethod("buttonOk_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(formFpxg, new object[] { null, EventArgs.Empty });
+                };
+                using (new Dialogs(edit))
+                    fptz.Mend_Invoice();
+                TZDataGridBase grid = Dialogs.Find<TZDataGridBase>(fptz.GetCurrentControl());
+                DataRowView current = (DataRowView)grid.BindingContext[grid.DataSource, grid.DataMember].Current;
+                Assert.Equal(2345m, current["JE"]);
+            }
+            InvoiceData invoiceData = new InvoiceData();
+            DataSet dataSet = new DataSet();
+            dataSet.Tables.Add(new Manager.DataTableDKL());
+            invoiceData.LoadTZCXResult(new TZCXSqlSelect { ZHH = data.Account.Dzbszhh, FPHM = "00000001" }, dataSet);
+            Assert.Equal(2345m, dataSet.Tables["DKL"].Rows[0]["JE"]);
+        }
+
+        [Fact]
+        public void ClearPicturesShowsTheirSizeAndDeletesThoseOfCertifiedInvoices()
+        {
+            LedgerData data = LedgerData.EveryStatus(manager, "3200000007");
+            Manager.DataBase db = Manager.DataBaseFactory.CreateDataBase();
+            foreach (string fphm in new string[] { "00000043", "00000001" })
+            {
+                Manager.DBCommandWrapper command = db.GetSqlStringCommandWrapper("UPDATE DKL SET TPWJM=" + db.ParameterToken + "TPWJM WHERE ZHH=" + db.ParameterToken + "ZHH AND FPHM=" + db.ParameterToken + "FPHM");
+                command.AddInParameter(db.ParameterToken + "TPWJM", DbType.String, fphm + ".jpg");
+                command.AddInParameter(db.ParameterToken + "ZHH", DbType.String, data.Account.Dzbszhh);
+                command.AddInParameter(db.ParameterToken + "FPHM", DbType.String, fphm);
+                db.ExecuteNonQuery(command);
+                File.WriteAllBytes(Path.Combine(data.Account.PictureDirectory, fphm + ".jpg"), new byte[1500000]);
+            }
+            string certifiedSize = null, totalSize = null;
+            using (FormClearPic formClearPic = new FormClearPic())
+            {
+                Action<Form> chooseCertified = delegate(Form form)
+                {
+                    certifiedSize = Dialogs.Named(form, "labelRZXFCapacity").Text;
+                    totalSize = Dialogs.Named(form, "labelTotalCapacity").Text;
+                    ((RadioButton)Dialogs.Named(form, "radioButtoRZXF")).Checked = true;
+                    ((Button)Dialogs.Named(form, "buttonOK")).PerformClick();
+                };
+                using (Dialogs dialogs = new Dialogs(chooseCertified, Dialogs.Answer(DialogResult.OK)))
+                {
+                    formClearPic.ShowDialog();
+                    Assert.Equal("1个图片文件被删除！", dialogs.Texts[1]);
+                }
+            }
+            Assert.Equal("( 1.50 M )", certifiedSize);
+            Assert.Equal("( 3.00 M )", totalSize);
+            Assert.False(File.Exists(Path.Combine(data.Account.PictureDirectory, "00000043.jpg")));
+            Assert.True(File.Exists(Path.Combine(data.Account.PictureDirectory, "00000001.jpg")));
+        }
+
+        [Fact]
+        public void ResendListsTheBatchesWaitingLongerThanTheIntervalAndLoadsTheChosenOne()
+        {
+            LedgerData data = LedgerData.EveryStatus(manager, "3200000008");
+            FJCSCXXY fjcs = new FJCSCXXY();
+            fjcs.CFJG = "1.5";
+            manager.FJCSHashtable[data.Account.SWJGDM] = fjcs;
+            using (FormDRZSJCF formDRZSJCF = new FormDRZSJCF())
+            {
+                ArrayList batches = new ArrayList();
+                Action<Form> look = delegate(Form form)
+                {
+                    ComboBox comboBox = (ComboBox)Dialogs.Named(form, "comboBoxFSPC");
+                    foreach (object item in comboBox.Items)
+                        batches.Add(item);
+                    comboBox.SelectedItem = "B";
+                    Assert.Equal(data.Account.Dzbszhh + "B", Dialogs.Named(form, "textBoxRZXH").Text);
+                    form.DialogResult = DialogResult.OK;
+                };
+                using (new Dialogs(look))
+                    Assert.Equal(DialogResult.OK, formDRZSJCF.ShowDialog());
+                Assert.Equal(new object[] { "C1", "B" }, batches.ToArray());
+                Assert.Equal("B", formDRZSJCF.FSPC);
+                Assert.Equal(new string[] { "00000021", "00000022" }, FPHMs(data.Account.DataSetToSend.DataTableDKL));
+            }
+        }
+    }
+}
