@@ -135,6 +135,23 @@ namespace Prisavex.Ralnevio.Tests
         }
 
         [Fact]
+        public void FailedInvoiceNamedByItsIndexIsTheOneOpenedForEditing()
+        {
+            LedgerData data = LedgerData.EveryStatus(manager, "3200000009");
+            using (UserControlHYFptz fptz = new UserControlHYFptz())
+            using (Form form = Dialogs.Host(fptz))
+            {
+                fptz.ShiftPage2RZWTG();
+                // Invoice 31 is the second row and has failed twice: it may only be looked at.
+                using (Dialogs dialogs = new Dialogs(Dialogs.Answer(DialogResult.No)))
+                {
+                    fptz.EditRZWTGFP("SY00000031");
+                    Assert.Contains("两次认证未通过发票不能再次修改", dialogs.Texts[0]);
+                }
+            }
+        }
+
+        [Fact]
         public void ProcessingStatusFollowsReceiptTypeAndTimeSinceSending()
         {
             LedgerData data = LedgerData.EveryStatus(manager, "3200000004");

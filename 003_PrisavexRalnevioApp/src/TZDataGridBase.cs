@@ -215,7 +215,7 @@ namespace Prisavex.Ralnevio.App
 		{
 			if (row >= 0 && row < this.Count)
 			{
-				this.CurrentRowIndex = row;
+				currencyManager.Position = row;
 				RefreshSelect();
 			}
 		}

@@ -762,7 +762,7 @@ namespace Prisavex.Ralnevio.App.HY
         {
             int i;
             for (i = 0; i < this.dataGrid1.Count; i++)
-                if (sy == (this.dataGrid1[i,12] as string))
+                if (sy == (this.dataGrid1[i, this.manager.VersionType == VersionType.HY_MAC_INVOICE ? 15 : 14] as string))
                 {
                     this.dataGrid1.ScrollToRow(i);
                     break;
