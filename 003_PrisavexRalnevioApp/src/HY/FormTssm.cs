@@ -3,8 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
-using DevExpress.Utils;
-using DevExpress.XtraEditors.Repository;
 using System.IO;
 using Prisavex.Ralnevio.App;
 using Prisavex.Ralnevio.Data;
@@ -96,7 +94,7 @@ namespace Prisavex.Ralnevio.App.HY
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.userControlSglr1 = new Prisavex.Ralnevio.App.UserControlSglr();
+			this.userControlSglr1 = new Prisavex.Ralnevio.App.HY.UserControlSglr();
 			this.label1 = new System.Windows.Forms.Label();
 			this.buttonTsYes = new System.Windows.Forms.Button();
 			this.buttonTsClear = new System.Windows.Forms.Button();

@@ -1,0 +1,255 @@
+using System;
+using System.Windows.Forms;
+
+namespace Prisavex.Ralnevio.App
+{
+	/// <summary>
+	/// 台帐表格：整行选中，当前行变化时触发 OnSelectRowChanged，按 Delete 键时触发 OnDeleteRow；
+	/// Count 和 Position 是所绑定数据的行数和当前行（无数据时为 -1）。
+	/// </summary>
+	public class TZDataGridBase : DataGrid
+	{
+		/// <summary>
+		/// 高亮显示的行，-1 为没有
+		/// </summary>
+		private int selectedRowIndex = -1;
+
+		public event EventHandler OnDeleteRow;
+		public event EventHandler OnSelectRowChanged;
+
+		public TZDataGridBase()
+		{
+		}
+
+		/// <summary>
+		/// 数据源；DataMember 不是新数据源中的表时先清空它（设计器先写了 DataMember）
+		/// </summary>
+		public new object DataSource
+		{
+			get { return base.DataSource; }
+			set
+			{
+				System.Data.DataSet dataSet = value as System.Data.DataSet;
+				if (value is System.Data.DataViewManager)
+					dataSet = ((System.Data.DataViewManager)value).DataSet;
+				if (dataSet != null && this.DataMember.Length > 0 && !dataSet.Tables.Contains(this.DataMember.Split('.')[0]))
+					base.DataMember = string.Empty;
+				base.DataSource = value;
+				WatchListManager();
+			}
+		}
+
+		/// <summary>
+		/// 监视其重新载入的数据；Mono 的表格在数据整个重新载入（Reset）后不再画出行，要重新绑定
+		/// </summary>
+		private CurrencyManager watchedManager;
+		private bool rebindPending;
+
+		private void WatchListManager()
+		{
+			CurrencyManager cm = currencyManager;
+			if (cm == watchedManager)
+				return;
+			if (watchedManager != null)
+				watchedManager.ItemChanged -= new ItemChangedEventHandler(watchedManager_ItemChanged);
+			watchedManager = cm;
+			if (watchedManager != null)
+				watchedManager.ItemChanged += new ItemChangedEventHandler(watchedManager_ItemChanged);
+		}
+
+		private void watchedManager_ItemChanged(object sender, ItemChangedEventArgs e)
+		{
+			if (e.Index == -1 && !rebindPending && this.IsHandleCreated)
+			{
+				rebindPending = true;
+				this.BeginInvoke(new MethodInvoker(Rebind));
+			}
+		}
+
+		/// <summary>
+		/// 按现在的行重新绑定，当前行不变（有行时总有当前行）
+		/// </summary>
+		private void Rebind()
+		{
+			rebindPending = false;
+			CurrencyManager cm = currencyManager;
+			if (cm == null)
+				return;
+			int current = cm.Position;
+			object dataSource = this.DataSource;
+			string dataMember = this.DataMember;
+			base.SetDataBinding(null, string.Empty);
+			base.SetDataBinding(dataSource, dataMember);
+			if (cm.Count > 0)
+				cm.Position = current < 0 ? 0 : Math.Min(current, cm.Count - 1);
+		}
+
+		public new void SetDataBinding(object dataSource, string dataMember)
+		{
+			base.SetDataBinding(dataSource, dataMember);
+			WatchListManager();
+		}
+
+		protected override void OnBindingContextChanged(EventArgs e)
+		{
+			base.OnBindingContextChanged(e);
+			WatchListManager();
+		}
+
+		public new string DataMember
+		{
+			get { return base.DataMember; }
+			set
+			{
+				base.DataMember = value;
+				WatchListManager();
+			}
+		}
+
+		private CurrencyManager currencyManager
+		{
+			get
+			{
+				if (this.DataSource == null || this.BindingContext == null)
+					return null;
+				return (CurrencyManager)this.BindingContext[this.DataSource, this.DataMember];
+			}
+		}
+
+		/// <summary>
+		/// 所绑定数据的行数
+		/// </summary>
+		public int Count
+		{
+			get
+			{
+				CurrencyManager cm = currencyManager;
+				return cm == null ? 0 : cm.Count;
+			}
+		}
+
+		/// <summary>
+		/// 当前行；没有数据时为 -1。设置时超出末行的值落到末行。
+		/// </summary>
+		public int Position
+		{
+			get
+			{
+				CurrencyManager cm = currencyManager;
+				if (cm == null || cm.Count == 0)
+					return -1;
+				return cm.Position;
+			}
+			set
+			{
+				CurrencyManager cm = currencyManager;
+				if (cm == null)
+					return;
+				if (value >= cm.Count)
+					value = cm.Count - 1;
+				if (value >= 0)
+					cm.Position = value;
+				RefreshSelect();
+			}
+		}
+
+		/// <summary>
+		/// 高亮显示第 value 行（-1 取消高亮）
+		/// </summary>
+		public int SelectedRowIndex
+		{
+			get { return selectedRowIndex; }
+			set
+			{
+				if (selectedRowIndex >= 0 && selectedRowIndex < this.Count)
+					SelectRow(selectedRowIndex, false);
+				selectedRowIndex = value;
+				if (selectedRowIndex >= 0 && selectedRowIndex < this.Count)
+					SelectRow(selectedRowIndex, true);
+			}
+		}
+
+		/// <summary>
+		/// Mono 的表格在数据重新载入后稍后才按新行数建立行；那时还选不了的行在消息处理完后再选
+		/// </summary>
+		private void SelectRow(int row, bool select)
+		{
+			try
+			{
+				if (select)
+					this.Select(row);
+				else
+					this.UnSelect(row);
+			}
+			catch (IndexOutOfRangeException)
+			{
+				if (select && this.IsHandleCreated)
+					this.BeginInvoke(new MethodInvoker(delegate
+					{
+						if (selectedRowIndex == row && row < this.Count)
+							try { this.Select(row); } catch (IndexOutOfRangeException) { }
+					}));
+			}
+		}
+
+		/// <summary>
+		/// 数据重新加载或当前行变化后：高亮当前行并通知 OnSelectRowChanged
+		/// </summary>
+		public void RefreshSelect()
+		{
+			// 数据表整个重新载入后，表格按现在的行重新建立
+			WatchListManager();
+			Rebind();
+			int position = this.Position;
+			if (position >= 0 && this.CurrentRowIndex != position)
+				this.CurrentRowIndex = position;
+			this.SelectedRowIndex = position;
+			if (OnSelectRowChanged != null)
+				OnSelectRowChanged(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// 把第 row 行设为当前行，表格滚动到能看见它
+		/// </summary>
+		public void ScrollToRow(int row)
+		{
+			if (row >= 0 && row < this.Count)
+			{
+				currencyManager.Position = row;
+				RefreshSelect();
+			}
+		}
+
+		protected override void OnCurrentCellChanged(EventArgs e)
+		{
+			base.OnCurrentCellChanged(e);
+			if (this.CurrentRowIndex != selectedRowIndex)
+				RefreshSelect();
+		}
+
+		/// <summary>
+		/// 表格是只读的，得到焦点时不进入编辑；Mono 的表格在还没有（或还没建好）行时进入编辑会越界
+		/// </summary>
+		protected override void OnEnter(EventArgs e)
+		{
+			try
+			{
+				base.OnEnter(e);
+			}
+			catch (IndexOutOfRangeException)
+			{
+			}
+		}
+
+		protected override bool ProcessDialogKey(Keys keyData)
+		{
+			if (keyData == Keys.Delete && this.Count > 0)
+			{
+				if (OnDeleteRow != null)
+					OnDeleteRow(this, EventArgs.Empty);
+				return true;
+			}
+			return base.ProcessDialogKey(keyData);
+		}
+	}
+}
