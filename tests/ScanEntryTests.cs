@@ -1,8 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
+using Prisavex.Ralnevio.App;
+using Prisavex.Ralnevio.App.HY;
+using Prisavex.Ralnevio.Manager.HY;
 using Prisavex.Ralnevio.ScannerBase;
+using ScanSetting = Prisavex.Ralnevio.ScannerBase.ScanSetting;
 using Xunit;
 
 namespace Prisavex.Ralnevio.Tests
@@ -98,18 +104,6 @@ namespace Prisavex.Ralnevio.Tests
         }
 
         [Fact]
-        public void CopyIsRecognisedButMarked()
-        {
-            AddSheet("a", "FPHM=00000001\nFYJ=1\n");
-
-            FpInfo fp = Assert.Single(Scan(Item("1")));
-
-            Assert.True(fp.isFyj);
-            Assert.Equal("00000001", fp.Fphm);
-            Assert.Equal(Scanner.GetOcrErrorMessage(17), fp.ErrorMessage);
-        }
-
-        [Fact]
         public void WenTongEngineScansWithItsSettingsFileAndKeepsItPerScanner()
         {
             AddSheet("a", "FPHM=00000003\n");
@@ -122,6 +116,126 @@ namespace Prisavex.Ralnevio.Tests
             Assert.Equal(faint.ScanImageBright, WTScanSetting.GetCurrentScan(WenTongScannerType.Twain).ScanImageBright);
             Assert.Equal(0, WTScanSetting.GetCurrentScan(WenTongScannerType.Epson).ScanImageBright);
             Scanner.ScannerTernimate();
+        }
+    
+        /// <summary>
+        /// The fields of a sheet the checks pass for account (KPRQ five days ago), with changes.
+        /// </summary>
+        private static string Fields(LedgerData data, params string[] changes)
+        {
+            Dictionary<string, string> fields = new Dictionary<string, string>();
+            fields["FPDM"] = "3100262130";
+            fields["FPHM"] = "00451207";
+            fields["KPRQ"] = DateTime.Today.AddDays(-5).ToString("yyMMdd");
+            fields["JE"] = "12500.00";
+            fields["SE"] = "1625.00";
+            fields["GFSBH"] = data.Account.Nsrsbm;
+            fields["XFSBH"] = "320102987654321";
+            fields["MW1"] = "0324<6*+81-/9>>42017*3<+564";
+            fields["MW2"] = "-/75+*<1093>>46*28-01+7/530";
+            fields["MW3"] = "8>1<9+-*3/06274>>5<+198*03+";
+            fields["MW4"] = "*5/0+-38<7>1962<4/+*08-71>6";
+            foreach (string change in changes)
+                fields[change.Substring(0, change.IndexOf('='))] = change.Substring(change.IndexOf('=') + 1);
+            string text = "";
+            foreach (KeyValuePair<string, string> field in fields)
+                text += field.Key + "=" + field.Value + "\n";
+            return text;
+        }
+
+        /// <summary>
+        /// The user's part in the scan dialog: scan, then OK; the dialog is cancelled when OK does
+        /// not close it.
+        /// </summary>
+        private static Action<Form> ScanThenOk()
+        {
+            return delegate(Form form)
+            {
+                FormTssm formTssm = (FormTssm)form;
+                formTssm.buttontsSm.PerformClick();
+                formTssm.buttonTsYes.PerformClick();
+                if (formTssm.DialogResult != DialogResult.OK)
+                    formTssm.buttonTsCancel.PerformClick();
+            };
+        }
+
+        [Fact]
+        public void ScannedInvoiceIsSavedAndShownAsNotYetSent()
+        {
+            LedgerData data = new LedgerData(TestLayout.Manager(), "3200000601");
+            AddSheet("a", Fields(data));
+            FormTssm formTssm = new FormTssm();
+            using (new Dialogs(ScanThenOk()))
+                Assert.Equal(DialogResult.OK, formTssm.ShowDialog());
+
+            Assert.Equal("00451207", formTssm.userControlSglr1.FPHM);
+            Assert.Equal(12500m, formTssm.userControlSglr1.JE);
+            Assert.Equal(DateTime.Today.AddDays(-5), formTssm.userControlSglr1.KPRQ);
+            Assert.NotNull(formTssm.pictureBox1.Image);
+            string picture = formTssm.userControlSglr1.DataRow["TPWJM"] as string;
+            Assert.True(File.Exists(Path.Combine(data.Account.PictureDirectory, picture)));
+            InvoiceData.Instance.InsertSMLR(formTssm.userControlSglr1.DataRow);
+
+            using (UserControlTZWFS wfs = new UserControlTZWFS())
+            using (Dialogs.Host(wfs))
+            {
+                wfs.RefreshData();
+                TZDataGridBase grid = Dialogs.Find<TZDataGridBase>(wfs);
+                DataRowView row = (DataRowView)grid.BindingContext[grid.DataSource, grid.DataMember].Current;
+                Assert.Equal(1, grid.BindingContext[grid.DataSource, grid.DataMember].Count);
+                Assert.Equal("00451207", row["FPHM"]);
+                Assert.Equal("00", row["RZZT"]);
+                Assert.Equal(picture, row["TPWJM"]);
+                Assert.Equal("0324<6*+81-/9>>42017*3<+564-/75+*<1093>>46*28-01+7/5308>1<9+-*3/06274>>5<+198*03+*5/0+-38<7>1962<4/+*08-71>6", row["MW"]);
+            }
+        }
+
+        [Fact]
+        public void WrongFieldIsMarkedAndTheInvoiceIsNotSaved()
+        {
+            LedgerData data = new LedgerData(TestLayout.Manager(), "3200000602");
+            AddSheet("a", Fields(data, "FPHM=0045127"));
+            FormTssm formTssm = new FormTssm();
+            Dialogs dialogs = new Dialogs(ScanThenOk(), Dialogs.Answer(DialogResult.OK));
+            using (dialogs)
+                Assert.Equal(DialogResult.Cancel, formTssm.ShowDialog());
+
+            ErrorProvider marks = (ErrorProvider)typeof(UserControlSglr).GetField("errorProvider", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(formTssm.userControlSglr1);
+            Assert.Equal("发票号码有误！", marks.GetError(formTssm.userControlSglr1.textBoxFphm));
+            Assert.Equal("", marks.GetError(formTssm.userControlSglr1.textBoxFpdm));
+            Assert.Contains("发票号码有误！", dialogs.Texts[1]);
+        }
+
+        [Fact]
+        public void ChecksNameEachWrongField()
+        {
+            LedgerData data = new LedgerData(TestLayout.Manager(), "3200000603");
+            AddSheet("a", Fields(data, "FPDM=310026213", "FPHM=004512070", "GFSBH=31010112345", "XFSBH=32010298765432A-",
+                "SE=13000.00", "KPRQ=" + DateTime.Today.AddDays(3).ToString("yyMMdd"), "MW2=-/75+*<1093>>46*28-01+7/5X0"));
+            FormTssm formTssm = new FormTssm();
+            Dialogs dialogs = new Dialogs(ScanThenOk(), Dialogs.Answer(DialogResult.OK));
+            using (dialogs)
+                formTssm.ShowDialog();
+
+            foreach (string error in new string[] { "发票代码有误！", "发票号码有误！", "购方识别号有误！", "销方识别号有误！", "税额有误！", "开票日期晚于录入日期！", "密文有误！" })
+                Assert.Contains(error, dialogs.Texts[1]);
+            Assert.DoesNotContain("金额有误！", dialogs.Texts[1]);
+        }
+
+        [Fact]
+        public void CopyKeepsItsPictureButNotItsFieldsWhenCopiesAreNotAccepted()
+        {
+            LedgerData data = new LedgerData(TestLayout.Manager(), "3200000604");
+            AddSheet("a", Fields(data, "FYJ=1"));
+            FormTssm formTssm = new FormTssm();
+            using (new Dialogs(delegate(Form form) { ((FormTssm)form).buttontsSm.PerformClick(); form.Close(); }))
+                formTssm.ShowDialog();
+
+            Assert.False(TestLayout.Manager().LocalSetting.AcceptFYJ);
+            Assert.True(formTssm.myFaPiao.isFyj);
+            Assert.Equal("", formTssm.userControlSglr1.FPHM);
+            Assert.Equal("", formTssm.userControlSglr1.XFSBH);
+            Assert.True(File.Exists(formTssm.myFaPiao.FileName));
         }
     }
 }

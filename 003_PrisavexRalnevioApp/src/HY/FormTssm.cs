@@ -563,6 +563,7 @@ namespace Prisavex.Ralnevio.App.HY
 			DateTime fpRq=new DateTime(2000,1,1);
 
 			userControlSglr1.textBoxXfsbh.Text=myFaPiao.Xfnsrsbm;
+			userControlSglr1.textBoxGfsbh.Text=myFaPiao.Gfnsrsbm;
 			userControlSglr1.textBoxFpdm.Text=myFaPiao.Fpdm;
 			userControlSglr1.textBoxFphm.Text=myFaPiao.Fphm;
 			// Both amounts share one try block, so if Je fails to parse, Se is left unchanged as
