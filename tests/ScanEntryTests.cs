@@ -117,7 +117,7 @@ namespace Prisavex.Ralnevio.Tests
             Assert.Equal(0, WTScanSetting.GetCurrentScan(WenTongScannerType.Epson).ScanImageBright);
             Scanner.ScannerTernimate();
         }
-    
+
         /// <summary>
         /// The fields of a sheet the checks pass for account (KPRQ five days ago), with changes.
         /// </summary>
