@@ -1,46 +1,328 @@
 using System;
+using System.Collections;
+using System.Data;
 using System.Windows.Forms;
+using Prisavex.Ralnevio.Manager;
+using Prisavex.Ralnevio.Manager.HY;
 
 namespace Prisavex.Ralnevio.MainFrame
 {
     /// <summary>
-    /// 主窗口
+    /// 主窗口：承载标准版的 UserControlPrisavex 或 HY 版的 UserControlHyrz，菜单和工具栏调用它的功能
     /// </summary>
     public class FormMain : System.Windows.Forms.Form
     {
         private System.Windows.Forms.MainMenu mainMenu;
-        private System.Windows.Forms.MenuItem menuItemSystem;
-        private System.Windows.Forms.MenuItem menuItemExit;
+        private System.Windows.Forms.ToolBar toolBar;
         private System.Windows.Forms.StatusBar statusBar;
+        private System.Windows.Forms.MenuItem menuItemEdit;
+        private System.Windows.Forms.MenuItem menuItemDelete;
+        private System.Windows.Forms.ToolBarButton toolBarButtonEdit;
+        private System.Windows.Forms.ToolBarButton toolBarButtonDelete;
+        private System.Windows.Forms.ToolBarButton toolBarButtonQuery;
+        private readonly Hashtable toolBarActions = new Hashtable();
+
+        /// <summary>
+        /// UserControlPrisavex or UserControlHyrz: both offer the same public actions.
+        /// </summary>
+        private readonly dynamic view;
+
+        /// <summary>
+        /// 退出的原因，Main 据此决定是否重新打开主窗口
+        /// </summary>
+        public RalnevioStartMode StartMode = RalnevioStartMode.Close;
+
         public FormMain()
         {
             InitializeComponent();
+            Control control;
+            if (manager.VersionType == VersionType.HY_MAC_INVOICE)
+                control = new UserControlHyrz();
+            else
+                control = new UserControlPrisavex();
+            control.Dock = DockStyle.Fill;
+            this.Controls.Add(control);
+            control.BringToFront();
+            view = control;
+            view.LoadAccounts();
+            view.OnSaoMiaoLuRu += new EventHandler(this.view_OnSaoMiaoLuRu);
+            view.OnFaSongShuJu += new EventHandler(this.view_OnFaSongShuJu);
+            view.OnShouQuHuiZhi += new EventHandler(this.view_OnShouQuHuiZhi);
+            view.OnQinDanDaYin += new EventHandler(this.view_OnQinDanDaYin);
+            view.OnUIUpdate += new EventHandler(this.view_OnUIUpdate);
+            UpdateUI();
+        }
+
+        private Manager.Manager manager
+        {
+            get { return Manager.Manager.GetManagerInstance(); }
+        }
+
+        private MenuItem Item(string text, EventHandler click)
+        {
+            MenuItem item = new MenuItem(text);
+            if (click != null)
+                item.Click += click;
+            return item;
         }
 
         private void InitializeComponent()
         {
             this.mainMenu = new System.Windows.Forms.MainMenu();
-            this.menuItemSystem = new System.Windows.Forms.MenuItem();
-            this.menuItemExit = new System.Windows.Forms.MenuItem();
+            this.toolBar = new System.Windows.Forms.ToolBar();
             this.statusBar = new System.Windows.Forms.StatusBar();
+            this.menuItemEdit = Item("修改(&E)", new EventHandler(this.menuItemEdit_Click));
+            this.menuItemDelete = Item("删除(&D)", new EventHandler(this.menuItemDelete_Click));
             this.SuspendLayout();
-            this.mainMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] { this.menuItemSystem });
-            this.menuItemSystem.Text = "系统(&S)";
-            this.menuItemSystem.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] { this.menuItemExit });
-            this.menuItemExit.Text = "退出(&X)";
-            this.menuItemExit.Click += new System.EventHandler(this.menuItemExit_Click);
+
+            this.mainMenu.MenuItems.AddRange(new MenuItem[] {
+                new MenuItem("系统(&S)", new MenuItem[] {
+                    Item("退出(&X)", new EventHandler(this.menuItemExit_Click)) }),
+                new MenuItem("帐户(&A)", new MenuItem[] {
+                    Item("新建帐户组(&G)...", new EventHandler(this.menuItemNewGroup_Click)),
+                    Item("删除帐户组", new EventHandler(this.menuItemDeleteGroup_Click)),
+                    Item("-", null),
+                    Item("新建帐户(&N)...", new EventHandler(this.menuItemNewAccount_Click)),
+                    Item("删除帐户", new EventHandler(this.menuItemDeleteAccount_Click)),
+                    Item("重命名(&M)", new EventHandler(this.menuItemRename_Click)),
+                    Item("-", null),
+                    Item("解锁帐户(&U)...", new EventHandler(this.menuItemUnlock_Click)),
+                    Item("锁定帐户(&L)", new EventHandler(this.menuItemLock_Click)) }),
+                new MenuItem("发票(&F)", new MenuItem[] {
+                    this.menuItemEdit,
+                    this.menuItemDelete,
+                    Item("台帐查询(&Q)...", new EventHandler(this.menuItemQuery_Click)),
+                    Item("刷新(&R)", new EventHandler(this.menuItemRefresh_Click)) }),
+                new MenuItem("查看(&V)", new MenuItem[] {
+                    Item("发票台账", new EventHandler(this.menuItemViewFPTZ_Click)),
+                    Item("收件箱", new EventHandler(this.menuItemViewSJX_Click)),
+                    Item("已发件", new EventHandler(this.menuItemViewYFJ_Click)),
+                    Item("-", null),
+                    Item("认证未通过", new EventHandler(this.menuItemViewRZWTG_Click)),
+                    Item("未收到回执", new EventHandler(this.menuItemViewWSHZ_Click)),
+                    Item("处理异常", new EventHandler(this.menuItemViewCLYC_Click)) }),
+                new MenuItem("向导(&W)", new MenuItem[] {
+                    Item("扫描录入", new EventHandler(this.view_OnSaoMiaoLuRu)),
+                    Item("发送数据", new EventHandler(this.view_OnFaSongShuJu)),
+                    Item("收取回执", new EventHandler(this.view_OnShouQuHuiZhi)),
+                    Item("清单打印", new EventHandler(this.view_OnQinDanDaYin)) }) });
+
+            this.toolBar.Appearance = System.Windows.Forms.ToolBarAppearance.Flat;
+            this.toolBar.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.toolBar_ButtonClick);
+            this.toolBar.ShowToolTips = true;
+            this.toolBar.TextAlign = System.Windows.Forms.ToolBarTextAlign.Right;
+            AddToolBarButton("扫描录入", new EventHandler(this.view_OnSaoMiaoLuRu));
+            AddToolBarButton("发送数据", new EventHandler(this.view_OnFaSongShuJu));
+            AddToolBarButton("收取回执", new EventHandler(this.view_OnShouQuHuiZhi));
+            AddToolBarButton("清单打印", new EventHandler(this.view_OnQinDanDaYin));
+            this.toolBar.Buttons.Add(new ToolBarButton() { Style = ToolBarButtonStyle.Separator });
+            this.toolBarButtonEdit = AddToolBarButton("修改", new EventHandler(this.menuItemEdit_Click));
+            this.toolBarButtonDelete = AddToolBarButton("删除", new EventHandler(this.menuItemDelete_Click));
+            this.toolBarButtonQuery = AddToolBarButton("查询", new EventHandler(this.menuItemQuery_Click));
+            AddToolBarButton("刷新", new EventHandler(this.menuItemRefresh_Click));
+
             this.statusBar.Text = "就绪";
-            this.ClientSize = new System.Drawing.Size(900, 640);
+            this.ClientSize = new System.Drawing.Size(1000, 680);
+            this.Controls.Add(this.toolBar);
             this.Controls.Add(this.statusBar);
             this.Menu = this.mainMenu;
+            this.Name = "FormMain";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "增值税专用发票认证";
             this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+
+        private ToolBarButton AddToolBarButton(string text, EventHandler action)
+        {
+            ToolBarButton button = new ToolBarButton(text);
+            this.toolBar.Buttons.Add(button);
+            toolBarActions[button] = action;
+            return button;
+        }
+
+        private void toolBar_ButtonClick(object sender, ToolBarButtonClickEventArgs e)
+        {
+            EventHandler action = toolBarActions[e.Button] as EventHandler;
+            if (action != null)
+                action(sender, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Edit, delete and query as the view allows them for the selected node.
+        /// </summary>
+        private void UpdateUI()
+        {
+            menuItemEdit.Enabled = toolBarButtonEdit.Enabled = view.AllowEdit;
+            menuItemDelete.Enabled = toolBarButtonDelete.Enabled = view.AllowDelete;
+            toolBarButtonQuery.Enabled = view.AllowQuery;
+            Account account = manager.CurrentAccount;
+            statusBar.Text = account == null ? "就绪" : "当前帐户：" + account.Dzbszhh + "  " + account.NSRMC;
+            view.RefreshWizard();
+        }
+
+        private void view_OnUIUpdate(object sender, EventArgs e)
+        {
+            UpdateUI();
         }
 
         private void menuItemExit_Click(object sender, EventArgs e)
         {
             Close();
+        }
+
+        private void menuItemEdit_Click(object sender, EventArgs e)
+        {
+            view.Edit();
+        }
+
+        private void menuItemDelete_Click(object sender, EventArgs e)
+        {
+            view.Delete();
+        }
+
+        private void menuItemQuery_Click(object sender, EventArgs e)
+        {
+            if (CurrentAccountUnlocked())
+                view.TaiZhangChaXun();
+        }
+
+        private void menuItemRefresh_Click(object sender, EventArgs e)
+        {
+            view.RefreshData();
+        }
+
+        private void menuItemViewFPTZ_Click(object sender, EventArgs e)
+        {
+            view.ViewFPTZ();
+        }
+
+        private void menuItemViewSJX_Click(object sender, EventArgs e)
+        {
+            view.ViewSJX();
+        }
+
+        private void menuItemViewYFJ_Click(object sender, EventArgs e)
+        {
+            view.ViewYFJ();
+        }
+
+        private void menuItemViewRZWTG_Click(object sender, EventArgs e)
+        {
+            view.ViewRZWTG();
+        }
+
+        private void menuItemViewWSHZ_Click(object sender, EventArgs e)
+        {
+            view.ViewWSHZ();
+        }
+
+        private void menuItemViewCLYC_Click(object sender, EventArgs e)
+        {
+            view.ViewCLYC();
+        }
+
+        /// <summary>
+        /// The jobs on an account need it selected and, when it is protected, unlocked.
+        /// </summary>
+        private bool CurrentAccountUnlocked()
+        {
+            Account account = manager.CurrentAccount;
+            if (account == null)
+            {
+                MessageBox.Show(this, "请先选择一个帐户。", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return false;
+            }
+            return view.UnLockAccount(account);
+        }
+
+        private void menuItemUnlock_Click(object sender, EventArgs e)
+        {
+            if (CurrentAccountUnlocked())
+                view.ViewFPTZ();
+        }
+
+        private void menuItemLock_Click(object sender, EventArgs e)
+        {
+            view.RefreshImage();
+        }
+
+        private void menuItemRename_Click(object sender, EventArgs e)
+        {
+            view.ReName();
+        }
+
+        private void menuItemNewGroup_Click(object sender, EventArgs e)
+        {
+            using (FormNewAccount form = new FormNewAccount(null))
+            {
+                if (form.ShowDialog(this) != DialogResult.OK)
+                    return;
+                view.NewGroup(form.NewGroup());
+            }
+        }
+
+        private void menuItemDeleteGroup_Click(object sender, EventArgs e)
+        {
+            Group group = manager.CurrentGroup;
+            TreeNode groupNode = view.GroupNode;
+            if (group == null || groupNode == null)
+                return;
+            if (manager.IsDefaultGroup(group.GroupName) || group.Accounts.Count > 0)
+            {
+                MessageBox.Show(this, "只能删除没有帐户的帐户组，默认组不能删除。", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+            if (MessageBox.Show(this, "确实要删除帐户组“" + group.GroupCaption + "”吗？", Application.ProductName,
+                MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+                return;
+            DataRow row = manager.DataSetManager.DataTableGroup.GetGroupRow(group.GroupName);
+            if (row != null)
+            {
+                row.Delete();
+                new InvoiceData().UpdateGroupSet();
+                manager.DataSetManager.DataTableGroup.AcceptChanges();
+            }
+            manager.Groups.Remove(group);
+            view.DeleteGroup(groupNode);
+            view.RefreshGroupList();
+        }
+
+        private void menuItemNewAccount_Click(object sender, EventArgs e)
+        {
+            Group group = manager.CurrentGroup ?? (Group)manager.Groups[0];
+            using (FormNewAccount form = new FormNewAccount(group))
+            {
+                if (form.ShowDialog(this) != DialogResult.OK)
+                    return;
+                Account account = form.NewAccount();
+                // The HY view adds the account to its tree on the Manager's OnNewAccount.
+                if (view is UserControlPrisavex)
+                    view.NewAccount(account, true);
+            }
+        }
+
+        private void menuItemDeleteAccount_Click(object sender, EventArgs e)
+        {
+            Account account = manager.CurrentAccount;
+            if (account != null)
+                view.DeleteAccount(account.Nsrsbm);
+        }
+
+        private void view_OnSaoMiaoLuRu(object sender, EventArgs e)
+        {
+        }
+
+        private void view_OnFaSongShuJu(object sender, EventArgs e)
+        {
+        }
+
+        private void view_OnShouQuHuiZhi(object sender, EventArgs e)
+        {
+        }
+
+        private void view_OnQinDanDaYin(object sender, EventArgs e)
+        {
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 using TeamEngine.Messenger;
+using Prisavex.Ralnevio.Manager;
 using Prisavex.Ralnevio.Manager.HY;
 using Prisavex.Ralnevio.Proxy;
 using Prisavex.Ralnevio.UIControl;
@@ -410,8 +411,8 @@ namespace Prisavex.Ralnevio.MainFrame
 						{	
 							Prisavex.Ralnevio.App.UserControlFptz frame = (Prisavex.Ralnevio.App.UserControlFptz)c;
 							UserControl tempControl = frame.GetCurrentControl(); 
-							if(tempControl is Prisavex.Ralnevio.App.UserControlTZCX)
-								return ((Prisavex.Ralnevio.App.UserControlTZCX)tempControl).PrintControlList;
+							if(tempControl is Prisavex.Ralnevio.App.HY.UserControlTZCX)
+								return ((Prisavex.Ralnevio.App.HY.UserControlTZCX)tempControl).PrintControlList;
 							else if(tempControl != null)
 							{
 								for( int j = 0; j < tempControl.Controls.Count; ++ j)
@@ -430,8 +431,8 @@ namespace Prisavex.Ralnevio.MainFrame
 				}
 				else
 				{
-					if(obj is Prisavex.Ralnevio.App.UserControlTZCX)
-						return ((Prisavex.Ralnevio.App.UserControlTZCX)obj).PrintControlList;
+					if(obj is Prisavex.Ralnevio.App.HY.UserControlTZCX)
+						return ((Prisavex.Ralnevio.App.HY.UserControlTZCX)obj).PrintControlList;
 					else if(obj is UserControl)
 					{
 						for( int j = 0; j < obj.Controls.Count; ++ j)
@@ -601,11 +602,11 @@ namespace Prisavex.Ralnevio.MainFrame
 
 		#region 管理器
 
-		private Prisavex.Ralnevio.Manager.HY.Manager hyManager
+		private Prisavex.Ralnevio.Manager.Manager hyManager
 		{
 			get
 			{
-				return Prisavex.Ralnevio.Manager.HY.Manager.GetManagerInstance();
+				return Prisavex.Ralnevio.Manager.Manager.GetManagerInstance();
 			}
 		}
 
@@ -811,7 +812,7 @@ namespace Prisavex.Ralnevio.MainFrame
 			if(!sender.Equals(accountTree))
 				accountTree.SelectGroupNode(hyManager.CurrentGroup,hyManager.CurrentAccount);
 			if(!sender.Equals(userControlGroup))
-				userControlGroup.Group = (Prisavex.Ralnevio.Manager.Group)Prisavex.Ralnevio.Manager.Manager.GetManagerInstance().CurrentGroup;
+				userControlGroup.Group = (Prisavex.Ralnevio.Manager.HY.Group)Prisavex.Ralnevio.Manager.Manager.GetManagerInstance().CurrentGroup;
 			
 			// When running as proxy, each group change is written to the business log with the
 			// group caption and number.

@@ -4,9 +4,11 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Prisavex.Ralnevio.Manager;
+using Prisavex.Ralnevio.Manager.HY;
 using Prisavex.Ralnevio.UIControl;
 using Prisavex.Ralnevio.Proxy;
 using Prisavex.Ralnevio.App;
+using Prisavex.Ralnevio.App.HY;
 using Prisavex.Ralnevio.Util;
 using TeamEngine.Messenger;
 

@@ -15,6 +15,11 @@ namespace Prisavex.Ralnevio.Manager
         public string Dzbszhh;
 
         /// <summary>
+        /// 帐户名称 (ZHXX.ZHMC)
+        /// </summary>
+        public string AccountName;
+
+        /// <summary>
         /// 纳税人识别号
         /// </summary>
         public string Nsrsbm;
@@ -40,6 +45,11 @@ namespace Prisavex.Ralnevio.Manager
         public bool UsePasswordProtect;
 
         /// <summary>
+        /// 帐户保护密码 (ZHXX.SYMM)
+        /// </summary>
+        public string SYMM;
+
+        /// <summary>
         /// 特殊修改：本月认证未通过的发票可以修改后再认证
         /// </summary>
         public bool TSXG;
@@ -63,6 +73,8 @@ namespace Prisavex.Ralnevio.Manager
         public Account(DataRow row)
         {
             Dzbszhh = row[DataTableAccount.ColumnZH] as string;
+            AccountName = row[DataTableAccount.ColumnZHMC] as string;
+            SYMM = row[DataTableAccount.ColumnSYMM] as string;
             Nsrsbm = row[DataTableAccount.ColumnNSRSBH] as string;
             NSRMC = row[DataTableAccount.ColumnNSRMC] as string;
             SWJGDM = row[DataTableAccount.ColumnSWJGDM] as string;

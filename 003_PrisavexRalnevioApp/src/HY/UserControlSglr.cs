@@ -744,7 +744,7 @@ namespace Prisavex.Ralnevio.App.HY
 				if(dataRow==null)
 					dataRow = this.DataTableSMLR.NewRow();
 				
-				dataRow["ZHH"]= Prisavex.Ralnevio.Manager.Manager.GetManagerInstance().CurrentAccount.Dzbszhh;
+				dataRow["ZHH"]= Prisavex.Ralnevio.Manager.Manager.GetManagerInstance().CurrentAccount?.Dzbszhh;
 				dataRow["GFSBH"] = GFSBH;
 				dataRow["XFSBH"] = XFSBH;
 				

@@ -121,6 +121,92 @@ namespace Prisavex.Ralnevio.Manager.HY
         }
 
         /// <summary>
+        /// Creates the account, then adds it to group zhz (ZHZ_CY) and authorises operator czy on
+        /// it (CZY_SQ). Both links are keyed by newRow["ZH"].
+        /// </summary>
+        public void NewProxyAccount(DataRow newRow, string zhz, string czy)
+        {
+            // The account row is inserted first so the two link rows that follow refer to an
+            // existing account. Each insert runs on its own, so a failure in a later step leaves
+            // the earlier rows in place.
+            NewAccount(newRow);
+            DataBase dataBase = DataBaseFactory.CreateDataBase();
+            string[] columns = new string[]{
+                                               "ZBH", "ZH"
+                                           };
+            string sqlString = GetInsertCommandString("ZHZ_CY", columns, dataBase.ParameterToken);
+            DBCommandWrapper commandWrapper = dataBase.GetSqlStringCommandWrapper(sqlString);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "ZBH", DbType.String, zhz);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "ZH", DbType.String, newRow["ZH"]);
+            dataBase.ExecuteNonQuery(commandWrapper);
+            string[] columns2 = new string[]{
+                                                "BH", "ZH"
+                                            };
+            sqlString = GetInsertCommandString("CZY_SQ", columns2, dataBase.ParameterToken);
+            commandWrapper = dataBase.GetSqlStringCommandWrapper(sqlString);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "BH", DbType.String, czy);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "ZH", DbType.String, newRow["ZH"]);
+            dataBase.ExecuteNonQuery(commandWrapper);
+        }
+
+        /// <summary>
+        /// Updates the settings columns of ZHXX for the row whose ZH matches. ZH itself is only
+        /// used in the WHERE clause and is never changed here.
+        /// </summary>
+        public void UpdateAccount(DataRow dataRow)
+        {
+            DataBase dataBase = DataBaseFactory.CreateDataBase();
+            string[] columns = new string[]{
+                                               "ZHMC",
+                                               "WJCABZ",
+                                               "BCMMBZ",
+                                               "ZNJYTSBZ",
+                                               "ZDSQHZBZ",
+                                               "SQHZJG",
+                                               "QJYTSBZ",
+                                               "HFSL",
+                                               "MMBHBZ",
+                                               "YXGLFS",
+                                               "RQGZJYTSBZ",
+                                               "RQGZJGTS",
+                                               "RQJYZMTSBZ",
+                                               "HMDZJYTSBZ",
+                                               "RQDZJYTSBZ1",
+                                               "RQDZJYTSBZ2",
+                                               "FLD1",
+                                               "SYMM",
+                                               "FLD4"
+                                           };
+            string[] conditions = new string[] { "ZH" };
+            string updateString = GetUpdateCommandString("ZHXX", columns, conditions, dataBase.ParameterToken);
+            DBCommandWrapper commandWrapper = dataBase.GetSqlStringCommandWrapper(updateString);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "ZHMC", DbType.String, dataRow["ZHMC"]);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "WJCABZ", DbType.String, dataRow["WJCABZ"]);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "BCMMBZ", DbType.String, dataRow["BCMMBZ"]);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "ZNJYTSBZ", DbType.String, dataRow["ZNJYTSBZ"]);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "ZDSQHZBZ", DbType.String, dataRow["ZDSQHZBZ"]);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "SQHZJG", DbType.Int32, dataRow["SQHZJG"]);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "QJYTSBZ", DbType.String, dataRow["QJYTSBZ"]);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "HFSL", DbType.String, dataRow["HFSL"]);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "MMBHBZ", DbType.String, dataRow["MMBHBZ"]);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "YXGLFS", DbType.String, dataRow["YXGLFS"]);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "RQGZJYTSBZ", DbType.String, dataRow["RQGZJYTSBZ"]);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "RQGZJGTS", DbType.Int32, dataRow["RQGZJGTS"]);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "RQJYZMTSBZ", DbType.String, dataRow["RQJYZMTSBZ"]);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "HMDZJYTSBZ", DbType.String, dataRow["HMDZJYTSBZ"]);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "RQDZJYTSBZ1", DbType.String, dataRow["RQDZJYTSBZ1"]);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "RQDZJYTSBZ2", DbType.String, dataRow["RQDZJYTSBZ2"]);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "FLD1", DbType.String, dataRow["FLD1"]);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "SYMM", DbType.String, dataRow["SYMM"]);
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "FLD4", DbType.String, dataRow["FLD4"]);
+            // The condition parameter is added after all SET parameters. This follows the
+            // columns-then-conditions order passed to GetUpdateCommandString.
+            commandWrapper.AddInParameter(dataBase.ParameterToken + "ZH", DbType.String, dataRow["ZH"]);
+
+            dataBase.ExecuteNonQuery(commandWrapper);
+        }
+
+        /// <summary>
         /// 加载表ZHZ
         /// </summary>
         public void LoadZHZ(DataSet dataSet, string tableName)

@@ -1,0 +1,116 @@
+using System.Data;
+using System.Windows.Forms;
+using Prisavex.Ralnevio.Manager;
+using Prisavex.Ralnevio.Manager.HY;
+using Prisavex.Ralnevio.UIControl;
+using Xunit;
+
+namespace Prisavex.Ralnevio.Tests
+{
+    /// <summary>
+    /// Part 006: the account tree and the account password, on accounts made through the window's
+    /// new-account dialog code.
+    /// </summary>
+    public class MainWindowTests
+    {
+        private readonly Manager.Manager manager = TestLayout.Manager();
+
+        private Account NewAccount(string zh, Group group)
+        {
+            using (MainFrame.FormNewAccount form = new MainFrame.FormNewAccount(group))
+            {
+                ((TextBox)form.Controls["textBoxZH"]).Text = zh;
+                ((TextBox)form.Controls["textBoxNSRSBH"]).Text = "91" + zh;
+                ((TextBox)form.Controls["textBoxName"]).Text = "公司" + zh;
+                return form.NewAccount();
+            }
+        }
+
+        private static TreeViewPrisavexAccountList LoadedTree(Manager.Manager manager)
+        {
+            TreeViewPrisavexAccountList tree = new TreeViewPrisavexAccountList();
+            foreach (Group group in manager.Groups)
+                tree.LoadGroups(group);
+            return tree;
+        }
+
+        private static TreeNode FindAccountNode(TreeViewPrisavexAccountList tree, string zh)
+        {
+            foreach (TreeNode groupNode in tree.Nodes)
+                foreach (TreeNode accountNode in groupNode.Nodes)
+                    if (((Account)accountNode.Tag).Dzbszhh == zh)
+                        return accountNode;
+            return null;
+        }
+
+        [Fact]
+        public void TreeShowsGroupsAndAccountsWithTheirBoxes()
+        {
+            Group group = (Group)manager.Groups[0];
+            NewAccount("T001", group);
+            using (TreeViewPrisavexAccountList tree = LoadedTree(manager))
+            {
+                TreeNode node = FindAccountNode(tree, "T001");
+                Assert.NotNull(node);
+                Assert.Equal("公司T001", node.Text);
+                Assert.Equal(4, node.Nodes.Count);
+                tree.SelectedNode = node.Nodes[1];
+                Assert.Equal(NodeType.SJX, tree.GetNodeType(tree.SelectedNode));
+                Assert.Equal("T001", tree.GetCurrentAccount().Dzbszhh);
+                Assert.Same(group, tree.GetCurrentGroup());
+            }
+        }
+
+        [Fact]
+        public void RenamedAccountAndGroupAreStored()
+        {
+            Group group = (Group)manager.Groups[0];
+            NewAccount("T002", group);
+            using (TreeViewPrisavexAccountList tree = LoadedTree(manager))
+            {
+                tree.SelectedNode = FindAccountNode(tree, "T002");
+                tree.RenameAccount("新名称");
+                tree.RenameGroup("改名的组");
+            }
+            DataSet stored = new DataSet();
+            DataBase db = DataBaseFactory.CreateDataBase();
+            db.LoadDataSet(db.GetSqlStringCommandWrapper("SELECT ZHMC FROM ZHXX WHERE ZH='T002'"), stored, "ZHXX");
+            Assert.Equal("新名称", stored.Tables["ZHXX"].Rows[0]["ZHMC"]);
+            Group read = new Group();
+            read.GroupName = group.GroupName;
+            read.Deserialize();
+            Assert.Equal("改名的组", read.GroupCaption);
+        }
+
+        [Fact]
+        public void DeletedAccountLeavesTheTreeAndTheTables()
+        {
+            Group group = (Group)manager.Groups[0];
+            NewAccount("T003", group);
+            using (TreeViewPrisavexAccountList tree = LoadedTree(manager))
+            {
+                tree.SelectedNode = FindAccountNode(tree, "T003");
+                using (new DialogAnswer("Yes", null))
+                    tree.DeleteAccount();
+                Assert.Null(FindAccountNode(tree, "T003"));
+            }
+            Assert.False(manager.AccountHashtable.ContainsKey("T003"));
+            Assert.Null(manager.DataSetManager.DataTableAccount.GetAccountRow("T003"));
+            DataBase db = DataBaseFactory.CreateDataBase();
+            Assert.Equal(0, System.Convert.ToInt32(db.ExecuteScalar(db.GetSqlStringCommandWrapper("SELECT COUNT(*) FROM ZHZ_CY WHERE ZH='T003'"))));
+        }
+
+        [Fact]
+        public void LockedAccountOpensOnlyWithItsPassword()
+        {
+            Account account = new Account();
+            account.Dzbszhh = "T004";
+            account.UsePasswordProtect = true;
+            account.SYMM = "secret";
+            using (new DialogAnswer("取消", null))
+                Assert.False(FormAccountPassword.ValidateUser(account, null));
+            using (new DialogAnswer("确定", "secret"))
+                Assert.True(FormAccountPassword.ValidateUser(account, null));
+        }
+    }
+}
