@@ -533,9 +533,9 @@ namespace  Prisavex.Ralnevio.DBBackup
 					{
 						//从帐户目录中取得要备份的文件夹列表
 						string[] allDirs=Directory.GetDirectories(Manager.Manager.GetManagerInstance().DataDirectory);							
-						// The array is sized for every folder but one, the pictures folder. The
-						// loop stops once all slots are filled.
-						string[] zipDirs=new string[allDirs.Length-1]; //去掉Pictures文件夹中的文件
+						// The array is sized for every folder but the pictures folder, if there is one.
+						// The loop stops once all slots are filled.
+						string[] zipDirs=new string[allDirs.Length-Array.FindAll(allDirs,d=>Path.GetFileName(d).ToLower()=="pictures").Length]; //去掉Pictures文件夹中的文件
 						int zdIndex=0;
 						for(int i=0;i<allDirs.Length;i++)
 						{
@@ -543,7 +543,7 @@ namespace  Prisavex.Ralnevio.DBBackup
 							{
 								zipDirs[zdIndex]=allDirs[i];
 								zdIndex++;
-								if(zdIndex>=allDirs.Length-1)
+								if(zdIndex>=zipDirs.Length)
 									break;
 							}
 						}

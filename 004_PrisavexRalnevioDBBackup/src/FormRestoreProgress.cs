@@ -370,7 +370,7 @@ namespace Prisavex.Ralnevio.DBBackup
 			string desConnStr = string.Empty;
 			switch(dbType)
 			{
-				case DataBaseType.Acess:
+				case DataBaseType.Access:
 					// Access adds the password to the configured string, while SQL Server and
 					// Oracle get a provider prefix. Any other type leaves the string empty.
 					desConnStr = Manager.GetManagerInstance().ConnectionString + "Jet OLEDB:Database Password=DB_PASSWORD_PLACEHOLDER";
@@ -378,7 +378,7 @@ namespace Prisavex.Ralnevio.DBBackup
 				case DataBaseType.SqlServer:
 					desConnStr = "" + "Provider=SQLOLEDB;" + Manager.GetManagerInstance().ConnectionString + "";
 					break;
-				case DataBaseType.Odracle:
+				case DataBaseType.Oracle:
 					desConnStr = "" + "Provider=MSDAORA;" + Manager.GetManagerInstance().ConnectionString + "";
 					break;
 			}
@@ -588,7 +588,7 @@ namespace Prisavex.Ralnevio.DBBackup
 					else if(drSrc.GetFieldType(j) == System.Type.GetType("System.DateTime"))
 						switch(dbType)
 						{
-							case DataBaseType.Acess:
+							case DataBaseType.Access:
 								// Access and SQL Server get the date as quoted text in the current
 								// culture's format. Oracle gets an explicit to_date with a fixed
 								// pattern.
@@ -597,7 +597,7 @@ namespace Prisavex.Ralnevio.DBBackup
 							case DataBaseType.SqlServer:
 								val = "'" + drSrc.GetDateTime(j).ToString() + "'";
 								break;
-							case DataBaseType.Odracle:
+							case DataBaseType.Oracle:
 								val = "to_date('"+drSrc.GetDateTime(j).ToString("yyyy-MM-dd hh:mm:ss")+"','yyyy-mm-dd hh24:mi:ss')";
 								break;
 						}
