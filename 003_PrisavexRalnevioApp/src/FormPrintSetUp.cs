@@ -289,9 +289,9 @@ namespace Prisavex.Ralnevio.App
             // reads and writes the same file.
             string configPath = Manager.Manager.GetManagerInstance().ConfigDirectory;
             configPath = System.IO.Path.Combine(configPath, "LocalSetting.xml");
-            // DeSerial replaces lSetting through ref. The code after it indexes PrintSetting[0],
+            // DeSerial replaces lSetting through out. The code after it indexes PrintSetting[0],
             // so the loaded settings must contain at least one print setting.
-            LocalSetting.DeSerial(configPath, ref lSetting);
+            LocalSetting.DeSerial(configPath, out lSetting);
 
             // 可选纸张
             for (int i = 0; i < pageSize.Length; i++)

@@ -7,6 +7,7 @@ using System.IO;
 using DevExpress.XtraPrinting;
 
 using Prisavex.Ralnevio.Manager;
+using ManagerUtil = Prisavex.Ralnevio.Manager.Manager;
 using Prisavex.Ralnevio.Util;
 using Prisavex.Ralnevio.Data;
 #endregion

@@ -38,9 +38,8 @@ namespace Prisavex.Ralnevio.Print
                 case "A3":
                     ps.PageSettings.PaperKind = PaperKind.A3;
                     break;
-                // "A3Extra" is mapped to plain A3, not to an extra size.
                 case "A3Extra":
-                    ps.PageSettings.PaperKind = PaperKind.A3;
+                    ps.PageSettings.PaperKind = PaperKind.A3Extra;
                     break;
                 case "A3ExtraTransverse":
                     ps.PageSettings.PaperKind = PaperKind.A3ExtraTransverse;

@@ -956,7 +956,7 @@ namespace Prisavex.Ralnevio.App.HY
             // printingSystem keeps its defaults.
             if (File.Exists(mConfigpath))
             {
-                LocalSetting.DeSerial(mConfigpath, ref mLocalSetting);
+                LocalSetting.DeSerial(mConfigpath, out mLocalSetting);
                 FormPrintSetUp mfrmPrintSetup = new FormPrintSetUp();
                 mfrmPrintSetup.PagerSetUp(ref printingSystem, ref mLocalSetting);
             }
@@ -1225,15 +1225,26 @@ namespace Prisavex.Ralnevio.App.HY
             }
         }
 
+        /// <summary>
+        /// 通知书抬头：企业名称，和正文中最近一次查询的认证日期段
+        /// </summary>
+        private void SetHead()
+        {
+            labelQYMC.Text = hyManager.CurrentAccount.NSRMC;
+            labelHeadText1.Text = System.Text.RegularExpressions.Regex.Replace(labelHeadText1.Text,
+                @"\d{4}年\d{2}月\d{2}日至\d{4}年\d{2}月\d{2}日",
+                rzrqc.ToString("yyyy年MM月dd日") + "至" + rzrqz.ToString("yyyy年MM月dd日"));
+        }
+
         private void buttonCancel_Click(object sender, System.EventArgs e)
         {
             this.Close();
         }
 
-        private Prisavex.Ralnevio.Manager.HY.Manager hyManager
+        private Prisavex.Ralnevio.Manager.Manager hyManager
         {
             // No instance is cached here. Every access asks GetManagerInstance again.
-            get { return Prisavex.Ralnevio.Manager.HY.Manager.GetManagerInstance(); }
+            get { return Prisavex.Ralnevio.Manager.Manager.GetManagerInstance(); }
         }
 
         private void Initial_Fspc()
