@@ -215,6 +215,8 @@ CREATE TABLE CZY (
     YHLX     VARCHAR(1)   COLLATE NOCASE,           -- 用户类型
     SYMM     VARCHAR(50)  COLLATE NOCASE
 );
+-- 管理员：编号 manager，用户类型 0（操作员列表不列出），密码起初为空（FormGGDLMM 更改）
+INSERT INTO CZY (BH, XM, MM, YHLX) VALUES ('manager', '管理员', '', '0');
 
 -- 操作员角色
 CREATE TABLE CZY_JS (

@@ -15,7 +15,8 @@ namespace Prisavex.Ralnevio.UserManager
 	{
 		private System.Data.OleDb.OleDbConnection dbConnection;
 		private System.Windows.Forms.Label label1;
-		private System.Windows.Forms.DataGrid dataGrid1;
+		// TZDataGridBase: a DataGrid that Mono shows and focuses right (rows loaded in Load, empty read-only grid).
+		private Prisavex.Ralnevio.App.TZDataGridBase dataGrid1;
 		private System.Windows.Forms.Button buttonAdd;
 		private System.Windows.Forms.Button buttonModify;
 		private System.Windows.Forms.Button buttonDelete;
@@ -60,7 +61,7 @@ namespace Prisavex.Ralnevio.UserManager
 		{
 			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(FormMultiUserManager));
 			this.label1 = new System.Windows.Forms.Label();
-			this.dataGrid1 = new System.Windows.Forms.DataGrid();
+			this.dataGrid1 = new Prisavex.Ralnevio.App.TZDataGridBase();
 			this.dataSet10 = new Prisavex.Ralnevio.UserManager.DataSet10();
 			this.userManager1 = new System.Windows.Forms.DataGridTableStyle();
 			this.BH = new System.Windows.Forms.DataGridTextBoxColumn();

@@ -4,11 +4,13 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data.OleDb;
 using Prisavex.Ralnevio.Manager;
+using Prisavex.Ralnevio.Manager.HY;
 
 namespace Prisavex.Ralnevio.UserManager
 {
 	public class FormYHGL : System.Windows.Forms.Form	{
-		private System.Windows.Forms.DataGrid dataGrid2;
+		// TZDataGridBase: a DataGrid that Mono shows and focuses right (rows loaded in Load, empty read-only grid).
+		private Prisavex.Ralnevio.App.TZDataGridBase dataGrid2;
 		private System.Windows.Forms.DataGridTableStyle zh;
 		private DataGridBoolColumn XZ;
 		private WinControls.DataGridNoActiveCellColumn SH;
@@ -26,7 +28,7 @@ namespace Prisavex.Ralnevio.UserManager
 		private System.ComponentModel.Container components = null;
 
         private OleDbConnection dbConnection;
-        private Prisavex.Ralnevio.Manager.InvoiceData invoiceData = new InvoiceData();
+        private Prisavex.Ralnevio.Manager.HY.InvoiceData invoiceData = new InvoiceData();
         private DataSet20 dataSet = new DataSet20();
 
 		public FormYHGL(OleDbConnection dbconn)
@@ -67,7 +69,7 @@ namespace Prisavex.Ralnevio.UserManager
 		/// </summary>
 		private void InitializeComponent()
 		{
-            this.dataGrid2 = new System.Windows.Forms.DataGrid();
+            this.dataGrid2 = new Prisavex.Ralnevio.App.TZDataGridBase();
             this.zh = new System.Windows.Forms.DataGridTableStyle();
             this.buttonAddZ = new System.Windows.Forms.Button();
             this.buttonAddH = new System.Windows.Forms.Button();

@@ -15,7 +15,7 @@ namespace Prisavex.Ralnevio.UserManager
     {
         private System.Data.OleDb.OleDbConnection dbConnection;
         private Prisavex.Ralnevio.App.TZDataGridBase dataGrid1;
-        private Manager.InvoiceData invoiceData = new Manager.InvoiceData();
+        private Manager.HY.InvoiceData invoiceData = new Manager.HY.InvoiceData();
         private System.Windows.Forms.Button buttonAdd;
         private System.Windows.Forms.Button buttonModify;
         private System.Windows.Forms.Button buttonDelete;
