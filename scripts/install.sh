@@ -3,7 +3,8 @@
 set -euo pipefail
 PACKAGES="mono-devel libmono-system-windows-forms4.0-cil libmono-system-data4.0-cil libmono-sqlite4.0-cil
   libmono-i18n-cjk4.0-cil libsqlite3-0 sqlite3
-  libgdiplus xvfb fonts-wqy-microhei"
+  libgdiplus xvfb fonts-wqy-microhei
+  gcc libc6-dev libssl-dev"
 if ! dpkg -s $PACKAGES >/dev/null 2>&1; then
   export DEBIAN_FRONTEND=noninteractive
   apt-get update

@@ -5,7 +5,10 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 using Prisavex.Ralnevio.Data;
+using Prisavex.Ralnevio.Data.XTCS;
 using Prisavex.Ralnevio.Manager.HY;
+using Prisavex.Ralnevio.Net;
+using Prisavex.Ralnevio.Util;
 
 namespace Prisavex.Ralnevio.Manager
 {
@@ -251,5 +254,54 @@ namespace Prisavex.Ralnevio.Manager
             foreach (Group group in Groups)
                 group.Deserialize();
         }
+
+        #region 税务服务器：发送数据和收取回执
+
+        private TypeWzdm wz;
+
+        /// <summary>
+        /// 税务服务器网站：Config/XTCS.xml 里的 Wz（服务器列表和权值）；ServerURL 是连通的那一个
+        /// </summary>
+        public TypeWzdm WZ
+        {
+            get
+            {
+                if (wz == null)
+                {
+                    XmlDocument doc = new XmlDocument();
+                    doc.XmlResolver = null;
+                    doc.LoadXml(StaticLib.GetFileContent(Path.Combine(ConfigDirectory, "XTCS.xml")));
+                    wz = TypeWzdm.Deserialize(doc.SelectSingleNode("/XTCS/Wz"));
+                }
+                return wz;
+            }
+        }
+
+        /// <summary>
+        /// 帐户组用USB证书：证书只初始化一次，随机数签名由组保存（Group.SJS/SJSQM）
+        /// </summary>
+        public bool InitialUSBOnce;
+
+        /// <summary>
+        /// 税务机关的证书：发送数据的数字信封发给它，回执的签名用它验证
+        /// </summary>
+        public string SWJGCertFile
+        {
+            get { return Path.Combine(ConfigDirectory, "SWJGCert.der"); }
+        }
+
+        /// <summary>
+        /// 连接税务服务器（fixedUrl 不空时只连它，否则按服务器列表的权值），并同步服务器时间；
+        /// 连不通时抛出 WebException
+        /// </summary>
+        public DateTime ConnectServer(string fixedUrl)
+        {
+            if (HttpClient.Config == null)
+                HttpClient.Config = new HttpConfig();
+            ServerTime = WZ.CheckURLList(fixedUrl, HttpClient);
+            return ServerTime;
+        }
+
+        #endregion
     }
 }

@@ -23,12 +23,12 @@ namespace Prisavex.Ralnevio.CA
         }
 
         /// <summary>
-        /// 证书属性编号
+        /// 证书属性编号（SEH_GetCertDetail 的细目号：11 有效期起，12 有效期止）
         /// </summary>
         public enum CertAttriconst : ushort
         {
-            ValidBeforeStartTime = 1,
-            ValidBeforeTime = 2
+            ValidBeforeStartTime = 11,
+            ValidBeforeTime = 12
         }
     }
 }
