@@ -2,8 +2,14 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Windows.Forms;
+using System.IO;
+using Prisavex.Ralnevio.App;
+using Prisavex.Ralnevio.App.HY;
+using Prisavex.Ralnevio.DBBackup;
 using Prisavex.Ralnevio.Manager;
 using Prisavex.Ralnevio.Manager.HY;
+using Prisavex.Ralnevio.UIControl;
+using Prisavex.Ralnevio.UserManager;
 
 namespace Prisavex.Ralnevio.MainFrame
 {
@@ -77,6 +83,12 @@ namespace Prisavex.Ralnevio.MainFrame
 
             this.mainMenu.MenuItems.AddRange(new MenuItem[] {
                 new MenuItem("系统(&S)", new MenuItem[] {
+                    Item("数据备份(&B)...", new EventHandler(this.menuItemBackup_Click)),
+                    Item("数据恢复(&R)...", new EventHandler(this.menuItemRestore_Click)),
+                    Item("-", null),
+                    Item("操作员管理(&U)...", new EventHandler(this.menuItemUserManager_Click)),
+                    Item("页面设置(&P)...", new EventHandler(this.menuItemPageSetup_Click)),
+                    Item("-", null),
                     Item("退出(&X)", new EventHandler(this.menuItemExit_Click)) }),
                 new MenuItem("帐户(&A)", new MenuItem[] {
                     Item("新建帐户组(&G)...", new EventHandler(this.menuItemNewGroup_Click)),
@@ -92,7 +104,11 @@ namespace Prisavex.Ralnevio.MainFrame
                     this.menuItemEdit,
                     this.menuItemDelete,
                     Item("台帐查询(&Q)...", new EventHandler(this.menuItemQuery_Click)),
-                    Item("刷新(&R)", new EventHandler(this.menuItemRefresh_Click)) }),
+                    Item("刷新(&R)", new EventHandler(this.menuItemRefresh_Click)),
+                    Item("打印(&P)...", new EventHandler(this.menuItemPrint_Click)),
+                    Item("-", null),
+                    Item("清理图片...", new EventHandler(this.menuItemClearPic_Click)),
+                    Item("已发送待认证数据重发...", new EventHandler(this.menuItemResend_Click)) }),
                 new MenuItem("查看(&V)", new MenuItem[] {
                     Item("发票台账", new EventHandler(this.menuItemViewFPTZ_Click)),
                     Item("收件箱", new EventHandler(this.menuItemViewSJX_Click)),
@@ -120,6 +136,7 @@ namespace Prisavex.Ralnevio.MainFrame
             this.toolBarButtonDelete = AddToolBarButton("删除", new EventHandler(this.menuItemDelete_Click));
             this.toolBarButtonQuery = AddToolBarButton("查询", new EventHandler(this.menuItemQuery_Click));
             AddToolBarButton("刷新", new EventHandler(this.menuItemRefresh_Click));
+            AddToolBarButton("打印", new EventHandler(this.menuItemPrint_Click));
 
             this.statusBar.Text = "就绪";
             this.ClientSize = new System.Drawing.Size(1000, 680);
@@ -309,20 +326,172 @@ namespace Prisavex.Ralnevio.MainFrame
                 view.DeleteAccount(account.Nsrsbm);
         }
 
+        private void menuItemBackup_Click(object sender, EventArgs e)
+        {
+            using (SaveFileDialog dialog = new SaveFileDialog())
+            {
+                dialog.Filter = "备份文件(*.zip)|*.zip";
+                dialog.FileName = "wsrzdbbackup" + DateTime.Now.ToString("yyyyMMdd") + ".zip";
+                if (dialog.ShowDialog(this) != DialogResult.OK)
+                    return;
+                using (FormBackupProgress form = new FormBackupProgress())
+                {
+                    form.labelZH.Text = manager.CurrentAccount == null ? "" : manager.CurrentAccount.Dzbszhh;
+                    form.labelPath.Text = Path.GetDirectoryName(dialog.FileName);
+                    form.labelFileName.Text = Path.GetFileName(dialog.FileName);
+                    form.ShowDialog(this);
+                }
+            }
+        }
+
+        /// <summary>
+        /// After a restore the groups and accounts are read again: the window closes and Main opens
+        /// it anew.
+        /// </summary>
+        private void menuItemRestore_Click(object sender, EventArgs e)
+        {
+            using (OpenFileDialog dialog = new OpenFileDialog())
+            {
+                dialog.Filter = "备份文件(*.zip)|*.zip";
+                if (dialog.ShowDialog(this) != DialogResult.OK)
+                    return;
+                using (FormRestoreProgress form = new FormRestoreProgress())
+                {
+                    form.labelZH.Text = manager.CurrentAccount == null ? "" : manager.CurrentAccount.Dzbszhh;
+                    form.labelFileName.Text = dialog.FileName;
+                    form.ShowDialog(this);
+                }
+            }
+            StartMode = RalnevioStartMode.Restart;
+            Close();
+        }
+
+        private void menuItemUserManager_Click(object sender, EventArgs e)
+        {
+            using (FormMultiUserManager form = new FormMultiUserManager())
+                form.ShowDialog(this);
+        }
+
+        private void menuItemPageSetup_Click(object sender, EventArgs e)
+        {
+            using (FormPrintSetUp form = new FormPrintSetUp())
+                form.ShowDialog(this);
+        }
+
+        /// <summary>
+        /// Previews the current view's first grid with the page settings.
+        /// </summary>
+        private void menuItemPrint_Click(object sender, EventArgs e)
+        {
+            ArrayList grids = view.GetPrintGrid();
+            if (grids != null)
+                foreach (object control in grids)
+                {
+                    DataGrid grid = control as DataGrid;
+                    if (grid == null || grid.TableStyles.Count == 0)
+                        continue;
+                    new Print.Print(grid, grid.TableStyles[0], this, null, null, grid.CaptionText).PrintPreview();
+                    return;
+                }
+            MessageBox.Show(this, "当前页没有可打印的列表。", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        private void menuItemClearPic_Click(object sender, EventArgs e)
+        {
+            if (!CurrentAccountUnlocked())
+                return;
+            using (FormClearPic form = new FormClearPic())
+                form.ShowDialog(this);
+            view.RefreshData();
+        }
+
+        private void menuItemResend_Click(object sender, EventArgs e)
+        {
+            if (!CurrentAccountUnlocked())
+                return;
+            using (FormDRZSJCF form = new FormDRZSJCF())
+                form.ShowDialog(this);
+        }
+
         private void view_OnSaoMiaoLuRu(object sender, EventArgs e)
         {
         }
 
+        /// <summary>
+        /// Logs the current account in to the tax server with its CA key password.
+        /// </summary>
+        private bool Login(Account account)
+        {
+            string password = FormAccountPassword.AskPassword("请输入帐户“" + account.Dzbszhh + "”的证书口令：", this);
+            if (password == null)
+                return false;
+            account.Password = password;
+            LoginProgress login = new LoginProgress();
+            login.Account = account;
+            login.LoginReceiveProgressForm = this;
+            login.ServerURL = manager.WZ.ServerURL;
+            Cursor = Cursors.WaitCursor;
+            try
+            {
+                login.Start();
+            }
+            finally
+            {
+                Cursor = Cursors.Default;
+            }
+            if (!login.LoginFlag)
+                MessageBox.Show(this, login.LoginProgressMessage, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            return login.LoginFlag;
+        }
+
         private void view_OnFaSongShuJu(object sender, EventArgs e)
         {
+            if (!CurrentAccountUnlocked() || !Login(manager.CurrentAccount))
+                return;
+            Cursor = Cursors.WaitCursor;
+            try
+            {
+                int sent = manager.CurrentAccount.SendRZSJ();
+                statusBar.Text = sent == 0 ? "没有尚未发送的发票。" : "已发送发票 " + sent + " 份，请稍后收取回执。";
+                view.RefreshAfterSend();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, "发送失败：" + ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            finally
+            {
+                Cursor = Cursors.Default;
+            }
         }
 
         private void view_OnShouQuHuiZhi(object sender, EventArgs e)
         {
+            if (!CurrentAccountUnlocked() || !Login(manager.CurrentAccount))
+                return;
+            Cursor = Cursors.WaitCursor;
+            try
+            {
+                int received = manager.CurrentAccount.ReceiveHZ(delegate(string message) { statusBar.Text = message; Application.DoEvents(); });
+                view.ViewSJX();
+                statusBar.Text = received == 0 ? "没有可下载的回执。" : "收到回执 " + received + " 封。";
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, "收取回执失败：" + ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            finally
+            {
+                Cursor = Cursors.Default;
+            }
         }
 
         private void view_OnQinDanDaYin(object sender, EventArgs e)
         {
+            if (!CurrentAccountUnlocked())
+                return;
+            using (FormDyqd form = new FormDyqd())
+                form.ShowDialog(this);
         }
     }
 }

@@ -102,6 +102,15 @@ namespace Prisavex.Ralnevio.Manager
             return instance;
         }
 
+        /// <summary>
+        /// Forgets the instance, so that the next GetManagerInstance reads the settings and the
+        /// database anew (after a restore).
+        /// </summary>
+        internal static void ReleaseManagerInstance()
+        {
+            instance = null;
+        }
+
         public Account CurrentAccount
         {
             get { return currentAccount; }

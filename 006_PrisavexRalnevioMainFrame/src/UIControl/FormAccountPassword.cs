@@ -56,23 +56,31 @@ namespace Prisavex.Ralnevio.UIControl
         }
 
         /// <summary>
+        /// Asks for a password; null when the user cancels.
+        /// </summary>
+        public static string AskPassword(string prompt, IWin32Window owner)
+        {
+            using (FormAccountPassword form = new FormAccountPassword())
+            {
+                form.labelAccount.Text = prompt;
+                return form.ShowDialog(owner) == DialogResult.OK ? form.textBoxPassword.Text : null;
+            }
+        }
+
+        /// <summary>
         /// Asks for the account's password until it is right or the user cancels; true when it
         /// was right.
         /// </summary>
         public static bool ValidateUser(Account account, IWin32Window owner)
         {
-            using (FormAccountPassword form = new FormAccountPassword())
+            string typed;
+            while ((typed = AskPassword("请输入帐户“" + account.Dzbszhh + "”的密码：", owner)) != null)
             {
-                form.labelAccount.Text = "请输入帐户“" + account.Dzbszhh + "”的密码：";
-                while (form.ShowDialog(owner) == DialogResult.OK)
-                {
-                    if (form.textBoxPassword.Text == (account.SYMM ?? ""))
-                        return true;
-                    MessageBox.Show(form, "密码错误！", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                    form.textBoxPassword.Text = "";
-                }
-                return false;
+                if (typed == (account.SYMM ?? ""))
+                    return true;
+                MessageBox.Show(owner, "密码错误！", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
+            return false;
         }
     }
 }

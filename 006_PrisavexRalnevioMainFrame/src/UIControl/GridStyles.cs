@@ -18,6 +18,7 @@ namespace Prisavex.Ralnevio.UIControl
                 column.MappingName = columns[i, 0];
                 column.HeaderText = columns[i, 1];
                 column.Width = 100;
+                column.NullText = "";
                 style.GridColumnStyles.Add(column);
             }
             return style;

@@ -13,7 +13,7 @@ namespace Prisavex.Ralnevio.UIControl
     {
         private System.Windows.Forms.Label labelGroup;
         private System.Windows.Forms.ComboBox comboBoxGroup;
-        private System.Windows.Forms.DataGrid dataGridAccounts;
+        private Prisavex.Ralnevio.App.TZDataGridBase dataGridAccounts;
         private readonly DataTable dataTableAccounts = new DataTable("Accounts");
         private Group group;
         private bool refreshingList;
@@ -32,7 +32,7 @@ namespace Prisavex.Ralnevio.UIControl
         {
             this.labelGroup = new System.Windows.Forms.Label();
             this.comboBoxGroup = new System.Windows.Forms.ComboBox();
-            this.dataGridAccounts = new System.Windows.Forms.DataGrid();
+            this.dataGridAccounts = new Prisavex.Ralnevio.App.TZDataGridBase();
             ((System.ComponentModel.ISupportInitialize)(this.dataGridAccounts)).BeginInit();
             this.SuspendLayout();
             this.labelGroup.Location = new System.Drawing.Point(8, 12);

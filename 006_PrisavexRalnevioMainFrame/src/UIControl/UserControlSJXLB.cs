@@ -11,7 +11,7 @@ namespace Prisavex.Ralnevio.UIControl
     /// </summary>
     public class UserControlSJXLB : System.Windows.Forms.UserControl
     {
-        private System.Windows.Forms.DataGrid dataGridSJX;
+        private Prisavex.Ralnevio.App.TZDataGridBase dataGridSJX;
         private System.Windows.Forms.Timer timerRefresh;
         private System.ComponentModel.IContainer components;
         private readonly DataSet dataSet = new DataSet();
@@ -27,7 +27,7 @@ namespace Prisavex.Ralnevio.UIControl
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.dataGridSJX = new System.Windows.Forms.DataGrid();
+            this.dataGridSJX = new Prisavex.Ralnevio.App.TZDataGridBase();
             this.timerRefresh = new System.Windows.Forms.Timer(this.components);
             ((System.ComponentModel.ISupportInitialize)(this.dataGridSJX)).BeginInit();
             this.SuspendLayout();

@@ -11,7 +11,7 @@ namespace Prisavex.Ralnevio.UIControl
     /// </summary>
     public class UserControlYFJLB : System.Windows.Forms.UserControl
     {
-        private System.Windows.Forms.DataGrid dataGridYFJ;
+        private Prisavex.Ralnevio.App.TZDataGridBase dataGridYFJ;
         private readonly DataSet dataSet = new DataSet();
         private readonly DataTableRZFS dataTableRZFS = new DataTableRZFS();
 
@@ -29,7 +29,7 @@ namespace Prisavex.Ralnevio.UIControl
 
         private void InitializeComponent()
         {
-            this.dataGridYFJ = new System.Windows.Forms.DataGrid();
+            this.dataGridYFJ = new Prisavex.Ralnevio.App.TZDataGridBase();
             ((System.ComponentModel.ISupportInitialize)(this.dataGridYFJ)).BeginInit();
             this.SuspendLayout();
             this.dataGridYFJ.CaptionText = "已发件";
