@@ -90,7 +90,7 @@ namespace Prisavex.Ralnevio.Tests
             using (TreeViewPrisavexAccountList tree = LoadedTree(manager))
             {
                 tree.SelectedNode = FindAccountNode(tree, "T003");
-                using (new DialogAnswer("Yes", null))
+                using (new Dialogs(Dialogs.Answer(DialogResult.Yes)))
                     tree.DeleteAccount();
                 Assert.Null(FindAccountNode(tree, "T003"));
             }
@@ -107,10 +107,39 @@ namespace Prisavex.Ralnevio.Tests
             account.Dzbszhh = "T004";
             account.UsePasswordProtect = true;
             account.SYMM = "secret";
-            using (new DialogAnswer("取消", null))
+            using (new Dialogs(Type("wrong"), Dialogs.Answer(DialogResult.OK), Dialogs.Answer(DialogResult.Cancel)))
                 Assert.False(FormAccountPassword.ValidateUser(account, null));
-            using (new DialogAnswer("确定", "secret"))
+            using (new Dialogs(Type("secret")))
                 Assert.True(FormAccountPassword.ValidateUser(account, null));
+        }
+
+        private static System.Action<Form> Type(string password)
+        {
+            return delegate(Form form)
+            {
+                Dialogs.Find<TextBox>(form).Text = password;
+                form.DialogResult = DialogResult.OK;
+            };
+        }
+
+        [Fact]
+        public void SelectingANodeSetsTheCurrentAccountAndShowsItsView()
+        {
+            Group group = (Group)manager.Groups[0];
+            Account account = NewAccount("T005", group);
+            MainFrame.UserControlPrisavex view = new MainFrame.UserControlPrisavex();
+            using (Form host = Dialogs.Host(view))
+            {
+                view.LoadAccounts();
+                view.SelectGroupNode(group, account);
+                Assert.Same(account, manager.CurrentAccount);
+                view.ViewSJX();
+                Control inbox = Dialogs.Named(view, "UserControlSJXLB");
+                Assert.Equal(0, inbox.Parent.Controls.GetChildIndex(inbox));
+                view.ViewYFJ();
+                Control sent = Dialogs.Named(view, "UserControlYFJLB");
+                Assert.Equal(0, sent.Parent.Controls.GetChildIndex(sent));
+            }
         }
     }
 }
