@@ -2,6 +2,7 @@ using System;
 using System.Data;
 
 using Prisavex.Ralnevio.Manager;
+using Prisavex.Ralnevio.Manager.HY;
 using Prisavex.Ralnevio.ServerMetaData;
 
 namespace Prisavex.Ralnevio.ProxyMonitor
@@ -13,7 +14,7 @@ namespace Prisavex.Ralnevio.ProxyMonitor
     {
         public UserControlCZYJK UserControlCZYJK;
 
-        Prisavex.Ralnevio.Manager.InvoiceData invoiceData = new InvoiceData();
+        Prisavex.Ralnevio.Manager.HY.InvoiceData invoiceData = new InvoiceData();
 
         public MonitorServices()
         {
