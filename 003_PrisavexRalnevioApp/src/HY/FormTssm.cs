@@ -3,6 +3,8 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
+using DevExpress.Utils;
+using DevExpress.XtraEditors.Repository;
 using System.IO;
 using Prisavex.Ralnevio.App;
 using Prisavex.Ralnevio.Data;
