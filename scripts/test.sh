@@ -10,7 +10,7 @@ xvfb_pid=$!
 trap 'kill $xvfb_pid 2>/dev/null || true' EXIT
 sleep 2
 set +e
-(cd build/test/bin && DISPLAY="$display" MONO_IOMAP=all mono xunit.console.exe Prisavex.Ralnevio.Tests.dll -noappdomain) | tee /tmp/prisavex-tests.log
+(cd build/test/bin && DISPLAY="$display" MONO_IOMAP=all timeout 1800 mono xunit.console.exe Prisavex.Ralnevio.Tests.dll -noappdomain) | tee /tmp/prisavex-tests.log
 status=${PIPESTATUS[0]}
 set -e
 # The plain closing line: passed and failed counts from the runner's summary.

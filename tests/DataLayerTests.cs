@@ -83,7 +83,7 @@ namespace Prisavex.Ralnevio.Tests
             Assert.Equal(2, loaded.Tables["YHGL"].Rows.Count);
 
             // The program's start: a new Manager singleton on the database as it is now.
-            typeof(Manager.Manager).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            TestLayout.ReleaseManager();
             Manager.Manager started = Manager.Manager.GetManagerInstance();
             Group group = null;
             foreach (Group g in started.Groups)

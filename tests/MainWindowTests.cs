@@ -140,6 +140,7 @@ namespace Prisavex.Ralnevio.Tests
                 Control sent = Dialogs.Named(view, "UserControlYFJLB");
                 Assert.Equal(0, sent.Parent.Controls.GetChildIndex(sent));
             }
+            TestLayout.ReleaseManager();
         }
     }
 }

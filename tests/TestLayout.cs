@@ -27,5 +27,14 @@ namespace Prisavex.Ralnevio.Tests
             }
             return Prisavex.Ralnevio.Manager.Manager.GetManagerInstance();
         }
+
+        /// <summary>
+        /// As Main does after its window closes: the next Manager reads the database anew, and the
+        /// views of the closed window hear no more of its events.
+        /// </summary>
+        public static void ReleaseManager()
+        {
+            typeof(Manager.Manager).GetMethod("ReleaseManagerInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
+        }
     }
 }

@@ -413,8 +413,21 @@ namespace Prisavex.Ralnevio.MainFrame
                 form.ShowDialog(this);
         }
 
+        /// <summary>
+        /// Scans invoices into the current account's ledger as not yet sent.
+        /// </summary>
         private void view_OnSaoMiaoLuRu(object sender, EventArgs e)
         {
+            if (!CurrentAccountUnlocked())
+                return;
+            using (FormTssm form = new FormTssm())
+            {
+                if (form.ShowDialog(this) != DialogResult.OK)
+                    return;
+                InvoiceData.Instance.InsertSMLR(form.userControlSglr1.DataRow);
+            }
+            view.ViewFPTZ();
+            view.RefreshData();
         }
 
         /// <summary>
