@@ -2,9 +2,17 @@ using System.Windows.Forms;
 using Prisavex.Ralnevio.Data;
 using Prisavex.Ralnevio.WinControls;
 using Prisavex.Ralnevio.App.HY;
+using Prisavex.Ralnevio.Print;
 using Prisavex.Ralnevio.ScannerBase;
 using Prisavex.Ralnevio.Manager;
 using Prisavex.Ralnevio.Validation;
+using DevExpress;
+using DevExpress.Utils;
+using DevExpress.XtraPrinting;
+using DevExpress.XtraEditors;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Columns;
+using Prisavex.Ralnevio.InputAndOutPut;
 
 
 namespace Prisavex.Ralnevio.App

@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using DevExpress.XtraEditors;
 
 using Prisavex.Ralnevio.Validation;
 using Prisavex.Ralnevio.Data;

@@ -7,6 +7,7 @@ using Prisavex.Ralnevio.Manager;
 using Prisavex.Ralnevio.Manager.HY;
 using Prisavex.Ralnevio.WinControls;
 using Prisavex.Ralnevio.Data;
+using Prisavex.Ralnevio.InputAndOutPut;
 namespace Prisavex.Ralnevio.App.HY
 {
 	public class UserControlTZWSHZ : System.Windows.Forms.UserControl

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using System.Xml.Serialization;
+using DevExpress.XtraEditors;
 
 
 using Prisavex.Ralnevio.Validation;
