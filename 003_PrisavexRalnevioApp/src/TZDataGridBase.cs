@@ -59,11 +59,22 @@ namespace Prisavex.Ralnevio.App
 
 		private void watchedManager_ItemChanged(object sender, ItemChangedEventArgs e)
 		{
-			if (e.Index == -1 && !rebindPending && this.IsHandleCreated)
+			if (e.Index == -1 && !rebindPending)
 			{
 				rebindPending = true;
-				this.BeginInvoke(new MethodInvoker(Rebind));
+				if (this.IsHandleCreated)
+					this.BeginInvoke(new MethodInvoker(Rebind));
 			}
+		}
+
+		/// <summary>
+		/// 表格还没建立时重新载入的数据（如隐藏的页里的待办清单）在建立后重新绑定
+		/// </summary>
+		protected override void OnHandleCreated(EventArgs e)
+		{
+			base.OnHandleCreated(e);
+			if (rebindPending)
+				this.BeginInvoke(new MethodInvoker(Rebind));
 		}
 
 		/// <summary>
@@ -80,13 +91,23 @@ namespace Prisavex.Ralnevio.App
 			string dataMember = this.DataMember;
 			base.SetDataBinding(null, string.Empty);
 			base.SetDataBinding(dataSource, dataMember);
-			if (cm.Count > 0)
+			// Mono 的表格还没建立时不能设当前格（CurrentCell cannot be set at this time）
+			if (cm.Count > 0 && this.IsHandleCreated)
 				cm.Position = current < 0 ? 0 : Math.Min(current, cm.Count - 1);
 		}
 
 		public new void SetDataBinding(object dataSource, string dataMember)
 		{
 			base.SetDataBinding(dataSource, dataMember);
+			WatchListManager();
+		}
+
+		/// <summary>
+		/// 经 DataGrid 类型设置的数据源（如 UserControlToDoList2）也要监视
+		/// </summary>
+		protected override void OnDataSourceChanged(EventArgs e)
+		{
+			base.OnDataSourceChanged(e);
 			WatchListManager();
 		}
 
@@ -201,7 +222,7 @@ namespace Prisavex.Ralnevio.App
 			WatchListManager();
 			Rebind();
 			int position = this.Position;
-			if (position >= 0 && this.CurrentRowIndex != position)
+			if (position >= 0 && this.IsHandleCreated && this.CurrentRowIndex != position)
 				this.CurrentRowIndex = position;
 			this.SelectedRowIndex = position;
 			if (OnSelectRowChanged != null)

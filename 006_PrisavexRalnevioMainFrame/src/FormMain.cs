@@ -8,6 +8,7 @@ using Prisavex.Ralnevio.App.HY;
 using Prisavex.Ralnevio.DBBackup;
 using Prisavex.Ralnevio.Manager;
 using Prisavex.Ralnevio.Manager.HY;
+using Prisavex.Ralnevio.Proxy;
 using Prisavex.Ralnevio.UIControl;
 using Prisavex.Ralnevio.UserManager;
 
@@ -26,6 +27,7 @@ namespace Prisavex.Ralnevio.MainFrame
         private System.Windows.Forms.ToolBarButton toolBarButtonEdit;
         private System.Windows.Forms.ToolBarButton toolBarButtonDelete;
         private System.Windows.Forms.ToolBarButton toolBarButtonQuery;
+        private System.Windows.Forms.TabControl tabControlProxy;
         private readonly Hashtable toolBarActions = new Hashtable();
 
         /// <summary>
@@ -51,6 +53,8 @@ namespace Prisavex.Ralnevio.MainFrame
             control.BringToFront();
             view = control;
             view.LoadAccounts();
+            if (manager.RunAsProxy)
+                AddToDoLists(control);
             view.OnSaoMiaoLuRu += new EventHandler(this.view_OnSaoMiaoLuRu);
             view.OnFaSongShuJu += new EventHandler(this.view_OnFaSongShuJu);
             view.OnShouQuHuiZhi += new EventHandler(this.view_OnShouQuHuiZhi);
@@ -121,7 +125,10 @@ namespace Prisavex.Ralnevio.MainFrame
                     Item("扫描录入", new EventHandler(this.view_OnSaoMiaoLuRu)),
                     Item("发送数据", new EventHandler(this.view_OnFaSongShuJu)),
                     Item("收取回执", new EventHandler(this.view_OnShouQuHuiZhi)),
-                    Item("清单打印", new EventHandler(this.view_OnQinDanDaYin)) }) });
+                    Item("清单打印", new EventHandler(this.view_OnQinDanDaYin)) }),
+                new MenuItem("代理(&P)", new MenuItem[] {
+                    Item("认证情况清单(&Q)...", new EventHandler(this.menuItemProxyRZQKQD_Click)),
+                    Item("自动收取回执(&R)...", new EventHandler(this.menuItemProxyAutoReceive_Click)) }) { Visible = manager.RunAsProxy } });
 
             this.toolBar.Appearance = System.Windows.Forms.ToolBarAppearance.Flat;
             this.toolBar.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.toolBar_ButtonClick);
@@ -148,6 +155,82 @@ namespace Prisavex.Ralnevio.MainFrame
             this.Text = "增值税专用发票认证";
             this.ResumeLayout(false);
             this.PerformLayout();
+        }
+
+        /// <summary>
+        /// 代理版：待办清单在视图旁的页里；双击一行转到该帐户的视图
+        /// </summary>
+        private void AddToDoLists(Control viewControl)
+        {
+            // UserControlToDoList1 starts on the current group: the first one until the tree selects another.
+            if (manager.CurrentGroup == null)
+                manager.SetCurrentGroup(this, (Group)manager.Groups[0]);
+            UserControlToDoList1 toDoList1 = new UserControlToDoList1();
+            UserControlToDoList2 toDoList2 = new UserControlToDoList2();
+            toDoList1.Print += new EventHandler(this.toDoList_Print);
+            toDoList1.RZBF += new EventHandler(this.toDoList_RZBF);
+            toDoList1.WSHZ += new EventHandler(this.toDoList_WSHZ);
+            toDoList2.Print += new EventHandler(this.toDoList_Print);
+            toDoList2.RZBF += new EventHandler(this.toDoList_RZBF);
+            this.tabControlProxy = new TabControl();
+            this.tabControlProxy.Dock = DockStyle.Fill;
+            string[] titles = new string[] { "帐户", "待办清单", "今日待办" };
+            Control[] pages = new Control[] { viewControl, toDoList1, toDoList2 };
+            for (int i = 0; i < pages.Length; i++)
+            {
+                this.tabControlProxy.TabPages.Add(titles[i]);
+                this.tabControlProxy.TabPages[i].Controls.Add(pages[i]);
+                pages[i].Dock = DockStyle.Fill;
+            }
+            this.Controls.Add(this.tabControlProxy);
+            this.tabControlProxy.BringToFront();
+        }
+
+        /// <summary>
+        /// The to-do lists name the account by its NSRSBH (the sender): its node is selected in the
+        /// view's tree and the view's page shown.
+        /// </summary>
+        private bool SelectToDoAccount(object nsrsbh)
+        {
+            foreach (Account account in manager.AccountHashtable.Values)
+                if (account.Nsrsbm == nsrsbh as string)
+                {
+                    this.tabControlProxy.SelectedIndex = 0;
+                    view.SelectGroupNode(account.Group, account);
+                    return true;
+                }
+            return false;
+        }
+
+        private void toDoList_Print(object sender, EventArgs e)
+        {
+            if (!SelectToDoAccount(sender))
+                return;
+            view.ViewFPTZ();
+            view_OnQinDanDaYin(sender, e);
+        }
+
+        private void toDoList_RZBF(object sender, EventArgs e)
+        {
+            if (SelectToDoAccount(sender))
+                view.ViewRZWTG();
+        }
+
+        private void toDoList_WSHZ(object sender, EventArgs e)
+        {
+            if (SelectToDoAccount(sender))
+                view.ViewWSHZ();
+        }
+
+        private void menuItemProxyRZQKQD_Click(object sender, EventArgs e)
+        {
+            using (FormProxyRZQKQD form = new FormProxyRZQKQD())
+                form.ShowDialog(this);
+        }
+
+        private void menuItemProxyAutoReceive_Click(object sender, EventArgs e)
+        {
+            FormProxyAutoReceive.ShowAsAuto();
         }
 
         private ToolBarButton AddToolBarButton(string text, EventHandler action)

@@ -261,7 +261,10 @@ namespace Prisavex.Ralnevio.Manager
                 Account account = new Account(row);
                 DataRow[] members = DataSetManager.DataTableZHZCY.Select(DataTableZHZCY.ColumnZH + "='" + account.Dzbszhh.Replace("'", "''") + "'");
                 Group group = members.Length > 0 ? groupsByName[members[0][DataTableZHZCY.ColumnBH]] as Group : null;
-                (group ?? (Group)groupsByName[Group.DefaultGroupName]).AddAccount(account);
+                group = group ?? (Group)groupsByName[Group.DefaultGroupName];
+                // A second Manager (FormProxyRZQKQD makes one to list the groups) keeps its accounts to
+                // itself: only the instance's go into its AccountHashtable and get folders.
+                if (instance == this) group.AddAccount(account); else group.Accounts.Add(account.Dzbszhh, account);
             }
             foreach (Group group in Groups)
                 group.Deserialize();

@@ -8,6 +8,7 @@ using System.Security.Cryptography;
 using System.Windows.Forms;
 using Prisavex.Ralnevio.UIControl;
 using Prisavex.Ralnevio.Manager;
+using Prisavex.Ralnevio.Manager.HY;
 using Prisavex.Ralnevio.Net;
 using Prisavex.Ralnevio.CA;
 using Prisavex.Ralnevio.WinControls;
@@ -96,6 +97,8 @@ namespace Prisavex.Ralnevio.Proxy
 		{
 			InitializeComponent();
 			InitDataGridTextBoxColumn();
+			// 接收数量（JSSL）：收取失败的帐户记 0
+			dataTableAutoReceive.Columns.Add("JSSL", typeof(int));
 			notifyIcon1.Icon = UIResource.AppIcon;
 
 			// This label is never added to Controls. It only collects text from LoginProgress; its
@@ -729,8 +732,8 @@ namespace Prisavex.Ralnevio.Proxy
 
 		/// <summary>
 		/// Worker-thread body started by Start. It adds one row per account, plus one more row for
-		/// every receipt after that account's first. usbInsert and loginSuccess are shared by all
-		/// groups, so device setup and a successful login happen at most once per run.
+		/// every receipt after that account's first. usbInsert is shared by all groups, so device
+		/// setup happens at most once per run; every account logs in.
 		/// </summary>
 		private void StartAutoReceive()
 		{
@@ -813,7 +816,8 @@ namespace Prisavex.Ralnevio.Proxy
 							account.Group.CAXLH = group.CAXLH;
 						}
 
-						//登录验证
+						//登录验证：服务器按帐户记住登录，每个帐户都要登录
+						loginSuccess = false;
 						if(!loginSuccess)
 						{
 							LoginProgress lp = new LoginProgress();
@@ -824,8 +828,6 @@ namespace Prisavex.Ralnevio.Proxy
 							lp.ServerURL = this.manager.WZ.ServerURL;
 
 							lp.Start();
-							// Login is retried for each account until one succeeds. Accounts after
-							// that reuse the session without logging in again.
 							loginSuccess = lp.LoginFlag;
 
 							if(!loginSuccess)
@@ -931,9 +933,9 @@ namespace Prisavex.Ralnevio.Proxy
 					{
 						errCount++;
 						
-						StaticLib.WriteLog(ex.ElinkMessage);
+						StaticLib.WriteLog(ex.TeldafenMessage);
 						this.progressMessage="接收失败！";
-						currentAccountRow["CWXX"]=ex.ElinkMessage;
+						currentAccountRow["CWXX"]=ex.TeldafenMessage;
 						currentAccountRow["JSSL"]=0;
 						break;
 					}
@@ -982,11 +984,15 @@ namespace Prisavex.Ralnevio.Proxy
 			{
 				isStart = false;
 				buttonStartOrStop.Text="停止";
+				// Receives now, then every interval once minutes are given (the designer leaves 100 ms).
+				Start();
+				timer1.Enabled = timer1.Interval >= 60 * 1000;
 			}
 			else
 			{
 				isStart = true;
 				buttonStartOrStop.Text="开始";
+				timer1.Enabled = false;
 			}
 		}
 

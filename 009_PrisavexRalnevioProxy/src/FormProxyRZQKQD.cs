@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using Prisavex.Ralnevio.InputAndOutPut;
 using Prisavex.Ralnevio.Print;
 using Prisavex.Ralnevio.Manager;
+using Prisavex.Ralnevio.Manager.HY;
 
 #endregion
 
@@ -39,7 +40,7 @@ namespace Prisavex.Ralnevio.Proxy
 		private System.Windows.Forms.Button buttonCancel;
 		private System.Windows.Forms.Button buttonPrint;
 		private System.Windows.Forms.Button buttonPrintpreview;
-		private Prisavex.Ralnevio.Manager.DatasetProxy dataSet = new DatasetProxy();
+		private Prisavex.Ralnevio.Proxy.DatasetProxy dataSet = new DatasetProxy();
 
 		/// <summary>
 		/// 必需的设计器变量。
@@ -55,6 +56,7 @@ namespace Prisavex.Ralnevio.Proxy
 			// Must run after InitializeComponent, because it adds columns to dataGridTableStyle1,
 			// which is created there.
 			InitDataGridTextBoxColumn();
+			dataGrid1.DataSource = dataSet;
 		}
 
 		/// <summary>
@@ -350,7 +352,7 @@ namespace Prisavex.Ralnevio.Proxy
 			labelHeadQingDanLeiXing.Text = comboBoxQingDanLeiXing.SelectedItem.ToString();
 			// InitComboBoxFSYF always selects an item, so SelectedItem is not null here.
 			labelHeadFSYF.Text = comboBoxFSYF.SelectedItem.ToString();
-			// The group list can be empty when Manager.Groups is null or holds no strings.
+			// The group list can be empty when Manager.Groups is null or empty.
 			if(comboBoxAccountGroup.Items.Count > 0)
 				labelHeadGroup.Text = comboBoxAccountGroup.SelectedItem.ToString();
 		}
@@ -450,11 +452,11 @@ namespace Prisavex.Ralnevio.Proxy
 			if(arrayList == null)
 				return;
 			// Existing items are cleared only after the null check, so a null Groups keeps the
-			// current list. Entries that are not strings are skipped.
+			// current list. Each group is listed by its name (GroupName), which the query takes.
 			comboBoxAccountGroup.Items.Clear();
 			for(int i = 0 ; i<arrayList.Count ;i++)
 			{
-				string str = arrayList[i] as string;
+				string str = ((Group)arrayList[i]).GroupName;
 				if(str != null)
 				{
 					comboBoxAccountGroup.Items.Add(str);

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Prisavex.Ralnevio.WinControls;
 using Prisavex.Ralnevio.Manager;
+using Prisavex.Ralnevio.Manager.HY;
 using Prisavex.Ralnevio.Proxy;
 
 

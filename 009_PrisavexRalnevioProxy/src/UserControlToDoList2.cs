@@ -29,7 +29,7 @@ namespace Prisavex.Ralnevio.Proxy
         private Prisavex.Ralnevio.WinControls.DataGridFormattableTextBoxColumn dataGridTextBoxColumnRZBFBFFS;
 
         private System.ComponentModel.Container components = null;
-        private Prisavex.Ralnevio.Manager.InvoiceData invoiceData = Prisavex.Ralnevio.Manager.InvoiceData.Instance;
+        private Prisavex.Ralnevio.Manager.HY.InvoiceData invoiceData = Prisavex.Ralnevio.Manager.HY.InvoiceData.Instance;
 
         public UserControlToDoList2()
         {
