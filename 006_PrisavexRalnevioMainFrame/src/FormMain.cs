@@ -60,6 +60,8 @@ namespace Prisavex.Ralnevio.MainFrame
             view.OnShouQuHuiZhi += new EventHandler(this.view_OnShouQuHuiZhi);
             view.OnQinDanDaYin += new EventHandler(this.view_OnQinDanDaYin);
             view.OnUIUpdate += new EventHandler(this.view_OnUIUpdate);
+            view.OnAccountNameChanged += new EventHandler(this.view_OnUIUpdate);
+            view.OnGroupNameChange += new EventHandler(this.view_OnGroupNameChange);
             UpdateUI();
         }
 
@@ -264,6 +266,11 @@ namespace Prisavex.Ralnevio.MainFrame
         private void view_OnUIUpdate(object sender, EventArgs e)
         {
             UpdateUI();
+        }
+
+        private void view_OnGroupNameChange(object sender, EventArgs e)
+        {
+            view.RefreshGroupList();
         }
 
         private void menuItemExit_Click(object sender, EventArgs e)
