@@ -165,6 +165,8 @@ namespace Prisavex.Ralnevio.Tests
         /// <summary>Answers the dialogs that open while action runs: the save dialog gets file, a message box OK.</summary>
         private static void WithDialogs(string file, Action action)
         {
+            // Mono's file dialog opens on the Desktop folder and only complains when it is missing.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             HashSet<Form> before = new HashSet<Form>(Application.OpenForms.Cast<Form>());
             using (Timer timer = new Timer())
             {
@@ -176,8 +178,9 @@ namespace Prisavex.Ralnevio.Tests
                         Control[] all = dialog.Controls.Cast<Control>().ToArray();
                         ComboBox name = all.OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
                         if (name != null) name.Text = file;
-                        Button ok = all.OfType<Button>().FirstOrDefault(b => b.Text == "Save" || b.Text == "OK");
-                        if (ok != null) ok.PerformClick();
+                        Button ok = all.OfType<Button>().FirstOrDefault(b => b.Text == "Save" || b.Text == "OK" || b.Text == "Yes");
+                        // After the tick returns, so that a message box the click opens is answered too.
+                        if (ok != null) dialog.BeginInvoke(new MethodInvoker(ok.PerformClick));
                     }
                 };
                 timer.Start();

@@ -745,7 +745,7 @@ namespace Prisavex.Ralnevio.Proxy
 			this.successCount=0;
 			this.errCount=0;
 			//清除数据
-			this.dataTableAutoReceive.Clear();
+			this.Invoke(new MethodInvoker(delegate { this.dataTableAutoReceive.Clear(); }));
 
 
 			DataRow rowAuto;
@@ -766,7 +766,7 @@ namespace Prisavex.Ralnevio.Proxy
 					rowAuto=dataTableAutoReceive.NewRow();
 					rowAuto["nsrmc"]=account.NSRMC;
 					rowAuto["nsrsbh"]=account.Nsrsbm;
-					dataTableAutoReceive.Rows.Add(rowAuto);
+					this.Invoke(new MethodInvoker(delegate { dataTableAutoReceive.Rows.Add(rowAuto); }));
 					currentAccountRow=rowAuto;
 
 					try
@@ -832,7 +832,7 @@ namespace Prisavex.Ralnevio.Proxy
 
 							if(!loginSuccess)
 							{
-								currentAccountRow["CWXX"]=lp.LoginProgressMessage;
+								this.Invoke(new MethodInvoker(delegate { currentAccountRow["CWXX"]=lp.LoginProgressMessage; }));
 							}
 						}
 
@@ -914,7 +914,7 @@ namespace Prisavex.Ralnevio.Proxy
 									rowNew=dataTableAutoReceive.NewRow();
 									rowNew["nsrmc"]=account.NSRMC;
 									rowNew["nsrsbh"]=account.Nsrsbm;
-									dataTableAutoReceive.Rows.Add(rowNew);
+									this.Invoke(new MethodInvoker(delegate { dataTableAutoReceive.Rows.Add(rowNew); }));
 									currentAccountRow=rowNew;
 								}
 							}
@@ -925,7 +925,7 @@ namespace Prisavex.Ralnevio.Proxy
 							// receipts" does not count.
 							errCount++;
 							this.progressMessage="接收失败！";
-							currentAccountRow["JSSL"]=0;
+							this.Invoke(new MethodInvoker(delegate { currentAccountRow["JSSL"]=0; }));
 						}
 					
 					}
@@ -935,8 +935,8 @@ namespace Prisavex.Ralnevio.Proxy
 						
 						StaticLib.WriteLog(ex.TeldafenMessage);
 						this.progressMessage="接收失败！";
-						currentAccountRow["CWXX"]=ex.TeldafenMessage;
-						currentAccountRow["JSSL"]=0;
+						this.Invoke(new MethodInvoker(delegate { currentAccountRow["CWXX"]=ex.TeldafenMessage; }));
+						this.Invoke(new MethodInvoker(delegate { currentAccountRow["JSSL"]=0; }));
 						break;
 					}
 					catch (Exception ex)
@@ -946,8 +946,8 @@ namespace Prisavex.Ralnevio.Proxy
 						StaticLib.WriteLog(ex.ToString());
 						this.progressMessage="接收失败！";
 						
-						currentAccountRow["CWXX"]=ex.Message;
-						currentAccountRow["JSSL"]=0;
+						this.Invoke(new MethodInvoker(delegate { currentAccountRow["CWXX"]=ex.Message; }));
+						this.Invoke(new MethodInvoker(delegate { currentAccountRow["JSSL"]=0; }));
 					}
 				}
 			}
