@@ -9,18 +9,15 @@ namespace Prisavex.Ralnevio.UIControl
     /// <summary>
     /// 收件箱：当前帐户收到的回执。显示时定时重新读取，以列出新收到的回执。
     /// </summary>
-    public class UserControlSJXLB : System.Windows.Forms.UserControl
+    public class UserControlSJXLB : UserControlRZSFLB
     {
         private Prisavex.Ralnevio.App.TZDataGridBase dataGridSJX;
         private System.Windows.Forms.Timer timerRefresh;
         private System.ComponentModel.IContainer components;
-        private readonly DataSet dataSet = new DataSet();
-        private readonly DataTableRZFS dataTableRZFS = new DataTableRZFS();
 
         public UserControlSJXLB()
         {
             InitializeComponent();
-            dataSet.Tables.Add(dataTableRZFS);
             dataGridSJX.DataSource = dataTableRZFS;
         }
 
@@ -50,26 +47,13 @@ namespace Prisavex.Ralnevio.UIControl
             this.ResumeLayout(false);
         }
 
-        private Manager.Manager manager
-        {
-            get { return Manager.Manager.GetManagerInstance(); }
-        }
-
         /// <summary>
         /// Reads the current account's receipts not deleted from the inbox, and keeps polling.
         /// </summary>
-        public void RefreshData()
+        public override void RefreshData()
         {
-            dataTableRZFS.Clear();
-            Account account = manager.CurrentAccount;
-            if (account != null)
-            {
-                DataBase db = DataBaseFactory.CreateDataBase();
-                DBCommandWrapper command = db.GetSqlStringCommandWrapper("SELECT * FROM RZSF WHERE ZHH=" + db.ParameterToken
-                    + "ZHH AND HZHM IS NOT NULL AND " + db.LengthFilterString("HZHM") + ">0 AND (HZ_SCBZ<>'Y' OR HZ_SCBZ IS NULL)");
-                command.AddInParameter(db.ParameterToken + "ZHH", DbType.String, account.Dzbszhh);
-                db.LoadDataSet(command, dataSet, DataTableRZFS.TableNameString);
-            }
+            LoadRZSF("HZHM IS NOT NULL AND " + DataBaseFactory.CreateDataBase().LengthFilterString("HZHM")
+                + ">0 AND (HZ_SCBZ<>'Y' OR HZ_SCBZ IS NULL)");
             timerRefresh.Start();
         }
 
@@ -84,28 +68,12 @@ namespace Prisavex.Ralnevio.UIControl
                 RefreshData();
         }
 
-        private DataRow CurrentRow
-        {
-            get
-            {
-                BindingManagerBase binding = this.BindingContext[dataTableRZFS];
-                return binding.Count == 0 ? null : ((DataRowView)binding.Current).Row;
-            }
-        }
-
         /// <summary>
         /// Takes the selected receipt out of the inbox.
         /// </summary>
         public void DeleteFP()
         {
-            DataRow row = CurrentRow;
-            if (row == null)
-                return;
-            if (MessageBox.Show(this, "确实要删除回执“" + row[DataTableRZFS.ColumnHZHM] + "”吗？", Application.ProductName,
-                MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
-                return;
-            new InvoiceData().DeleteRZSFRow(row[DataTableRZFS.ColumnZHH] as string, row[DataTableRZFS.ColumnRZXH] as string, DataTableRZFS.ColumnHZSCBZ);
-            RefreshData();
+            DeleteCurrentRow("回执", DataTableRZFS.ColumnHZHM, DataTableRZFS.ColumnHZSCBZ);
         }
 
         /// <summary>

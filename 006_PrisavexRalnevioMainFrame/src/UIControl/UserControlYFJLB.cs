@@ -9,11 +9,9 @@ namespace Prisavex.Ralnevio.UIControl
     /// <summary>
     /// 已发件：当前帐户发送过的批次。修改转到该批次中认证未通过的发票。
     /// </summary>
-    public class UserControlYFJLB : System.Windows.Forms.UserControl
+    public class UserControlYFJLB : UserControlRZSFLB
     {
         private Prisavex.Ralnevio.App.TZDataGridBase dataGridYFJ;
-        private readonly DataSet dataSet = new DataSet();
-        private readonly DataTableRZFS dataTableRZFS = new DataTableRZFS();
 
         /// <summary>
         /// Raised to edit a failed invoice of the selected batch; sender is the invoice's SY.
@@ -23,7 +21,6 @@ namespace Prisavex.Ralnevio.UIControl
         public UserControlYFJLB()
         {
             InitializeComponent();
-            dataSet.Tables.Add(dataTableRZFS);
             dataGridYFJ.DataSource = dataTableRZFS;
         }
 
@@ -48,34 +45,12 @@ namespace Prisavex.Ralnevio.UIControl
             this.ResumeLayout(false);
         }
 
-        private Manager.Manager manager
-        {
-            get { return Manager.Manager.GetManagerInstance(); }
-        }
-
         /// <summary>
         /// Reads the current account's send batches not deleted from this box.
         /// </summary>
-        public void RefreshData()
+        public override void RefreshData()
         {
-            dataTableRZFS.Clear();
-            Account account = manager.CurrentAccount;
-            if (account == null)
-                return;
-            DataBase db = DataBaseFactory.CreateDataBase();
-            DBCommandWrapper command = db.GetSqlStringCommandWrapper("SELECT * FROM RZSF WHERE ZHH=" + db.ParameterToken
-                + "ZHH AND (FS_SCBZ<>'Y' OR FS_SCBZ IS NULL)");
-            command.AddInParameter(db.ParameterToken + "ZHH", DbType.String, account.Dzbszhh);
-            db.LoadDataSet(command, dataSet, DataTableRZFS.TableNameString);
-        }
-
-        private DataRow CurrentRow
-        {
-            get
-            {
-                BindingManagerBase binding = this.BindingContext[dataTableRZFS];
-                return binding.Count == 0 ? null : ((DataRowView)binding.Current).Row;
-            }
+            LoadRZSF("(FS_SCBZ<>'Y' OR FS_SCBZ IS NULL)");
         }
 
         /// <summary>
@@ -83,14 +58,7 @@ namespace Prisavex.Ralnevio.UIControl
         /// </summary>
         public void DeleteFP()
         {
-            DataRow row = CurrentRow;
-            if (row == null)
-                return;
-            if (MessageBox.Show(this, "确实要删除发送批次“" + row[DataTableRZFS.ColumnFSPC] + "”吗？", Application.ProductName,
-                MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
-                return;
-            new InvoiceData().DeleteRZSFRow(row[DataTableRZFS.ColumnZHH] as string, row[DataTableRZFS.ColumnRZXH] as string, DataTableRZFS.ColumnFSSCBZ);
-            RefreshData();
+            DeleteCurrentRow("发送批次", DataTableRZFS.ColumnFSPC, DataTableRZFS.ColumnFSSCBZ);
         }
 
         /// <summary>
