@@ -185,5 +185,19 @@ namespace Prisavex.Ralnevio.Tests
             Assert.Equal(accounts, zhxx["BACKRECNUM"]);
             Assert.Equal(invoices, Count("DKL", "ZHH", "B901"));
         }
+
+        [Fact]
+        public void RestoreFromAFileThatIsNoBackupStartsNothingAndCloses()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "prisavex-no-backup.zip");
+            File.WriteAllText(file, "no backup");
+            FormRestoreProgress form = new FormRestoreProgress();
+            form.labelFileName.Text = file;
+            // Not modal, so that only the unzip error is answered and the form must close itself.
+            using (new Dialogs())
+                form.Show();
+            Assert.True(form.IsDisposed);
+            Assert.Null(form.RestoreThread);
+        }
     }
 }

@@ -327,7 +327,11 @@ namespace Prisavex.Ralnevio.DBBackup
 			dbType = Manager.GetManagerInstance().DBType;
 
 			//初始化界面
-			InitThis();
+			if(!InitThis())
+			{
+				this.Close();
+				return;
+			}
 
 			// The restore runs on its own thread so that Load returns and the form can show.
 			RestoreThread = new Thread(new ThreadStart(DBRetore));
@@ -335,7 +339,7 @@ namespace Prisavex.Ralnevio.DBBackup
 
 		}
 
-		private void InitThis()
+		private bool InitThis()
 		{
 			//解压
 			try
@@ -349,7 +353,7 @@ namespace Prisavex.Ralnevio.DBBackup
 			{
 				StaticLib.WrtieErrorLog(ex.ToString());
 				MessageBox.Show(ex.Message.ToString());
-				return;
+				return false;
 			}
 
 			//取得所有需要备份的表；
@@ -394,6 +398,7 @@ namespace Prisavex.Ralnevio.DBBackup
 			{
 				StaticLib.WrtieErrorLog(ex.ToString());
 				MessageBox.Show(ex.ToString());
+				return false;
 			}
 
 			desConn = new OleDbConnection(desConnStr);
@@ -406,6 +411,7 @@ namespace Prisavex.Ralnevio.DBBackup
 				StaticLib.WrtieErrorLog(ex.ToString());
 				MessageBox.Show(ex.ToString());				
 			}
+			return true;
 		}
 
 		public void DBRetore()

@@ -450,6 +450,9 @@ namespace Prisavex.Ralnevio.MainFrame
                     form.labelZH.Text = manager.CurrentAccount == null ? "" : manager.CurrentAccount.Dzbszhh;
                     form.labelFileName.Text = dialog.FileName;
                     form.ShowDialog(this);
+                    // Not a backup: nothing was restored.
+                    if (form.RestoreThread == null)
+                        return;
                 }
             }
             StartMode = RalnevioStartMode.Restart;
