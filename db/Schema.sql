@@ -51,9 +51,9 @@ CREATE TABLE DKL (
     CWXX     VARCHAR(255) COLLATE NOCASE,           -- 错误信息
     SDSJ     DATETIME,                              -- 收到时间
     FHJE     DECIMAL(18,2),                         -- 返回金额
-    FHSE     DECIMAL(18,2)                          -- 返回税额
+    FHSE     DECIMAL(18,2),                         -- 返回税额
+    PRIMARY KEY (ZHH, FPDM, FPHM)
 );
-CREATE INDEX DKL_FP ON DKL (ZHH, FPDM, FPHM);
 CREATE INDEX DKL_LRSJ ON DKL (ZHH, LRSJ);
 
 -- 扫描录入临时底账

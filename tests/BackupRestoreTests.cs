@@ -63,6 +63,8 @@ namespace Prisavex.Ralnevio.Tests
                 account["NSRMC"] = "备份公司" + zh;
                 invoiceData.NewAccount(account);
             }
+            if (Count("DKL", "ZHH", zh) > 0)
+                return;
             DataSetManager dataSet = new DataSetManager();
             DataRow row = dataSet.DataTableDKL.NewRow();
             row["ZHH"] = zh;
@@ -172,9 +174,9 @@ namespace Prisavex.Ralnevio.Tests
             string zip = Backup();
             int accounts = Count("ZHXX");
             int invoices = Count("DKL", "ZHH", "B901");
-            // Every table but ZHXX is emptied: its rows are already present when restored.
+            // Every table but ZHXX and DKL is emptied: their rows are already present when restored.
             foreach (string t in Tables())
-                if (t != "ZHXX")
+                if (t != "ZHXX" && t != "DKL")
                     Empty(t);
 
             DataTable list = Restore(zip);

@@ -415,8 +415,8 @@ namespace Prisavex.Ralnevio.Manager.HY
         {
             DataBase db = DataBaseFactory.CreateDataBase();
             // Any earlier record of this invoice under the same ZHH is removed first, but only in
-            // statuses '00', '11' or '12'. Records in other statuses stay, so this insert can add
-            // a second row for the same invoice next to them.
+            // statuses '00', '11' or '12'. Records in other statuses stay, and the key (ZHH, FPDM,
+            // FPHM) then refuses this insert.
             string strSql = "DELETE FROM DKL WHERE ZHH=" + db.ParameterToken + "ZHH"
                 + " AND FPDM=" + db.ParameterToken + "FPDM AND FPHM=" + db.ParameterToken + "FPHM AND RZZT IN ('00', '11', '12')";
             DBCommandWrapper deleteCommandWrapper = db.GetSqlStringCommandWrapper(strSql);
