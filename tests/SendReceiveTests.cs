@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Prisavex.Ralnevio.CA;
@@ -205,6 +206,37 @@ namespace Prisavex.Ralnevio.Tests
 
             Assert.Equal(0, Query("SELECT RZXH FROM RZSF", "S7004").Rows.Count);
             Assert.Equal("00", Query("SELECT RZZT FROM DKL", "S7004").Rows[0]["RZZT"]);
+        }
+
+        [Fact]
+        public void ResendFromTheMainWindowUploadsTheBatchAgainAndBringsItsReceipt()
+        {
+            Account account = NewAccount("S7005", Nsrsbh);
+            Assert.True(Login(account).LoginFlag);
+            account.SendRZSJ();
+            DataTable sent = Query("SELECT FSPC, RZXH FROM RZSF", "S7005");
+            // Sent longer ago than the server's resend interval (3 hours); as after a restart, no session.
+            DataBase db = DataBaseFactory.CreateDataBase();
+            DBCommandWrapper age = db.GetSqlStringCommandWrapper("UPDATE RZSF SET FS_SJ=" + db.ParameterToken + "FS_SJ");
+            age.AddInParameter(db.ParameterToken + "FS_SJ", DbType.DateTime, DateTime.Now.AddHours(-5));
+            db.ExecuteNonQuery(age);
+            manager.ConnectServer(server.Url);
+            manager.FJCSHashtable.Clear();
+
+            manager.CurrentAccount = account;
+            using (MainFrame.FormMain window = new MainFrame.FormMain())
+            using (new Dialogs(delegate(Form form) { Dialogs.Find<TextBox>(form).Text = "88888888"; form.DialogResult = DialogResult.OK; },
+                delegate(Form form) { ((Button)Dialogs.Named(form, "buttonSend")).PerformClick(); }, Dialogs.Answer(DialogResult.Yes)))
+                typeof(MainFrame.FormMain).GetMethod("menuItemResend_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, EventArgs.Empty });
+
+            DataTable rzsf = Query("SELECT FSPC, RZXH FROM RZSF", "S7005");
+            Assert.Equal(sent.Rows[0]["FSPC"], rzsf.Rows[0]["FSPC"]);
+            Assert.NotEqual(sent.Rows[0]["RZXH"], rzsf.Rows[0]["RZXH"]);
+            Assert.Equal(rzsf.Rows[0]["RZXH"], Query("SELECT RZXH FROM DKL", "S7005").Rows[0]["RZXH"]);
+            Assert.Equal(0, new InvoiceData().GetDRZSJCFFSPCList("S7005", 3).Count);
+            account.ReceiveHZ(null);
+            Assert.Equal("HZ" + rzsf.Rows[0]["RZXH"], Query("SELECT HZHM FROM RZSF", "S7005").Rows[0]["HZHM"]);
+            TestLayout.ReleaseManager();
         }
     }
 }

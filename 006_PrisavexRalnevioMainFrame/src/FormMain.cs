@@ -498,12 +498,16 @@ namespace Prisavex.Ralnevio.MainFrame
             view.RefreshData();
         }
 
+        /// <summary>
+        /// Logs in first: the dialog lists the batches older than the server's resend interval.
+        /// </summary>
         private void menuItemResend_Click(object sender, EventArgs e)
         {
-            if (!CurrentAccountUnlocked())
+            if (!CurrentAccountUnlocked() || !Login(manager.CurrentAccount))
                 return;
             using (FormDRZSJCF form = new FormDRZSJCF())
-                form.ShowDialog(this);
+                if (form.ShowDialog(this) == DialogResult.OK)
+                    Send(form.FSPC);
         }
 
         /// <summary>
@@ -552,12 +556,19 @@ namespace Prisavex.Ralnevio.MainFrame
 
         private void view_OnFaSongShuJu(object sender, EventArgs e)
         {
-            if (!CurrentAccountUnlocked() || !Login(manager.CurrentAccount))
-                return;
+            if (CurrentAccountUnlocked() && Login(manager.CurrentAccount))
+                Send(null);
+        }
+
+        /// <summary>
+        /// Uploads the account's invoices not yet sent, or with fspc that batch again (Account.SendRZSJ).
+        /// </summary>
+        private void Send(string fspc)
+        {
             Cursor = Cursors.WaitCursor;
             try
             {
-                int sent = manager.CurrentAccount.SendRZSJ();
+                int sent = manager.CurrentAccount.SendRZSJ(fspc);
                 statusBar.Text = sent == 0 ? "没有尚未发送的发票。" : "已发送发票 " + sent + " 份，请稍后收取回执。";
                 view.RefreshAfterSend();
             }

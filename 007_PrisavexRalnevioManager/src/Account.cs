@@ -151,22 +151,27 @@ namespace Prisavex.Ralnevio.Manager
         /// 发送数据（先由 LoginProgress 登录）：帐户尚未发送的发票（RZZT '00'）写成数据文件，压缩，
         /// 用帐户的CA证书签名、以税务机关的证书加密后上传；成功后记下发送批次（RZSF），发票转为
         /// 未收到回执（RZZT '01'，带发送批次 FSPC 和服务器给的认证序号 RZXH）。返回发送的份数，
-        /// 没有要发送的发票时为 0；服务器拒收时抛出异常，发票不变
+        /// 没有要发送的发票时为 0；服务器拒收时抛出异常，发票不变。
+        /// 已发送待认证数据重发：cfpc 是 FormDRZSJCF 选中的批次，上传它载入 DataSetToSend 的发票（含修改），
+        /// 批次的 RZSF 行和发票记下新的发送时间和认证序号
         /// </summary>
-        public int SendRZSJ()
+        public int SendRZSJ(string cfpc = null)
         {
             InvoiceData invoiceData = InvoiceData.Instance;
             DataSetManager dataSet = DataSetToSend;
-            TZCXSqlSelect select = new TZCXSqlSelect();
-            select.ZHH = Dzbszhh;
-            select.RZZT = new string[] { "00" };
-            invoiceData.LoadTZCXResult(select, dataSet);
+            if (cfpc == null)
+            {
+                TZCXSqlSelect select = new TZCXSqlSelect();
+                select.ZHH = Dzbszhh;
+                select.RZZT = new string[] { "00" };
+                invoiceData.LoadTZCXResult(select, dataSet);
+            }
             DataTableDKL dkl = dataSet.DataTableDKL;
             if (dkl.Rows.Count == 0)
                 return 0;
 
             // 数据文件按发送批次命名，压缩包留在帐户的数据文件夹里
-            string fspc = invoiceData.GenerateFSPC(Dzbszhh);
+            string fspc = cfpc ?? invoiceData.GenerateFSPC(Dzbszhh);
             string xmlFile = Path.Combine(DataDirectory, fspc + ".xml");
             string zipFile = Path.Combine(DataDirectory, fspc + ".zip");
             WriteRZSJ(dkl, fspc, xmlFile);
@@ -203,7 +208,14 @@ namespace Prisavex.Ralnevio.Manager
             row[DataTableRZFS.ColumnFSSEHJ] = dkl.Compute("SUM(SE)", "");
             row[DataTableRZFS.ColumnFSPC] = fspc;
             rzsf.Rows.Add(row);
-            invoiceData.InsertRZSFAfterSend(dataSet, null);
+            if (cfpc == null)
+                invoiceData.InsertRZSFAfterSend(dataSet, null);
+            else
+            {
+                row.AcceptChanges();
+                row.SetModified();
+                invoiceData.UpdateRZSF(dataSet, null);
+            }
 
             foreach (DataRow invoice in dkl.Rows)
             {

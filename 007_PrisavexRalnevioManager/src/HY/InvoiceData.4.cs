@@ -221,7 +221,7 @@ namespace Prisavex.Ralnevio.Manager.HY
         public void UpdateRZSF(DataSet dataSet, DataBase db)
         {
             if (db == null) db = DataBaseFactory.CreateDataBase();
-            string[] columns = new string[] {
+            string[] columns = new string[] { "RZXH", "FS_SJ", "FS_RQ", "FS_FS", "FS_JEHJ", "FS_SEHJ",
                 "HZHM", "HZ_SCSJ", "HZ_SDSJ", "HZ_RZYF", "HZ_FS", "HZ_BFFS", "HZ_JEHJ", "HZ_SEHJ", "HZ_LX",
                 "HZ_YCLXDM", "HZ_YCLXMC", "HZ_YDBZ", "FS_SCBZ", "HZ_SCBZ" };
             DBCommandWrapper updateCommand = db.GetSqlStringCommandWrapper(
