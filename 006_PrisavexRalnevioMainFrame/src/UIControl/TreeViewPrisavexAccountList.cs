@@ -333,7 +333,8 @@ namespace Prisavex.Ralnevio.UIControl
         }
 
         /// <summary>
-        /// Deletes the selected account, after asking, from its group, the database and the tree.
+        /// Deletes the selected account, after asking, from its group, the database and the tree,
+        /// and selects its group.
         /// </summary>
         public void DeleteAccount()
         {
@@ -345,7 +346,13 @@ namespace Prisavex.Ralnevio.UIControl
                 MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                 return;
             account.Group.DeleteAccount(account);
+            TreeNode groupNode = node.Parent;
             node.Remove();
+            // Mono moves the selection off a removed node without AfterSelect.
+            if (this.SelectedNode == groupNode)
+                this.OnAfterSelect(new TreeViewEventArgs(groupNode));
+            else
+                this.SelectedNode = groupNode;
         }
     }
 }
