@@ -393,6 +393,7 @@ namespace Prisavex.Ralnevio.MainFrame
             manager.Groups.Remove(group);
             view.DeleteGroup(groupNode);
             view.RefreshGroupList();
+            manager.SetCurrentGroup(this, (Group)manager.Groups[0]);
         }
 
         private void menuItemNewAccount_Click(object sender, EventArgs e)
