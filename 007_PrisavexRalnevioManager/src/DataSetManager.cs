@@ -36,12 +36,13 @@ namespace Prisavex.Ralnevio.Manager
         }
 
         /// <summary>
-        /// Removes account zh and its group memberships from the database and from these tables.
+        /// Removes account zh, its group memberships and its operator grants from the database, and
+        /// the first two from these tables.
         /// </summary>
         public void DeleteAccount(string zh)
         {
             DataBase db = DataBaseFactory.CreateDataBase();
-            foreach (string tableName in new string[] { DataTableZHZCY.TableNameString, DataTableAccount.TableNameString })
+            foreach (string tableName in new string[] { DataTableZHZCY.TableNameString, DataTableCZYSQ.TableNameString, DataTableAccount.TableNameString })
             {
                 DBCommandWrapper command = db.GetSqlStringCommandWrapper("DELETE FROM " + tableName + " WHERE ZH=" + db.ParameterToken + "ZH");
                 command.AddInParameter(db.ParameterToken + "ZH", DbType.String, zh);
