@@ -7,7 +7,7 @@ using Prisavex.Ralnevio.Manager.HY;
 namespace Prisavex.Ralnevio.MainFrame
 {
     /// <summary>
-    /// 新建帐户组（组名），或在一个组里新建帐户（帐号、纳税人识别号、纳税人名称）
+    /// 新建帐户组（组名），或在一个组里新建帐户（帐号、纳税人识别号、纳税人名称、密码保护）
     /// </summary>
     public class FormNewAccount : System.Windows.Forms.Form
     {
@@ -17,6 +17,8 @@ namespace Prisavex.Ralnevio.MainFrame
         private System.Windows.Forms.TextBox textBoxZH;
         private System.Windows.Forms.Label labelNSRSBH;
         private System.Windows.Forms.TextBox textBoxNSRSBH;
+        private System.Windows.Forms.CheckBox checkBoxMMBH;
+        private System.Windows.Forms.TextBox textBoxSYMM;
         private System.Windows.Forms.Button buttonOK;
         private System.Windows.Forms.Button buttonCancel;
         private readonly Group group;
@@ -30,6 +32,7 @@ namespace Prisavex.Ralnevio.MainFrame
             InitializeComponent();
             bool account = group != null;
             labelZH.Visible = textBoxZH.Visible = labelNSRSBH.Visible = textBoxNSRSBH.Visible = account;
+            checkBoxMMBH.Visible = textBoxSYMM.Visible = account;
             labelName.Text = account ? "纳税人名称：" : "帐户组名称：";
             Text = account ? "新建帐户 - " + group.GroupCaption : "新建帐户组";
         }
@@ -42,6 +45,8 @@ namespace Prisavex.Ralnevio.MainFrame
             this.textBoxNSRSBH = new System.Windows.Forms.TextBox();
             this.labelName = new System.Windows.Forms.Label();
             this.textBoxName = new System.Windows.Forms.TextBox();
+            this.checkBoxMMBH = new System.Windows.Forms.CheckBox();
+            this.textBoxSYMM = new System.Windows.Forms.TextBox();
             this.buttonOK = new System.Windows.Forms.Button();
             this.buttonCancel = new System.Windows.Forms.Button();
             this.SuspendLayout();
@@ -62,21 +67,29 @@ namespace Prisavex.Ralnevio.MainFrame
             this.textBoxName.Location = new System.Drawing.Point(116, 72);
             this.textBoxName.Name = "textBoxName";
             this.textBoxName.Size = new System.Drawing.Size(200, 21);
-            this.buttonOK.Location = new System.Drawing.Point(160, 108);
+            this.checkBoxMMBH.Location = new System.Drawing.Point(12, 102);
+            this.checkBoxMMBH.Name = "checkBoxMMBH";
+            this.checkBoxMMBH.Size = new System.Drawing.Size(100, 20);
+            this.checkBoxMMBH.Text = "密码保护：";
+            this.textBoxSYMM.Location = new System.Drawing.Point(116, 102);
+            this.textBoxSYMM.Name = "textBoxSYMM";
+            this.textBoxSYMM.PasswordChar = '*';
+            this.textBoxSYMM.Size = new System.Drawing.Size(200, 21);
+            this.buttonOK.Location = new System.Drawing.Point(160, 138);
             this.buttonOK.Name = "buttonOK";
             this.buttonOK.Size = new System.Drawing.Size(75, 23);
             this.buttonOK.Text = "确定";
             this.buttonOK.Click += new System.EventHandler(this.buttonOK_Click);
             this.buttonCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.buttonCancel.Location = new System.Drawing.Point(241, 108);
+            this.buttonCancel.Location = new System.Drawing.Point(241, 138);
             this.buttonCancel.Name = "buttonCancel";
             this.buttonCancel.Size = new System.Drawing.Size(75, 23);
             this.buttonCancel.Text = "取消";
             this.AcceptButton = this.buttonOK;
             this.CancelButton = this.buttonCancel;
-            this.ClientSize = new System.Drawing.Size(330, 143);
+            this.ClientSize = new System.Drawing.Size(330, 173);
             this.Controls.AddRange(new System.Windows.Forms.Control[] { this.labelZH, this.textBoxZH, this.labelNSRSBH,
-                this.textBoxNSRSBH, this.labelName, this.textBoxName, this.buttonOK, this.buttonCancel });
+                this.textBoxNSRSBH, this.labelName, this.textBoxName, this.checkBoxMMBH, this.textBoxSYMM, this.buttonOK, this.buttonCancel });
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
@@ -125,8 +138,8 @@ namespace Prisavex.Ralnevio.MainFrame
         }
 
         /// <summary>
-        /// Stores the new account in ZHXX with its membership of the group, and adds it to the
-        /// group, which makes its folders.
+        /// Stores the new account in ZHXX (MMBHBZ "Y" and SYMM when password protected) with its
+        /// membership of the group, and adds it to the group, which makes its folders.
         /// </summary>
         public Account NewAccount()
         {
@@ -135,6 +148,8 @@ namespace Prisavex.Ralnevio.MainFrame
             row[DataTableAccount.ColumnZH] = textBoxZH.Text.Trim();
             row[DataTableAccount.ColumnNSRSBH] = textBoxNSRSBH.Text.Trim();
             row[DataTableAccount.ColumnNSRMC] = textBoxName.Text.Trim();
+            row[DataTableAccount.ColumnMMBHBZ] = checkBoxMMBH.Checked ? "Y" : "N";
+            row[DataTableAccount.ColumnSYMM] = checkBoxMMBH.Checked ? textBoxSYMM.Text : "";
             new InvoiceData().NewProxyAccount(row, group.GroupName, manager.CZH);
             table.Rows.Add(row);
             manager.DataSetManager.DataTableZHZCY.Rows.Add(new object[] { group.GroupName, row[DataTableAccount.ColumnZH] });
