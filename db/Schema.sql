@@ -199,6 +199,8 @@ CREATE TABLE ZHZ (
     RQDZJYTSBZ2 VARCHAR(1)   COLLATE NOCASE,
     FLD1        VARCHAR(50)  COLLATE NOCASE
 );
+-- 默认组（Group.DefaultGroupName），不能删除
+INSERT INTO ZHZ (ZBH, ZM, ZDCABZ) VALUES ('DefaultGroup', '默认组', '0');
 
 -- 账号组成员
 CREATE TABLE ZHZ_CY (
