@@ -1,4 +1,5 @@
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 using Prisavex.Ralnevio.Manager;
 using Prisavex.Ralnevio.Manager.HY;
@@ -8,20 +9,22 @@ using Xunit;
 namespace Prisavex.Ralnevio.Tests
 {
     /// <summary>
-    /// Part 006: the account tree and the account password, on accounts made through the window's
-    /// new-account dialog code.
+    /// Part 006: the account tree, groups and the account password, on accounts made through the
+    /// window's new-account dialog code.
     /// </summary>
     public class MainWindowTests
     {
         private readonly Manager.Manager manager = TestLayout.Manager();
 
-        private Account NewAccount(string zh, Group group)
+        private Account NewAccount(string zh, Group group, string password = null)
         {
             using (MainFrame.FormNewAccount form = new MainFrame.FormNewAccount(group))
             {
                 ((TextBox)form.Controls["textBoxZH"]).Text = zh;
                 ((TextBox)form.Controls["textBoxNSRSBH"]).Text = "91" + zh;
                 ((TextBox)form.Controls["textBoxName"]).Text = "公司" + zh;
+                ((CheckBox)form.Controls["checkBoxMMBH"]).Checked = password != null;
+                ((TextBox)form.Controls["textBoxSYMM"]).Text = password;
                 return form.NewAccount();
             }
         }
@@ -83,34 +86,83 @@ namespace Prisavex.Ralnevio.Tests
         }
 
         [Fact]
-        public void DeletedAccountLeavesTheTreeAndTheTables()
+        public void DeletedAccountLeavesTheTablesItsGroupSelectedAndItsNumberFree()
         {
             Group group = (Group)manager.Groups[0];
             NewAccount("T003", group);
-            using (TreeViewPrisavexAccountList tree = LoadedTree(manager))
+            MainFrame.UserControlPrisavex view = new MainFrame.UserControlPrisavex();
+            using (Form host = Dialogs.Host(view))
             {
-                tree.SelectedNode = FindAccountNode(tree, "T003");
+                view.LoadAccounts();
+                view.SelectGroupNode(group, (Account)manager.AccountHashtable["T003"]);
                 using (new Dialogs(Dialogs.Answer(DialogResult.Yes)))
-                    tree.DeleteAccount();
-                Assert.Null(FindAccountNode(tree, "T003"));
+                    view.DeleteAccount(null);
+                Assert.Null(FindAccountNode(view.AccountTree, "T003"));
+                Assert.Null(manager.CurrentAccount);
+                Assert.Same(group, manager.CurrentGroup);
             }
             Assert.False(manager.AccountHashtable.ContainsKey("T003"));
             Assert.Null(manager.DataSetManager.DataTableAccount.GetAccountRow("T003"));
             DataBase db = DataBaseFactory.CreateDataBase();
             Assert.Equal(0, System.Convert.ToInt32(db.ExecuteScalar(db.GetSqlStringCommandWrapper("SELECT COUNT(*) FROM ZHZ_CY WHERE ZH='T003'"))));
+            NewAccount("T003", group);
+            Assert.Equal(1, System.Convert.ToInt32(db.ExecuteScalar(db.GetSqlStringCommandWrapper("SELECT COUNT(*) FROM CZY_SQ WHERE ZH='T003'"))));
+            TestLayout.ReleaseManager();
         }
 
         [Fact]
-        public void LockedAccountOpensOnlyWithItsPassword()
+        public void DeletedGroupLeavesTheDefaultGroupSelected()
         {
-            Account account = new Account();
-            account.Dzbszhh = "T004";
-            account.UsePasswordProtect = true;
-            account.SYMM = "secret";
-            using (new Dialogs(Type("wrong"), Dialogs.Answer(DialogResult.OK), Dialogs.Answer(DialogResult.Cancel)))
-                Assert.False(FormAccountPassword.ValidateUser(account, null));
-            using (new Dialogs(Type("secret")))
-                Assert.True(FormAccountPassword.ValidateUser(account, null));
+            using (MainFrame.FormMain main = new MainFrame.FormMain())
+            {
+                main.Show();
+                using (new Dialogs(delegate(Form form) { Dialogs.Named(form, "textBoxName").Text = "待删组"; form.DialogResult = DialogResult.OK; }))
+                    Click(main.Menu, "新建帐户组(&G)...");
+                Assert.Equal("待删组", manager.CurrentGroup.GroupCaption);
+                using (new Dialogs(Dialogs.Answer(DialogResult.Yes)))
+                    Click(main.Menu, "删除帐户组");
+                Assert.True(manager.IsDefaultGroup(manager.CurrentGroup.GroupName));
+            }
+            TestLayout.ReleaseManager();
+        }
+
+        private static void Click(Menu menu, string text)
+        {
+            foreach (MenuItem item in menu.MenuItems)
+                if (item.Text == text)
+                    item.PerformClick();
+                else
+                    Click(item, text);
+        }
+
+        [Fact]
+        public void AccountMadeWithAPasswordOpensOnlyWithItUntilLockedAgain()
+        {
+            NewAccount("T004", (Group)manager.Groups[0], "secret");
+            NewAccount("T006", (Group)manager.Groups[0]);
+            TestLayout.ReleaseManager();
+            Manager.Manager stored = TestLayout.Manager();
+            Account locked = (Account)stored.AccountHashtable["T004"], plain = (Account)stored.AccountHashtable["T006"];
+            MainFrame.UserControlPrisavex view = new MainFrame.UserControlPrisavex();
+            using (Form host = Dialogs.Host(view))
+            {
+                view.LoadAccounts();
+                view.SelectGroupNode(plain.Group, plain);
+                using (Dialogs asked = new Dialogs())
+                    Assert.True(view.UnLockAccount(plain) && asked.Texts.Count == 0);
+                view.SelectGroupNode(locked.Group, locked);
+                using (Dialogs asked = new Dialogs(Type("wrong"), Dialogs.Answer(DialogResult.OK), Type("secret")))
+                {
+                    Assert.True(view.UnLockAccount(locked));
+                    Assert.Contains("密码错误！", asked.Texts);
+                }
+                using (Dialogs asked = new Dialogs())
+                    Assert.True(view.UnLockAccount(locked) && asked.Texts.Count == 0);
+                view.RefreshImage();
+                using (new Dialogs())
+                    Assert.False(view.UnLockAccount(locked));
+            }
+            TestLayout.ReleaseManager();
         }
 
         private static System.Action<Form> Type(string password)
@@ -120,6 +172,14 @@ namespace Prisavex.Ralnevio.Tests
                 Dialogs.Find<TextBox>(form).Text = password;
                 form.DialogResult = DialogResult.OK;
             };
+        }
+
+        [Fact]
+        public void DefaultGroupHasItsRowAndStandsOnceInTheTree()
+        {
+            using (TreeViewPrisavexAccountList tree = LoadedTree(manager))
+                Assert.Single(tree.Nodes.Cast<TreeNode>(), node => manager.IsDefaultGroup(((Group)node.Tag).GroupName));
+            Assert.NotNull(manager.DataSetManager.DataTableGroup.GetGroupRow(Group.DefaultGroupName));
         }
 
         [Fact]
