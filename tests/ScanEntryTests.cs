@@ -191,6 +191,52 @@ namespace Prisavex.Ralnevio.Tests
         }
 
         [Fact]
+        public void ScannedInvoiceIsEditedButNotGivenTheNumberOfAnother()
+        {
+            LedgerData data = new LedgerData(TestLayout.Manager(), "3200000605");
+            data.Scan(data.Now, "00000001");
+            AddSheet("a", Fields(data, "FPDM=" + LedgerData.FPDM));
+            using (FormTssm formTssm = new FormTssm())
+            {
+                using (new Dialogs(ScanThenOk()))
+                    formTssm.ShowDialog();
+                InvoiceData.Instance.InsertSMLR(formTssm.userControlSglr1.DataRow);
+            }
+
+            Dialogs dialogs;
+            using (UserControlFptz fptz = new UserControlFptz())
+            using (Dialogs.Host(fptz))
+            {
+                fptz.RefreshData();
+                TZDataGridBase grid = Dialogs.Find<TZDataGridBase>(fptz.GetCurrentControl());
+                CurrencyManager rows = (CurrencyManager)grid.BindingContext[grid.DataSource, grid.DataMember];
+                // The scanned invoice's row, then 修改: another invoice's number is refused, a new amount saved.
+                grid.Position = ((DataRowView)rows.Current)["FPHM"] as string == "00451207" ? 0 : 1;
+                Action<Form> edit = delegate(Form form)
+                {
+                    FormFpxg formFpxg = (FormFpxg)form;
+                    MethodInfo ok = typeof(FormFpxg).GetMethod("buttonOk_Click", BindingFlags.NonPublic | BindingFlags.Instance);
+                    formFpxg.userControlSglr1.FPHM = "00000001";
+                    ok.Invoke(formFpxg, new object[] { null, EventArgs.Empty });
+                    formFpxg.userControlSglr1.FPHM = "00451207";
+                    formFpxg.userControlSglr1.JE = 2345m;
+                    ok.Invoke(formFpxg, new object[] { null, EventArgs.Empty });
+                    form.Close();
+                };
+                using (dialogs = new Dialogs(edit, Dialogs.Answer(DialogResult.OK)))
+                    fptz.Mend_Invoice();
+                Assert.Equal(2345m, ((DataRowView)rows.Current)["JE"]);
+            }
+            Assert.Contains("该发票已在台帐中！", dialogs.Texts[1]);
+            Assert.Equal(2, dialogs.Texts.Count);
+            DataSet dataSet = new DataSet();
+            dataSet.Tables.Add(new Manager.DataTableDKL());
+            new InvoiceData().LoadTZCXResult(new TZCXSqlSelect { ZHH = data.Account.Dzbszhh, FPHM = "00451207" }, dataSet);
+            Assert.Equal(2345m, dataSet.Tables["DKL"].Rows[0]["JE"]);
+            Assert.Equal("N", dataSet.Tables["DKL"].Rows[0]["XGBZ"]);
+        }
+
+        [Fact]
         public void WrongFieldIsMarkedAndTheInvoiceIsNotSaved()
         {
             LedgerData data = new LedgerData(TestLayout.Manager(), "3200000602");
