@@ -1,5 +1,8 @@
 using System.Data;
+using System.Reflection;
 using System.Windows.Forms;
+using Prisavex.Ralnevio.App;
+using Prisavex.Ralnevio.App.HY;
 using Prisavex.Ralnevio.Manager;
 using Prisavex.Ralnevio.Manager.HY;
 using Prisavex.Ralnevio.UIControl;
@@ -111,6 +114,62 @@ namespace Prisavex.Ralnevio.Tests
                 Assert.False(FormAccountPassword.ValidateUser(account, null));
             using (new Dialogs(Type("secret")))
                 Assert.True(FormAccountPassword.ValidateUser(account, null));
+        }
+
+        /// <summary>
+        /// The main window on the ledger of account zh, which holds one unsent invoice.
+        /// </summary>
+        private MainFrame.FormMain LedgerWindow(string zh)
+        {
+            LedgerData data = new LedgerData(manager, zh);
+            data.Scan(data.Now, "00000001");
+            MainFrame.FormMain form = new MainFrame.FormMain();
+            form.Show();
+            MainFrame.UserControlPrisavex view = Dialogs.Find<MainFrame.UserControlPrisavex>(form);
+            view.SelectGroupNode((Group)manager.Groups[0], data.Account);
+            view.ViewFPTZ();
+            return form;
+        }
+
+        private static void ClickToolBar(Form form, string text)
+        {
+            ToolBar toolBar = Dialogs.Find<ToolBar>(form);
+            foreach (ToolBarButton button in toolBar.Buttons)
+                if (button.Text == text)
+                {
+                    Assert.True(button.Enabled);
+                    typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(toolBar, new object[] { new ToolBarButtonClickEventArgs(button) });
+                }
+        }
+
+        [Fact]
+        public void RefreshShowsAChangeMadeToTheDatabaseMeanwhile()
+        {
+            using (MainFrame.FormMain form = LedgerWindow("T006"))
+            {
+                DataBase db = DataBaseFactory.CreateDataBase();
+                DBCommandWrapper command = db.GetSqlStringCommandWrapper("UPDATE DKL SET JE=" + db.ParameterToken + "JE WHERE ZHH=" + db.ParameterToken + "ZHH");
+                command.AddInParameter(db.ParameterToken + "JE", DbType.Decimal, 777m);
+                command.AddInParameter(db.ParameterToken + "ZHH", DbType.String, "T006");
+                db.ExecuteNonQuery(command);
+                ClickToolBar(form, "刷新");
+                TZDataGridBase grid = Dialogs.Find<TZDataGridBase>(Dialogs.Find<UserControlFptz>(form).GetCurrentControl());
+                Assert.Equal(777m, ((DataRowView)grid.BindingContext[grid.DataSource, grid.DataMember].Current)["JE"]);
+            }
+            TestLayout.ReleaseManager();
+        }
+
+        [Fact]
+        public void ToolBarQueryOpensTheLedgerQuery()
+        {
+            using (MainFrame.FormMain form = LedgerWindow("T007"))
+            using (Dialogs dialogs = new Dialogs())
+            {
+                ClickToolBar(form, "查询");
+                Assert.Equal(new string[] { "台帐查询" }, dialogs.Texts.ToArray());
+            }
+            TestLayout.ReleaseManager();
         }
 
         private static System.Action<Form> Type(string password)

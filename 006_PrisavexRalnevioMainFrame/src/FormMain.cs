@@ -251,13 +251,14 @@ namespace Prisavex.Ralnevio.MainFrame
         }
 
         /// <summary>
-        /// Edit, delete and query as the view allows them for the selected node.
+        /// Edit and delete as the view allows them for the selected node; query, as 台帐查询 in
+        /// the menu, whenever there is a current account.
         /// </summary>
         private void UpdateUI()
         {
             menuItemEdit.Enabled = toolBarButtonEdit.Enabled = view.AllowEdit;
             menuItemDelete.Enabled = toolBarButtonDelete.Enabled = view.AllowDelete;
-            toolBarButtonQuery.Enabled = view.AllowQuery;
+            toolBarButtonQuery.Enabled = manager.CurrentAccount != null;
             Account account = manager.CurrentAccount;
             statusBar.Text = account == null ? "就绪" : "当前帐户：" + account.Dzbszhh + "  " + account.NSRMC;
             view.RefreshWizard();
@@ -296,6 +297,9 @@ namespace Prisavex.Ralnevio.MainFrame
 
         private void menuItemRefresh_Click(object sender, EventArgs e)
         {
+            // The ledger's pages read the database again (the query page keeps its result).
+            manager.TZWFSDataValid = manager.TZWSHZDataValid = manager.TZRZWTGDataValid = manager.TZRZTGDataValid
+                = manager.TZQTFPDataValid = manager.TZCLZTDataValid = false;
             view.RefreshData();
         }
 
