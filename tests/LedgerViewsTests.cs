@@ -287,5 +287,37 @@ namespace Prisavex.Ralnevio.Tests
                 Assert.Equal(new string[] { "00000021", "00000022" }, FPHMs(data.Account.DataSetToSend.DataTableDKL));
             }
         }
+
+        [Fact]
+        public void ClickedRowBecomesCurrentForTheStatusBarAndTheActions()
+        {
+            LedgerData.EveryStatus(manager, "3200000010");
+            using (UserControlTZWSHZ wshz = new UserControlTZWSHZ())
+            using (Form form = Dialogs.Host(wshz))
+            {
+                wshz.RefreshData();
+                TZDataGridBase grid = Dialogs.Find<TZDataGridBase>(wshz);
+                // What a click on (or the arrow keys to) the third row does.
+                grid.CurrentCell = new DataGridCell(2, 1);
+                Assert.Equal("当前行：第3行", Dialogs.Find<StatusBar>(wshz).Panels[0].Text);
+                Assert.Equal(2, grid.BindingContext[grid.DataSource, grid.DataMember].Position);
+            }
+        }
+
+        [Fact]
+        public void EmptyReadOnlyGridsTakeAndLoseFocus()
+        {
+            // 清单打印 lists the current account; neither grid may throw (which ended the program).
+            new LedgerData(manager, "3200000011");
+            using (UserManager.FormYHGL picker = new UserManager.FormYHGL(null))
+            using (FormDyqd list = new FormDyqd())
+                foreach (Form form in new Form[] { picker, list })
+                {
+                    form.Show();
+                    Application.DoEvents();
+                    Dialogs.Find<DataGrid>(form).Focus();
+                    Dialogs.Find<Button>(form).Focus();
+                }
+        }
     }
 }

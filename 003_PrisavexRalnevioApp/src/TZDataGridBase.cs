@@ -44,21 +44,50 @@ namespace Prisavex.Ralnevio.App
 		/// </summary>
 		private CurrencyManager watchedManager;
 		private bool rebindPending;
+		private bool rebinding;
+		/// <summary>
+		/// 表格上次建立行时的行数
+		/// </summary>
+		private int builtRows;
 
 		private void WatchListManager()
 		{
 			CurrencyManager cm = currencyManager;
-			if (cm == watchedManager)
+			if (cm == watchedManager || rebinding)
 				return;
 			if (watchedManager != null)
+			{
 				watchedManager.ItemChanged -= new ItemChangedEventHandler(watchedManager_ItemChanged);
+				watchedManager.PositionChanged -= new EventHandler(watchedManager_PositionChanged);
+			}
 			watchedManager = cm;
 			if (watchedManager != null)
+			{
 				watchedManager.ItemChanged += new ItemChangedEventHandler(watchedManager_ItemChanged);
+				// 只读表格不添加新行：Mono 的表格可添加新行时，即使只读而没有行，进入、离开、点击或横向
+				// 滚动时也去编辑第 0 行而越界
+				if (this.ReadOnly && watchedManager.List is System.Data.DataView)
+					((System.Data.DataView)watchedManager.List).AllowNew = false;
+				Rebind();
+			}
+		}
+
+		/// <summary>
+		/// 当前行一变，Mono 的表格就把当前格移过去，而它的行要到随后的通知里才按现在的数据建立（如空表
+		/// 载入或加入第一行时）；移到还没建立的行会越界，此后它再不换当前行。所以先于表格（见 Rebind）：
+		/// 行多了就先重新绑定
+		/// </summary>
+		private void watchedManager_PositionChanged(object sender, EventArgs e)
+		{
+			if (!rebinding && watchedManager.Count > builtRows)
+				Rebind();
 		}
 
 		private void watchedManager_ItemChanged(object sender, ItemChangedEventArgs e)
 		{
+			// 表格随后按现在的行数建立行
+			if (e.Index == -1)
+				builtRows = watchedManager.Count;
 			if (e.Index == -1 && !rebindPending)
 			{
 				rebindPending = true;
@@ -89,8 +118,14 @@ namespace Prisavex.Ralnevio.App
 			int current = cm.Position;
 			object dataSource = this.DataSource;
 			string dataMember = this.DataMember;
+			rebinding = true;
 			base.SetDataBinding(null, string.Empty);
+			// 在表格重新连上之前连上，当前行变化时先于表格得知
+			cm.PositionChanged -= new EventHandler(watchedManager_PositionChanged);
+			cm.PositionChanged += new EventHandler(watchedManager_PositionChanged);
 			base.SetDataBinding(dataSource, dataMember);
+			rebinding = false;
+			builtRows = cm.Count;
 			// Mono 的表格还没建立时不能设当前格（CurrentCell cannot be set at this time）
 			if (cm.Count > 0 && this.IsHandleCreated)
 				cm.Position = current < 0 ? 0 : Math.Min(current, cm.Count - 1);
@@ -221,6 +256,14 @@ namespace Prisavex.Ralnevio.App
 			// 数据表整个重新载入后，表格按现在的行重新建立
 			WatchListManager();
 			Rebind();
+			ShowCurrentRow();
+		}
+
+		/// <summary>
+		/// 高亮当前行并通知 OnSelectRowChanged；不重新绑定（那会把表格的当前格放回第一行）
+		/// </summary>
+		private void ShowCurrentRow()
+		{
 			int position = this.Position;
 			if (position >= 0 && this.IsHandleCreated && this.CurrentRowIndex != position)
 				this.CurrentRowIndex = position;
@@ -245,7 +288,12 @@ namespace Prisavex.Ralnevio.App
 		{
 			base.OnCurrentCellChanged(e);
 			if (this.CurrentRowIndex != selectedRowIndex)
-				RefreshSelect();
+			{
+				ShowCurrentRow();
+				// 方向键移过当前格后 Mono 的表格又清掉选中：消息处理完后再高亮
+				if (this.IsHandleCreated)
+					this.BeginInvoke(new MethodInvoker(delegate { this.SelectedRowIndex = this.Position; }));
+			}
 		}
 
 		/// <summary>
@@ -256,6 +304,20 @@ namespace Prisavex.Ralnevio.App
 			try
 			{
 				base.OnEnter(e);
+			}
+			catch (IndexOutOfRangeException)
+			{
+			}
+		}
+
+		/// <summary>
+		/// 失去焦点时同样不结束编辑：没有行时 Mono 的表格仍去结束第 0 行的编辑（如勾选列）而越界
+		/// </summary>
+		protected override void OnLeave(EventArgs e)
+		{
+			try
+			{
+				base.OnLeave(e);
 			}
 			catch (IndexOutOfRangeException)
 			{
