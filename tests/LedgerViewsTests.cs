@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Windows.Forms;
@@ -318,6 +319,29 @@ namespace Prisavex.Ralnevio.Tests
                     Dialogs.Find<DataGrid>(form).Focus();
                     Dialogs.Find<Button>(form).Focus();
                 }
+        }
+
+        [Fact]
+        public void LedgerGridsShowOnlyTheColumnsOfTheirTableStyle()
+        {
+            LedgerData.EveryStatus(manager, "3200000012");
+            using (UserControlHYFptz fptz = new UserControlHYFptz())
+            using (Form form = Dialogs.Host(fptz))
+            {
+                using (new Dialogs())
+                    fptz.ShiftPage2RZWTG();
+                Stack<Control> controls = new Stack<Control>(new Control[] { fptz });
+                while (controls.Count > 0)
+                {
+                    Control control = controls.Pop();
+                    foreach (Control child in control.Controls)
+                        controls.Push(child);
+                    // A column Mono's grid adds for a field is headed by the field's name.
+                    if (control is TZDataGridBase)
+                        foreach (DataGridColumnStyle column in ((DataGrid)control).TableStyles[0].GridColumnStyles)
+                            Assert.NotEqual(column.MappingName, column.HeaderText);
+                }
+            }
         }
     }
 }

@@ -78,11 +78,12 @@ namespace Prisavex.Ralnevio.App
 			dataSet = new DataSet();
 			dataTableDKL = new DataTableDKL();
 			dataSet.Tables.Add(dataTableDKL);
-			this.dataGrid1.DataSource = dataSet;
 			// The table style's MappingName must equal this DataMember, or the grid ignores the
-			// style and shows raw columns.
-			this.dataGrid1.DataMember = "DKL";
+			// style and shows raw columns. It is named before binding: Mono's grid adds a column
+			// for every other field to a style named after binding.
 			this.dataGridTableStyle1.MappingName = "DKL";
+			this.dataGrid1.DataSource = dataSet;
+			this.dataGrid1.DataMember = "DKL";
 		}
 
 		/// <summary> 

@@ -69,11 +69,12 @@ namespace Prisavex.Ralnevio.App.HY
             dataSet = new DataSet();
             dataTableCLZT = new Prisavex.Ralnevio.Manager.HY.DataTableCLZT();
             dataSet.Tables.Add(dataTableCLZT);
+            // The designer leaves MappingName empty, so it must be set here after the table
+            // exists, and before binding: Mono's grid adds a column for every other field to a
+            // style named after binding.
+            this.dataGridTableStyleCLZT.MappingName = "CLZT";
             this.dataGridCLZT.DataSource = dataSet;
             this.dataGridCLZT.DataMember = "CLZT";
-            // The designer leaves MappingName empty, so it must be set here after the table
-            // exists.
-            this.dataGridTableStyleCLZT.MappingName = "CLZT";
 
             comboBoxFSYF.SelectedIndexChanged +=
                 new System.EventHandler(comboBoxFSYF_SelectedIndexChanged);

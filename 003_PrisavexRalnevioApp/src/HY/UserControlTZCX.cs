@@ -56,10 +56,11 @@ namespace Prisavex.Ralnevio.App.HY
 
 			// Binding is set up after the table is added; the DataMember "DKL" and the table style
 			// MappingName must both match the table name, or the grid falls back to default
-			// columns.
+			// columns. The style is named first: Mono's grid adds a column for every other field
+			// to a style named after binding.
+			dataGridTableStyleTZCX.MappingName="DKL";
 			dataGridTZCX.DataSource = dataSet;
 			dataGridTZCX.DataMember = "DKL";
-			dataGridTableStyleTZCX.MappingName="DKL";
 
 			dataGridTZCX.OnSelectRowChanged+=new EventHandler(dataGridTZCX_OnSelectRowChanged);
 			dataGridTZCX.DoubleClick+=new EventHandler(dataGridTZCX_DoubleClick);

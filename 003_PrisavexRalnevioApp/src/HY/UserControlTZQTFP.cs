@@ -94,15 +94,16 @@ namespace Prisavex.Ralnevio.App.HY
 			dataTableDKLRZLCWTG = new Prisavex.Ralnevio.Manager.DataTableDKL();
 			dataSetRZLCWTG.Tables.Add(dataTableDKLRZLCWTG);
 
-			dataGridRZLCWTG.DataSource = this.dataSetRZLCWTG;
 			// DataMember and the table style MappingName must both equal the name of the
 			// DataTableDKL table. If they differ, the grid finds no rows or ignores the column
-			// styles.
-			dataGridRZLCWTG.DataMember = "DKL";
+			// styles. The styles are named first: Mono's grid adds a column for every other field
+			// to a style named after binding.
 			dataGridTableStyleRZLCWTG.MappingName = "DKL";
+			dataGridRZLCWTG.DataSource = this.dataSetRZLCWTG;
+			dataGridRZLCWTG.DataMember = "DKL";
+			dataGridTableStyleCLYC.MappingName = "DKL";
 			dataGridCLYC.DataSource = this.dataSetCLYC;
 			dataGridCLYC.DataMember = "DKL";
-			dataGridTableStyleCLYC.MappingName = "DKL";
 
 			// The handlers are attached only after binding is complete, so they never run against
 			// a grid without data.

@@ -590,10 +590,11 @@ namespace Prisavex.Ralnevio.App.HY
             System.Data.DataViewManager dataViewManager = new System.Data.DataViewManager(this.dataSet);
             dataViewManager.DataViewSettings[this.dataTableDKL].RowFilter = this.filterString;
 
-            this.dataGrid1.SetDataBinding(dataViewManager, "DKL");
             // The table style must map to "DKL" for the custom columns to apply to the bound view
-            // instead of default columns.
+            // instead of default columns; before binding, or Mono's grid adds a column for every
+            // other field.
             this.dataGridTableStyle1.MappingName = "DKL";
+            this.dataGrid1.SetDataBinding(dataViewManager, "DKL");
             this.RefreshCWXXColumnWidth();
             this.dataGrid1.RefreshSelect();
             this.RefreshStatusBar();

@@ -54,11 +54,11 @@ namespace Prisavex.Ralnevio.App.HY
 			// DataMember must equal the name of the table just added, and the table style's
 			// MappingName below must match it too, or the grid ignores the column layout and shows
 			// raw columns.
+			// This replaces the designer's "TableWSHZ" mapping, which matches no table in this
+			// data set; before binding, or Mono's grid adds a column for every other field.
+			dataGridTableStyleWSHZ.MappingName="DKL";
 			dataGridWSHZ.DataSource=dataSet;
 			dataGridWSHZ.DataMember="DKL";
-			// This replaces the designer's "TableWSHZ" mapping, which matches no table in this
-			// data set.
-			dataGridTableStyleWSHZ.MappingName="DKL";
 
 			// The grid's delete request goes through the same checks as DeleteFP, including the
 			// 31-day rule.
