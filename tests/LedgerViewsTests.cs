@@ -343,5 +343,44 @@ namespace Prisavex.Ralnevio.Tests
                 }
             }
         }
+
+        [Fact]
+        public void LedgerQueryFromEitherMainViewShowsAndPrintsItsRows()
+        {
+            LedgerData data = LedgerData.EveryStatus(manager, "3200000013");
+            Group group = (Group)manager.Groups[0];
+            try
+            {
+                MainFrame.UserControlPrisavex standard = new MainFrame.UserControlPrisavex();
+                using (Form host = Dialogs.Host(standard))
+                {
+                    standard.LoadAccounts();
+                    standard.SelectGroupNode(group, data.Account);
+                    Query(standard, standard.TaiZhangChaXun, standard.GetPrintGrid);
+                }
+                manager.VersionType = Manager.VersionType.HY_MAC_INVOICE;
+                MainFrame.UserControlHyrz hy = new MainFrame.UserControlHyrz();
+                using (Form host = Dialogs.Host(hy))
+                {
+                    hy.LoadAccounts();
+                    hy.SelectGroupNode(group, data.Account);
+                    Query(hy, hy.TaiZhangChaXun, hy.GetPrintGrid);
+                }
+            }
+            finally
+            {
+                TestLayout.ReleaseManager();
+            }
+        }
+
+        private static void Query(Control view, Action query, Func<ArrayList> printList)
+        {
+            using (new Dialogs(form => ((Button)Dialogs.Named(form, "buttonOK")).PerformClick()))
+                query();
+            TZDataGridBase grid = (TZDataGridBase)Dialogs.Named(view, "dataGridTZCX");
+            Assert.Equal(13, grid.Count);
+            Assert.True(grid.GetCellBounds(12, 0).Height > 0);
+            Assert.Contains(grid, printList().ToArray());
+        }
     }
 }

@@ -402,14 +402,14 @@ namespace Prisavex.Ralnevio.MainFrame
 			for(int i = 0; i < this.panelContent.Controls.Count; ++i)
 			{
 				Control obj = this.panelContent.Controls[i];
-				if((obj is Prisavex.Ralnevio.UIControl.UserControlFPTZLB))
+				if((obj is Prisavex.Ralnevio.UIControl.HY.UserControlHYFPTZLB))
 				{
 					for(int k = 0; k < obj.Controls.Count; ++k)
 					{
 						Control c = obj.Controls[k];
-						if(c is Prisavex.Ralnevio.App.UserControlFptz)
+						if(c is Prisavex.Ralnevio.App.HY.UserControlHYFptz)
 						{	
-							Prisavex.Ralnevio.App.UserControlFptz frame = (Prisavex.Ralnevio.App.UserControlFptz)c;
+							Prisavex.Ralnevio.App.HY.UserControlHYFptz frame = (Prisavex.Ralnevio.App.HY.UserControlHYFptz)c;
 							UserControl tempControl = frame.GetCurrentControl(); 
 							if(tempControl is Prisavex.Ralnevio.App.HY.UserControlTZCX)
 								return ((Prisavex.Ralnevio.App.HY.UserControlTZCX)tempControl).PrintControlList;
@@ -725,8 +725,9 @@ namespace Prisavex.Ralnevio.MainFrame
 
 		public void TaiZhangChaXun()
 		{
-			userControlFPTZLB.TaiZhangChaXun();
+			// The ledger is shown first: showing it reloads every page, the query's too.
 			this.ViewFPTZ();
+			userControlFPTZLB.TaiZhangChaXun();
 		}
 
 		private void userControlAccountDefault_OnSwitchViewRZBFFS(object sender, System.EventArgs e)

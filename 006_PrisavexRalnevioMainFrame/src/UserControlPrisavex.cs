@@ -684,8 +684,9 @@ namespace Prisavex.Ralnevio.MainFrame
 
         public void TaiZhangChaXun()
         {
-            this.userControlFPTZLB.TaiZhangChaXun();
+            // The ledger is shown first: showing it reloads every page, the query's too.
             this.ViewFPTZ();
+            this.userControlFPTZLB.TaiZhangChaXun();
         }
 
         private void userControlAccountDefault_OnSwitchViewRZBFFS(object sender, System.EventArgs e)
