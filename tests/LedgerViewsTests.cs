@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Windows.Forms;
@@ -286,6 +287,100 @@ namespace Prisavex.Ralnevio.Tests
                 Assert.Equal("B", formDRZSJCF.FSPC);
                 Assert.Equal(new string[] { "00000021", "00000022" }, FPHMs(data.Account.DataSetToSend.DataTableDKL));
             }
+        }
+
+        [Fact]
+        public void ClickedRowBecomesCurrentForTheStatusBarAndTheActions()
+        {
+            LedgerData.EveryStatus(manager, "3200000010");
+            using (UserControlTZWSHZ wshz = new UserControlTZWSHZ())
+            using (Form form = Dialogs.Host(wshz))
+            {
+                wshz.RefreshData();
+                TZDataGridBase grid = Dialogs.Find<TZDataGridBase>(wshz);
+                // What a click on (or the arrow keys to) the third row does.
+                grid.CurrentCell = new DataGridCell(2, 1);
+                Assert.Equal("当前行：第3行", Dialogs.Find<StatusBar>(wshz).Panels[0].Text);
+                Assert.Equal(2, grid.BindingContext[grid.DataSource, grid.DataMember].Position);
+            }
+        }
+
+        [Fact]
+        public void EmptyReadOnlyGridsTakeAndLoseFocus()
+        {
+            // 清单打印 lists the current account; neither grid may throw (which ended the program).
+            new LedgerData(manager, "3200000011");
+            using (UserManager.FormYHGL picker = new UserManager.FormYHGL(null))
+            using (FormDyqd list = new FormDyqd())
+                foreach (Form form in new Form[] { picker, list })
+                {
+                    form.Show();
+                    Application.DoEvents();
+                    Dialogs.Find<DataGrid>(form).Focus();
+                    Dialogs.Find<Button>(form).Focus();
+                }
+        }
+
+        [Fact]
+        public void LedgerGridsShowOnlyTheColumnsOfTheirTableStyle()
+        {
+            LedgerData.EveryStatus(manager, "3200000012");
+            using (UserControlHYFptz fptz = new UserControlHYFptz())
+            using (Form form = Dialogs.Host(fptz))
+            {
+                using (new Dialogs())
+                    fptz.ShiftPage2RZWTG();
+                Stack<Control> controls = new Stack<Control>(new Control[] { fptz });
+                while (controls.Count > 0)
+                {
+                    Control control = controls.Pop();
+                    foreach (Control child in control.Controls)
+                        controls.Push(child);
+                    // A column Mono's grid adds for a field is headed by the field's name.
+                    if (control is TZDataGridBase)
+                        foreach (DataGridColumnStyle column in ((DataGrid)control).TableStyles[0].GridColumnStyles)
+                            Assert.NotEqual(column.MappingName, column.HeaderText);
+                }
+            }
+        }
+
+        [Fact]
+        public void LedgerQueryFromEitherMainViewShowsAndPrintsItsRows()
+        {
+            LedgerData data = LedgerData.EveryStatus(manager, "3200000013");
+            Group group = (Group)manager.Groups[0];
+            try
+            {
+                MainFrame.UserControlPrisavex standard = new MainFrame.UserControlPrisavex();
+                using (Form host = Dialogs.Host(standard))
+                {
+                    standard.LoadAccounts();
+                    standard.SelectGroupNode(group, data.Account);
+                    Query(standard, standard.TaiZhangChaXun, standard.GetPrintGrid);
+                }
+                manager.VersionType = Manager.VersionType.HY_MAC_INVOICE;
+                MainFrame.UserControlHyrz hy = new MainFrame.UserControlHyrz();
+                using (Form host = Dialogs.Host(hy))
+                {
+                    hy.LoadAccounts();
+                    hy.SelectGroupNode(group, data.Account);
+                    Query(hy, hy.TaiZhangChaXun, hy.GetPrintGrid);
+                }
+            }
+            finally
+            {
+                TestLayout.ReleaseManager();
+            }
+        }
+
+        private static void Query(Control view, Action query, Func<ArrayList> printList)
+        {
+            using (new Dialogs(form => ((Button)Dialogs.Named(form, "buttonOK")).PerformClick()))
+                query();
+            TZDataGridBase grid = (TZDataGridBase)Dialogs.Named(view, "dataGridTZCX");
+            Assert.Equal(13, grid.Count);
+            Assert.True(grid.GetCellBounds(12, 0).Height > 0);
+            Assert.Contains(grid, printList().ToArray());
         }
     }
 }
