@@ -224,10 +224,14 @@ namespace Prisavex.Ralnevio.Tests
             manager.FJCSHashtable.Clear();
 
             manager.CurrentAccount = account;
+            int columns = 0;
             using (MainFrame.FormMain window = new MainFrame.FormMain())
             using (new Dialogs(delegate(Form form) { Dialogs.Find<TextBox>(form).Text = "88888888"; form.DialogResult = DialogResult.OK; },
-                delegate(Form form) { ((Button)Dialogs.Named(form, "buttonSend")).PerformClick(); }, Dialogs.Answer(DialogResult.Yes)))
+                delegate(Form form) { columns = Dialogs.Find<DataGrid>(form).TableStyles[0].GridColumnStyles.Count; ((Button)Dialogs.Named(form, "buttonSend")).PerformClick(); },
+                Dialogs.Answer(DialogResult.Yes)))
                 typeof(MainFrame.FormMain).GetMethod("menuItemResend_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, EventArgs.Empty });
+            // The batch's invoices in the style's 10 columns only.
+            Assert.Equal(10, columns);
 
             DataTable rzsf = Query("SELECT FSPC, RZXH FROM RZSF", "S7005");
             Assert.Equal(sent.Rows[0]["FSPC"], rzsf.Rows[0]["FSPC"]);

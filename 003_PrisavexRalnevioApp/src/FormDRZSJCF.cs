@@ -61,13 +61,13 @@ namespace Prisavex.Ralnevio.App
 
 			InitializeDataGrid();
 
+			// DataMember and the table style's MappingName must both name the "DKL" table, or the
+			// grid ignores the column styles below; the style is named first, or Mono's grid adds a
+			// column for every other field.
+			this.dataGridTableStyle1.MappingName = "DKL";
 			// Reads the current account during construction, so one must already be set.
 			this.dataGrid1.DataSource = account.DataSetToSend;
-			// DataMember and the table style's MappingName must both name the "DKL" table, or the
-			// grid ignores the column styles below.
 			this.dataGrid1.DataMember = "DKL";
-
-			this.dataGridTableStyle1.MappingName = "DKL";
 		}
 
 		/// <summary>
