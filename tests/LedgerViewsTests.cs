@@ -322,6 +322,34 @@ namespace Prisavex.Ralnevio.Tests
         }
 
         [Fact]
+        public void MoveKeysInAnEmptyGridAreIgnoredAndTabMovesOn()
+        {
+            LedgerData data = new LedgerData(manager, "3200000014");
+            System.Reflection.MethodInfo processDialogKey = typeof(Control).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            using (UserControlTZWSHZ wshz = new UserControlTZWSHZ())
+            using (Form form = Dialogs.Host(wshz))
+            {
+                Button next = new Button();
+                form.Controls.Add(next);
+                wshz.RefreshData();
+                TZDataGridBase grid = Dialogs.Find<TZDataGridBase>(wshz);
+                // Each of these ended the program while the grid had no rows.
+                foreach (Keys key in new Keys[] { Keys.Right, Keys.Left, Keys.Up, Keys.Down, Keys.Home, Keys.End, Keys.PageUp, Keys.PageDown, Keys.Shift | Keys.Tab, Keys.Tab })
+                {
+                    grid.Focus();
+                    Assert.True((bool)processDialogKey.Invoke(grid, new object[] { key }));
+                }
+                Assert.Same(next, form.ActiveControl);
+                data.Scan(data.Now, "00000001", "00000002");
+                data.Send("A", "3200000014A", data.Now, "00000001", "00000002");
+                manager.TZWSHZDataValid = false;
+                wshz.RefreshData();
+                processDialogKey.Invoke(grid, new object[] { Keys.Down });
+                Assert.Equal(1, grid.BindingContext[grid.DataSource, grid.DataMember].Position);
+            }
+        }
+
+        [Fact]
         public void LedgerGridsShowOnlyTheColumnsOfTheirTableStyle()
         {
             LedgerData.EveryStatus(manager, "3200000012");

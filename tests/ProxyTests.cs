@@ -171,6 +171,37 @@ namespace Prisavex.Ralnevio.Tests
         }
 
         [Fact]
+        public void ShownToDoListRefilledWithAnUnprintedBatchNumbersItsRows()
+        {
+            // The proxy window starts its to-do lists on the first group.
+            manager.SetCurrentGroup(this, (Group)manager.Groups[0]);
+            Exception painted = null;
+            System.Threading.ThreadExceptionEventHandler onException = delegate(object sender, System.Threading.ThreadExceptionEventArgs e) { painted = e.Exception; };
+            Application.ThreadException += onException;
+            try
+            {
+                using (UserControlToDoList1 toDoList = new UserControlToDoList1())
+                using (Form form = Dialogs.Host(toDoList))
+                {
+                    // The grid paints each row as it comes; one without its XH ended the program.
+                    ComboBox group = (ComboBox)Dialogs.Named(toDoList, "comboBoxGroup");
+                    ComboBox span = (ComboBox)Dialogs.Named(toDoList, "comboBoxSJD");
+                    DataGrid grid = (DataGrid)Dialogs.Named(toDoList, "dataGridWDY");
+                    group.SelectedValue = "P11X";
+                    Application.DoEvents();
+                    span.SelectedIndex = 2;
+                    Application.DoEvents();
+                    Assert.Null(painted);
+                    Assert.Equal(1, grid[0, 0]);
+                }
+            }
+            finally
+            {
+                Application.ThreadException -= onException;
+            }
+        }
+
+        [Fact]
         public void RZQKQDListsTheGroupsAccountsByTheirInvoicesOfTheMonthSent()
         {
             // The form offers the six months before this one: the batches count as last month's.

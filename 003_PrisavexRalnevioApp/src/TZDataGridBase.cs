@@ -332,6 +332,15 @@ namespace Prisavex.Ralnevio.App
 					OnDeleteRow(this, EventArgs.Empty);
 				return true;
 			}
+			// 没有行时 Mono 的表格移动当前格会越界：移动键不处理，Tab 移到下一个控件
+			Keys key = keyData & Keys.KeyCode;
+			if (this.Count == 0 && (key == Keys.Tab || (key >= Keys.PageUp && key <= Keys.Down)))
+			{
+				Form form = this.FindForm();
+				if (key == Keys.Tab && form != null)
+					form.SelectNextControl(this, (keyData & Keys.Shift) == 0, true, true, true);
+				return true;
+			}
 			return base.ProcessDialogKey(keyData);
 		}
 	}

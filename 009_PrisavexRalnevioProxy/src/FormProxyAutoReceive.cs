@@ -143,7 +143,7 @@ namespace Prisavex.Ralnevio.Proxy
 			this.labelSQHS = new System.Windows.Forms.Label();
 			this.labelSQSBCS = new System.Windows.Forms.Label();
 			this.textBoxSTMM = new System.Windows.Forms.TextBox();
-			this.dataGrid1 = new System.Windows.Forms.DataGrid();
+			this.dataGrid1 = new Prisavex.Ralnevio.App.TZDataGridBase();
 			this.dataSet = new System.Data.DataSet();
 			this.dataTableAutoReceive = new System.Data.DataTable();
 			this.dataColumnnsrmc = new System.Data.DataColumn();
@@ -162,7 +162,7 @@ namespace Prisavex.Ralnevio.Proxy
 			this.dataGridTableStyle1 = new System.Windows.Forms.DataGridTableStyle();
 			this.buttonStartOrStop = new System.Windows.Forms.Button();
 			this.buttonCancel = new System.Windows.Forms.Button();
-			this.dataGridTJ = new System.Windows.Forms.DataGrid();
+			this.dataGridTJ = new Prisavex.Ralnevio.App.TZDataGridBase();
 			this.dataGridTableStyle2 = new System.Windows.Forms.DataGridTableStyle();
 			this.dataGridTextBoxColumn1 = new System.Windows.Forms.DataGridTextBoxColumn();
 			this.dataGridTextBoxColumn2 = new System.Windows.Forms.DataGridTextBoxColumn();

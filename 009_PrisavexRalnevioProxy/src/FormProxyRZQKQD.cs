@@ -90,7 +90,7 @@ namespace Prisavex.Ralnevio.Proxy
             this.buttonCaXun = new System.Windows.Forms.Button();
             this.buttonDaoChu = new System.Windows.Forms.Button();
             this.labelLine = new System.Windows.Forms.Label();
-            this.dataGrid1 = new System.Windows.Forms.DataGrid();
+            this.dataGrid1 = new Prisavex.Ralnevio.App.TZDataGridBase();
             this.dataGridTableStyle1 = new System.Windows.Forms.DataGridTableStyle();
             this.labelHeadFSYF = new System.Windows.Forms.Label();
             this.labelHeadQingDanLeiXing = new System.Windows.Forms.Label();

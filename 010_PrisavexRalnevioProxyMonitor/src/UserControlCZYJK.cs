@@ -49,7 +49,7 @@ namespace Prisavex.Ralnevio.ProxyMonitor
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.dataGridCZYHH = new System.Windows.Forms.DataGrid();
+			this.dataGridCZYHH = new Prisavex.Ralnevio.App.TZDataGridBase();
 			this.dataGridTableStyle1 = new System.Windows.Forms.DataGridTableStyle();
 			this.CZYBH = new System.Windows.Forms.DataGridTextBoxColumn();
 			this.CZYXM = new System.Windows.Forms.DataGridTextBoxColumn();

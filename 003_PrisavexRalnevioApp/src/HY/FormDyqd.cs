@@ -140,7 +140,7 @@ namespace Prisavex.Ralnevio.App.HY
         {
 			this.components = new System.ComponentModel.Container();
 			this.buttonCx = new System.Windows.Forms.Button();
-			this.dataGridQd = new System.Windows.Forms.DataGrid();
+			this.dataGridQd = new Prisavex.Ralnevio.App.TZDataGridBase();
 			this.dataSetDyqd = new System.Data.DataSet();
 			this.dataTableDKL = new System.Data.DataTable();
 			this.dataColumnXH = new System.Data.DataColumn();

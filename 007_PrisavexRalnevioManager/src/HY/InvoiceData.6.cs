@@ -55,15 +55,20 @@ namespace Prisavex.Ralnevio.Manager.HY
                 command.AddInParameter(db.ParameterToken + "ZBH", DbType.String, zbh);
             command.AddInParameter(db.ParameterToken + "QSSJ", DbType.DateTime, begin);
             command.AddInParameter(db.ParameterToken + "ZZSJ", DbType.DateTime, end);
+            // 先载入副本并编号：所绑定的表格一得到新行就画它，那时行里要已有 XH 和 DONE
             DataTable table = dataSet.Tables[tableName];
-            table.Clear();
-            db.LoadDataSet(command, dataSet, tableName);
-            for (int i = 0; i < table.Rows.Count; i++)
+            DataSet loaded = new DataSet();
+            loaded.Tables.Add(table.Clone());
+            db.LoadDataSet(command, loaded, tableName);
+            DataTable rows = loaded.Tables[tableName];
+            for (int i = 0; i < rows.Rows.Count; i++)
             {
-                table.Rows[i]["XH"] = i + 1;
-                if (table.Columns.Contains("DONE"))
-                    table.Rows[i]["DONE"] = false;
+                rows.Rows[i]["XH"] = i + 1;
+                if (rows.Columns.Contains("DONE"))
+                    rows.Rows[i]["DONE"] = false;
             }
+            table.Clear();
+            table.Merge(rows);
             table.AcceptChanges();
         }
 
