@@ -946,9 +946,6 @@ namespace Prisavex.Ralnevio.App.HY
         #endregion
         private void FormDyqd_Load(object sender, System.EventArgs e)
         {
-            // Mono's read-only grid still edits row 0 on a click when it has no rows but its list
-            // takes new ones, and fails: the list shown here takes none.
-            ((DataView)((CurrencyManager)dataGridQd.BindingContext[dataGridQd.DataSource, dataGridQd.DataMember]).List).AllowNew = false;
 
             string mConfigpath = hyManager.ConfigDirectory;
 
