@@ -79,24 +79,7 @@ namespace Prisavex.Ralnevio.Tests
             account.Password = "88888888";
             group.AddAccount(account);
 
-            DataSetManager dataSet = new DataSetManager();
-            for (int i = 0; i < buyers.Length; i++)
-            {
-                DataRow invoice = dataSet.DataTableDKL.NewRow();
-                invoice["ZHH"] = zh;
-                invoice["FPDM"] = "3200061130";
-                invoice["FPHM"] = zh.Substring(1) + i.ToString("000");
-                invoice["KPRQ"] = DateTime.Today.AddDays(-3);
-                invoice["JE"] = 1000m;
-                invoice["SE"] = 170m;
-                invoice["GFSBH"] = buyers[i];
-                invoice["XFSBH"] = "110108000000009";
-                invoice["MW"] = "<03*>8+2/6-<3*81>05/+0>8<5+>8+4-1*/5*2";
-                invoice["RZZT"] = "00";
-                invoice["LRSJ"] = DateTime.Now;
-                dataSet.DataTableDKL.Rows.Add(invoice);
-            }
-            invoiceData.InsertDKL(zh, dataSet);
+            SendReceiveTests.InsertUnsentInvoices(zh, buyers);
             return account;
         }
 
@@ -109,16 +92,6 @@ namespace Prisavex.Ralnevio.Tests
             account.SendRZSJ();
             if (receive)
                 account.ReceiveHZ(null);
-        }
-
-        private static DataTable Query(string sql, string zhh)
-        {
-            DataBase db = DataBaseFactory.CreateDataBase();
-            DBCommandWrapper command = db.GetSqlStringCommandWrapper(sql + " WHERE ZHH=" + db.ParameterToken + "ZHH");
-            command.AddInParameter(db.ParameterToken + "ZHH", DbType.String, zhh);
-            DataSet result = new DataSet();
-            db.LoadDataSet(command, result, "T");
-            return result.Tables["T"];
         }
 
         /// <summary>
@@ -159,7 +132,7 @@ namespace Prisavex.Ralnevio.Tests
             int refreshed = 0;
             EventHandler onRefreshed = delegate { refreshed++; };
             invoiceData.ProxyToDoListRefreshed += onRefreshed;
-            invoiceData.UpdateDYQD("P1103", new string[] { (string)Query("SELECT FSPC FROM RZSF", "P1103").Rows[0]["FSPC"] });
+            invoiceData.UpdateDYQD("P1103", new string[] { (string)SendReceiveTests.Query("SELECT FSPC FROM RZSF", "P1103").Rows[0]["FSPC"] });
             invoiceData.ProxyToDoListRefreshed -= onRefreshed;
             Assert.Equal(1, refreshed);
             Assert.Equal("", Names(load("SDHZWDY", "P11Y")));
@@ -265,7 +238,7 @@ namespace Prisavex.Ralnevio.Tests
         private static string Statuses(string zhh)
         {
             List<string> statuses = new List<string>();
-            foreach (DataRow row in Query("SELECT RZZT FROM DKL", zhh).Rows)
+            foreach (DataRow row in SendReceiveTests.Query("SELECT RZZT FROM DKL", zhh).Rows)
                 statuses.Add((string)row["RZZT"]);
             statuses.Sort();
             return string.Join(",", statuses.ToArray());
@@ -279,11 +252,11 @@ namespace Prisavex.Ralnevio.Tests
             SendAndReceive(first, false);
             SendAndReceive(second, false);
 
-            AutoReceive("88888888", rows => Query("SELECT HZHM FROM RZSF", "P1112").Rows[0]["HZHM"] is string);
+            AutoReceive("88888888", rows => SendReceiveTests.Query("SELECT HZHM FROM RZSF", "P1112").Rows[0]["HZHM"] is string);
 
             Assert.Equal("10,11", Statuses("P1111"));
             Assert.Equal("10", Statuses("P1112"));
-            Assert.Equal(1, Convert.ToInt32(Query("SELECT HZ_BFFS FROM RZSF", "P1111").Rows[0]["HZ_BFFS"]));
+            Assert.Equal(1, Convert.ToInt32(SendReceiveTests.Query("SELECT HZ_BFFS FROM RZSF", "P1111").Rows[0]["HZ_BFFS"]));
         }
 
         [Fact]

@@ -93,6 +93,15 @@ namespace Prisavex.Ralnevio.Tests
             account.Password = "88888888";
             group.AddAccount(account);
 
+            InsertUnsentInvoices(zhh, buyers);
+            return account;
+        }
+
+        /// <summary>
+        /// Stores invoices not yet sent for the account, one per buyer number given.
+        /// </summary>
+        internal static void InsertUnsentInvoices(string zhh, params string[] buyers)
+        {
             DataSetManager dataSet = new DataSetManager();
             for (int i = 0; i < buyers.Length; i++)
             {
@@ -111,7 +120,6 @@ namespace Prisavex.Ralnevio.Tests
                 dataSet.DataTableDKL.Rows.Add(row);
             }
             new InvoiceData().InsertDKL(zhh, dataSet);
-            return account;
         }
 
         private LoginProgress Login(Account account)
@@ -122,7 +130,7 @@ namespace Prisavex.Ralnevio.Tests
             return login;
         }
 
-        private static DataTable Query(string sql, string zhh)
+        internal static DataTable Query(string sql, string zhh)
         {
             DataBase db = DataBaseFactory.CreateDataBase();
             DBCommandWrapper command = db.GetSqlStringCommandWrapper(sql + " WHERE ZHH=" + db.ParameterToken + "ZHH");
