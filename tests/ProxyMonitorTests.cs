@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Drawing;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -106,21 +107,29 @@ namespace Prisavex.Ralnevio.Tests
             Assert.Single(Sessions("J04"));
         }
 
-        [Fact]
-        public void OperatorMonitorPageListsALoginAndDropsItAtLogout()
+        /// <summary>Opens 服务器监控 on its 操作员监控 page.</summary>
+        private FormMonitorFrame ShowOperatorMonitor(out DataGrid grid)
         {
             FormMonitorFrame frame = new FormMonitorFrame();
             frame.MonitorServices = Get<MonitorServices>(monitor, "monitorServices");
+            frame.Show();
+            ListView pages = Get<ListView>(frame, "listViewFrame");
+            pages.Items[0].Selected = false;
+            pages.Items[1].Selected = true;
+            Application.DoEvents();
+            UserControlCZYJK page = Get<UserControlCZYJK>(frame, "userControlCZYJK");
+            Assert.Same(page, frame.MonitorServices.UserControlCZYJK);
+            grid = Get<DataGrid>(page, "dataGridCZYHH");
+            return frame;
+        }
+
+        [Fact]
+        public void OperatorMonitorPageListsALoginAndDropsItAtLogout()
+        {
+            DataGrid grid;
+            FormMonitorFrame frame = ShowOperatorMonitor(out grid);
             try
             {
-                frame.Show();
-                ListView pages = Get<ListView>(frame, "listViewFrame");
-                pages.Items[0].Selected = false;
-                pages.Items[1].Selected = true;
-                Application.DoEvents();
-                UserControlCZYJK page = Get<UserControlCZYJK>(frame, "userControlCZYJK");
-                DataGrid grid = Get<DataGrid>(page, "dataGridCZYHH");
-                Assert.Same(page, frame.MonitorServices.UserControlCZYJK);
 
                 string hhid = null;
                 CallAside(() => hhid = service.Login("J05", "监控戊"));
@@ -131,6 +140,36 @@ namespace Prisavex.Ralnevio.Tests
                 CallAside(() => service.Logout("J05", hhid));
                 rows = (CurrencyManager)grid.BindingContext[grid.DataSource, grid.DataMember];
                 Assert.Equal(0, rows.Count);
+            }
+            finally
+            {
+                frame.Close();
+            }
+        }
+
+        [Fact]
+        public void OperatorMonitorGridTakesClicksAndKeysAfterTheHighlightedRowLogsOut()
+        {
+            DataGrid grid;
+            FormMonitorFrame frame = ShowOperatorMonitor(out grid);
+            try
+            {
+                string first = null, second = null;
+                CallAside(() => { first = service.Login("J06", "监控己"); second = service.Login("J07", "监控庚"); });
+                grid.CurrentRowIndex = 1;
+                Application.DoEvents();
+                Assert.True(grid.IsSelected(1));
+
+                // A click on the row left, and keys from the cell's edit box once no row is left, ended the monitor.
+                CallAside(() => service.Logout("J07", second));
+                Rectangle cell = grid.GetCellBounds(0, 0);
+                typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid,
+                    new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0) });
+                CallAside(() => service.Logout("J06", first));
+                MethodInfo keyPreview = typeof(Control).GetMethod("ProcessKeyPreview", BindingFlags.NonPublic | BindingFlags.Instance);
+                foreach (Keys key in new Keys[] { Keys.Up, Keys.Home, Keys.End, Keys.PageDown, Keys.Tab })
+                    keyPreview.Invoke(grid, new object[] { Message.Create(grid.Handle, 0x100, (IntPtr)(int)key, IntPtr.Zero) });
+                Assert.Equal(0, grid.BindingContext[grid.DataSource, grid.DataMember].Count);
             }
             finally
             {

@@ -131,8 +131,14 @@ namespace Prisavex.Ralnevio.App
 				cm.Position = current < 0 ? 0 : Math.Min(current, cm.Count - 1);
 		}
 
+		/// <summary>
+		/// 重新绑定前取消高亮：数据在表格解除绑定时减少了行（如操作员监控），Mono 的表格不会取消已不存在的行的
+		/// 高亮，其后的按键或点击去取消它时越界
+		/// </summary>
 		public new void SetDataBinding(object dataSource, string dataMember)
 		{
+			ResetSelection();
+			selectedRowIndex = -1;
 			base.SetDataBinding(dataSource, dataMember);
 			WatchListManager();
 		}
@@ -342,6 +348,16 @@ namespace Prisavex.Ralnevio.App
 				return true;
 			}
 			return base.ProcessDialogKey(keyData);
+		}
+
+		/// <summary>
+		/// 点过的格的编辑框仍有焦点时（如行在其后都没有了），按键不经 ProcessDialogKey 而由此到表格：没有行时同样处理
+		/// </summary>
+		protected override bool ProcessKeyPreview(ref Message m)
+		{
+			if (m.Msg == 0x100 && this.Count == 0)
+				return ProcessDialogKey((Keys)m.WParam.ToInt32() | Control.ModifierKeys);
+			return base.ProcessKeyPreview(ref m);
 		}
 	}
 }

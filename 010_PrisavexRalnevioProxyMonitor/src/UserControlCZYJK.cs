@@ -10,7 +10,7 @@ namespace Prisavex.Ralnevio.ProxyMonitor
 	/// </summary>
 	public class UserControlCZYJK : System.Windows.Forms.UserControl
 	{
-		private System.Windows.Forms.DataGrid dataGridCZYHH;
+		private Prisavex.Ralnevio.App.TZDataGridBase dataGridCZYHH;
 		private System.Windows.Forms.DataGridTableStyle dataGridTableStyle1;
 		private System.Windows.Forms.DataGridTextBoxColumn CZYBH;
 		private System.Windows.Forms.DataGridTextBoxColumn CZYXM;
