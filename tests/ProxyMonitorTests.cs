@@ -130,7 +130,6 @@ namespace Prisavex.Ralnevio.Tests
             FormMonitorFrame frame = ShowOperatorMonitor(out grid);
             try
             {
-
                 string hhid = null;
                 CallAside(() => hhid = service.Login("J05", "监控戊"));
                 CurrencyManager rows = (CurrencyManager)grid.BindingContext[grid.DataSource, grid.DataMember];
