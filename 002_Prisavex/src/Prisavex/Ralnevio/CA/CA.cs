@@ -46,7 +46,7 @@ namespace Prisavex.Ralnevio.CA
 				uint hSE, byte[] DerCert,
 				ushort DerCertLen, ushort ItemNo,
 				byte[] ItemValue, ref ushort ItemLength);
-			[DllImport("SafeEngine.dll", EntryPoint = "SEH_GetCertDetail", ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+			[DllImport("SafeEngine.dll", EntryPoint = "SEH_GetDeviceList", ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
 			public static extern CAAPI.CAErr SEH_GetDeviceList(uint hSE, ref int totalDevNum, out uint devType);
 			[DllImport("SafeEngine.dll", EntryPoint = "SEH_GetCertInfoByOID", ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
 			public static extern CAAPI.CAErr SEH_GetCertInfoByOID(uint hSE, byte[] dercert, ushort dercertlen, string oid, byte[] uniqueid, ref  ushort idlen);
@@ -583,7 +583,7 @@ namespace Prisavex.Ralnevio.CA
 				byte[] data=encoding.GetBytes(src);
 				byte[] data0=new byte[data.Length*2];
 				uint datalen=(uint)data.Length;
-				uint datalen0=(uint)(data0.Length*2);
+				uint datalen0=(uint)data0.Length;
 				caRet=CA.SEH_EncryptData(hSE,data,datalen,data0,ref datalen0,sdbiKey);
 				if(caRet == CAErr.SE_SUCCESS)
 				{
