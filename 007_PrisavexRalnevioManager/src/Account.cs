@@ -319,7 +319,7 @@ namespace Prisavex.Ralnevio.Manager
 
         /// <summary>
         /// 回执数据包：验证税务机关的签名，用帐户的CA证书解密，解压，返回回执文件的内容。
-        /// jdca（回执带 JDCAXLH）时数据包是摘要格式（长度、数字信封、长度、PEM签名）
+        /// jdca（回执带 JDCAXLH）时数据包是摘要格式（长度、证书、长度、数字信封、长度、PEM签名）
         /// </summary>
         public byte[] VerifyDecrytUnZipHZ(byte[] ysjmsjb, bool jdca)
         {

@@ -103,6 +103,7 @@ namespace Prisavex.Ralnevio.CA
                 {
                     throw new CAException("CA签名失败（EncodeCert）！", caApi.caRet, loadType);
                 }
+                caApi.UnInit();
                 mutex.ReleaseMutex();
                 return signString;
             }
@@ -474,20 +475,28 @@ namespace Prisavex.Ralnevio.CA
                 byte[] der = new byte[isign];
                 Array.Copy(signencryedbytes, 4, der, 0, isign);
 
-                //得到pem格式的签名数据
+                //得到加密数据
                 Array.Copy(signencryedbytes, 4 + isign, wzbyte, 0, 4);
                 isign = StaticLib.ArrayToInt(wzbyte);
-                if (isign < 0 || isign > signencryedbytes.Length - 4 - der.Length - 4)
+                if (isign < 0 || isign > signencryedbytes.Length - 4 - der.Length - 4 - 4)
+                    throw new ArgumentException("签名数据格式错误！");
+                byte[] en = new byte[isign];
+                Array.Copy(signencryedbytes, 4 + der.Length + 4, en, 0, isign);
+
+                //得到pem格式的签名数据
+                Array.Copy(signencryedbytes, 4 + der.Length + 4 + en.Length, wzbyte, 0, 4);
+                isign = StaticLib.ArrayToInt(wzbyte);
+                if (isign < 0 || isign > signencryedbytes.Length - 4 - der.Length - 4 - en.Length - 4)
                     throw new ArgumentException("签名数据格式错误！");
                 byte[] pemsign = new byte[isign];
-                Array.Copy(signencryedbytes, 4 + der.Length + 4, pemsign, 0, isign);
-
-                if (!caApi.VerifySign(der, pemsign, cert))
-                    throw new CAException("验证失败！", caApi.caRet, caloadtype);
+                Array.Copy(signencryedbytes, 4 + der.Length + 4 + en.Length + 4, pemsign, 0, isign);
 
                 //解密
-                if (!caApi.Expose(der, out mgdBytes))
+                if (!caApi.Expose(en, out mgdBytes))
                     throw new CAException("解密失败！", caApi.caRet, caloadtype);
+
+                if (!caApi.VerifySign(mgdBytes, pemsign, cert))
+                    throw new CAException("验证失败！", caApi.caRet, caloadtype);
                 caApi.UnInit();
                 mutex.ReleaseMutex();
                 return mgdBytes;
