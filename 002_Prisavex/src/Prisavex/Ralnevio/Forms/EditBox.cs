@@ -259,7 +259,7 @@ namespace Prisavex.Ralnevio.Forms{
 				string s=Text;
 				if (e.KeyChar=='.') {{ // 不允许多个小数点
 					int index=s.IndexOf('.',0);
-					if(index>0)mySetError(this,"Decimal can't have more than one dot");//Decimal can't have more than one dot
+					if(index>=0){e.Handled=true;mySetError(this,"Decimal can't have more than one dot");}//Decimal can't have more than one dot
 				}}
 				else if (e.KeyChar=='-' && s.IndexOf("-")!=-1){//不允许放在除了最起始的位置
 					e.Handled = true;
