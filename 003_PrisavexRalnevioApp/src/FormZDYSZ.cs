@@ -664,8 +664,18 @@ namespace Prisavex.Ralnevio.App
 			{
 				if (item.FlatSetting != null)
 					i = StaticLib.ToInt(item.FlatSetting.Brightness);
-				else
+				else if (item.ADFSetting != null)
 					i = StaticLib.ToInt(item.ADFSetting.Brightness);
+				int contrast = 0;
+				if (item.FlatSetting != null)
+					contrast = StaticLib.ToInt(item.FlatSetting.Contrast);
+				else if (item.ADFSetting != null)
+					contrast = StaticLib.ToInt(item.ADFSetting.Contrast);
+				if (contrast > 127)
+					contrast = 127;
+				if (contrast < -126)
+					contrast = -126;
+				numericUpDownDBD.Value = contrast;
 				//下面判断图像类型灰度或黑白图像
 				int imageType = 2;//用默认黑白图
 				if (item.ADFSetting != null)
