@@ -1050,11 +1050,11 @@ namespace Prisavex.Ralnevio.App.HY
                     // kept.
                     DataRow[] children = dataTableDKL.Select("MW='" + EscapeQuotes(nr) + "'");
                     // The kept row defaults to the first match. It moves only to the first row
-                    // whose RZJG is "00" or "01". Every other row in the group is marked deleted.
+                    // whose RZJG is a passing result. Every other row in the group is marked deleted.
                     int only = 0;
                     for (int pos = 0; pos < children.Length; pos++)
                     {
-                        if ((children[pos]["RZJG"] as string == "00") || (children[pos]["RZJG"] as string == "01"))
+                        if (Array.IndexOf(new string[] { "1", "2", "5", "-2", "-3", "-5" }, children[pos]["RZJG"] as string) >= 0)
                         {
                             only = pos;
                             break;
@@ -1128,6 +1128,7 @@ namespace Prisavex.Ralnevio.App.HY
             // them makes the printed header match the dates of the last query.
             dateTimePickerFSRQZ.Value = rzrqz;
             dateTimePickerFSRQC.Value = rzrqc;
+            dateTimePickerFSRQZ.Value = rzrqz;
             // Head and foot panels are sized to the sum of the grid column widths so they line up
             // with the printed columns.
             int width = 0;
@@ -1157,10 +1158,11 @@ namespace Prisavex.Ralnevio.App.HY
 
             // The batch of every row goes into the array, repeats included. It is recorded only
             // after Print has returned.
-            string[] fspcs = new string[dataTableDKL.Rows.Count];
+            DataRow[] current = dataTableDKL.Select();
+            string[] fspcs = new string[current.Length];
             for (int j = 0; j < fspcs.Length; j++)
             {
-                fspcs[j] = dataTableDKL.Rows[j]["FSPC"] as string;
+                fspcs[j] = current[j]["FSPC"] as string;
             }
             invDate.UpdateDYQD(hyManager.CurrentAccount.Dzbszhh, fspcs);
         }
@@ -1174,6 +1176,7 @@ namespace Prisavex.Ralnevio.App.HY
             }
             dateTimePickerFSRQC.Value = rzrqc;
             dateTimePickerFSRQZ.Value = rzrqz;
+            dateTimePickerFSRQC.Value = rzrqc;
 
             int width = 0;
             for (int i = 0; i < this.dataGridTableStyle1.GridColumnStyles.Count; i++)
@@ -1212,9 +1215,10 @@ namespace Prisavex.Ralnevio.App.HY
             {
                 decimal je = 0;
                 decimal se = 0;
-                labelHJZS.Text = "合计:  " + dataTableDKL.Rows.Count.ToString() + "  份";
+                labelHJZS.Text = "合计:  " + dataTableDKL.Select().Length.ToString() + "  份";
                 for (int i = 0; i < dataTableDKL.Rows.Count; i++)
                 {
+                    if (dataTableDKL.Rows[i].RowState == DataRowState.Deleted) continue;
                     if (dataTableDKL.Rows[i]["JE"] is decimal)
                         je = je + (decimal)dataTableDKL.Rows[i]["JE"];
                     if (dataTableDKL.Rows[i]["FHSE"] is decimal)
