@@ -770,7 +770,7 @@ namespace Prisavex.Ralnevio.App.HY
 			if(paramtype.Equals(lSetting.ScannerSetting[0].ScannerParamType))
 			{
 				//用配置文件
-				currentItem=lSetting.Item[0];		
+				currentItem=(lSetting.Item!=null && lSetting.Item.Length>0) ? lSetting.Item[0] : null;		
 				if(currentItem==null)
 					currentItem=GetCurrentItem(lSetting.ScannerSetting[0].ScannerType,this.comboBoxParamType.SelectedIndex);
 				if(currentItem.OcrType==ScanOCR.WenTongOCR.ToString() || currentItem.OcrType == ScanOCR.HuaYangOCR.ToString())
