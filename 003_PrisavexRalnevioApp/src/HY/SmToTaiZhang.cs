@@ -22,11 +22,12 @@ namespace Prisavex.Ralnevio.App.HY
             {
                 if (m_scanFinished != value)
                 {
-                    // The handler runs before the new value is stored, so a subscriber reading
-                    // ScanFinished still sees the old value; with no subscriber this throws
-                    // NullReferenceException and the value stays unchanged.
-                    m_onFinishedChange();
+                    // The new value is stored before the handler runs, so a subscriber reading
+                    // ScanFinished sees the new value; with no subscriber nothing is called.
                     m_scanFinished = value;
+                    SM handler = m_onFinishedChange;
+                    if (handler != null)
+                        handler();
                 }
             }
             get
@@ -47,10 +48,12 @@ namespace Prisavex.Ralnevio.App.HY
             {
                 if (m_Send != value)
                 {
-                    // Same order as ScanFinished: the handler sees the old IsSend, and with no
-                    // subscriber the call throws before the value is stored.
-                    m_afterSend();
+                    // Same order as ScanFinished: the handler sees the new IsSend, and with no
+                    // subscriber nothing is called.
                     m_Send = value;
+                    Send handler = m_afterSend;
+                    if (handler != null)
+                        handler();
                 }
             }
             get
