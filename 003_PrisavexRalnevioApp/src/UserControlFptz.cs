@@ -287,6 +287,8 @@ namespace Prisavex.Ralnevio.App
 		{
 			if( disposing )
 			{
+				SmToTaiZhang.AfterSend -= new SmToTaiZhang.Send(SmToTaiZhang_AfterSend);
+				SmToTaiZhang.OnFinishedChange -= new SmToTaiZhang.SM(SmToTaiZhang_OnFinishedChange);
 				if(components != null)
 				{
 					components.Dispose();
