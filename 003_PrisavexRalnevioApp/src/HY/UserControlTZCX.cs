@@ -504,9 +504,10 @@ namespace Prisavex.Ralnevio.App.HY
 		{
 			if(formcx.ShowDialog(this)==DialogResult.OK)
 			{
-				// The query result is loaded into this control's own dataSet, which the grid is
-				// bound to from the constructor onward.
+				// The query result is loaded into this control's own dataSet, and the grid is bound
+				// back to it, since Set_CX may have bound it to the manager's DataSet.
 				invoiceData.LoadTZCXResult(formcx.SQLSELECT, dataSet);
+				dataGridTZCX.SetDataBinding(dataSet, "DKL");
 				if(dataTableDKL.Rows.Count>0)
 				{
 					labelCX1.Visible=false;
