@@ -263,14 +263,15 @@ namespace Prisavex.Ralnevio.Manager.HY
             updateRZSF.AddInParameter(dataBase.ParameterToken + "RZXH", DbType.String, rzxh ?? string.Empty);
             dataBase.ExecuteNonQuery(updateRZSF);
 
-            // Detail rows in RZSFMX are deleted for every RZXH under this ZHH whose RZSF row has
-            // both flags set to 'Y', not just for the rzxh passed in; the subquery itself is not
-            // filtered by ZHH.
+            // Detail rows in RZSFMX are deleted only for the rzxh passed in under this ZHH, and
+            // only when its RZSF row has both flags set to 'Y'.
             string deleteRZSFMXText = "DELETE FROM RZSFMX WHERE ZHH=" + dataBase.ParameterToken +
-                                      "ZHH AND RZXH IN (SELECT RZXH FROM RZSF WHERE FS_SCBZ='Y' AND HZ_SCBZ='Y')";
+                                      "ZHH AND RZXH=" + dataBase.ParameterToken +
+                                      "RZXH AND RZXH IN (SELECT RZXH FROM RZSF WHERE FS_SCBZ='Y' AND HZ_SCBZ='Y' AND RZSF.ZHH=RZSFMX.ZHH)";
             StaticLib.WriteLog(deleteRZSFMXText);
             var deleteRZSFMX = dataBase.GetSqlStringCommandWrapper(deleteRZSFMXText);
             deleteRZSFMX.AddInParameter(dataBase.ParameterToken + "ZHH", DbType.String, zhh ?? string.Empty);
+            deleteRZSFMX.AddInParameter(dataBase.ParameterToken + "RZXH", DbType.String, rzxh ?? string.Empty);
             // The RZSF row is deleted only when some detail rows were removed here, so a header is
             // kept while one of its two flags is still unset, and also when it never had any
             // detail rows.
