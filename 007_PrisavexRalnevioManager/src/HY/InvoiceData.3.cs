@@ -397,7 +397,6 @@ namespace Prisavex.Ralnevio.Manager.HY
             dbCommandWrapper.AddInParameter(db.ParameterToken + "HZ_SE", DbType.Decimal, dataRow["HZ_SE"]);
             dbCommandWrapper.AddInParameter(db.ParameterToken + "HZ_CWDM", DbType.String, dataRow["HZ_CWDM"]);
             dbCommandWrapper.AddInParameter(db.ParameterToken + "HZ_CWXX", DbType.String, dataRow["HZ_CWXX"]);
-            dbCommandWrapper.AddInParameter(db.ParameterToken + "SY", DbType.String, dataRow["SY"]);
 
             StaticLib.WriteLog(strSql);
             DateTime dt = DateTime.Now;
