@@ -317,7 +317,7 @@ namespace Prisavex.Ralnevio.Manager.HY
 
             // MID is written directly instead of going through a db helper like
             // LengthFilterString, so this statement relies on a provider that accepts MID.
-            string sqlString = "SELECT XFSBH, COUNT(*) AS FSFS, MID(MW, 60, 23), MID(MW, 60, 13) FROM RZSF WHERE HZHM IS NOT NULL AND "
+            string sqlString = "SELECT XFSBH, COUNT(*) AS FSFS, MID(MW, 60, 23), MID(MW, 83, 13) FROM RZSF WHERE HZHM IS NOT NULL AND "
                 + db.LengthFilterString("HZHM") + ">0 GROUP BY XFSBH";
             StaticLib.WriteLog(sqlString);
             DBCommandWrapper dbCommand = db.GetSqlStringCommandWrapper(sqlString);
