@@ -397,7 +397,7 @@ namespace Prisavex.Ralnevio.Manager
 			DataBase dataBase = DataBaseFactory.CreateDataBase();
 			// Groups all accounts' RZSF rows that have a non-empty HZHM by XFSBH, with FSFS as the
 			// row count per seller.
-			string sqlString = "SELECT XFSBH, COUNT(*) AS FSFS, MID(MW, 60, 23), MID(MW, 60, 13) FROM RZSF WHERE HZHM IS NOT NULL AND " +
+			string sqlString = "SELECT XFSBH, COUNT(*) AS FSFS, MAX(MID(MW, 60, 23)), MAX(MID(MW, 83, 13)) FROM RZSF WHERE HZHM IS NOT NULL AND " +
 							   dataBase.LengthFilterString("HZHM") + ">0 GROUP BY XFSBH";
 			StaticLib.WriteLog(sqlString);
 			DBCommandWrapper sqlWrapper = dataBase.GetSqlStringCommandWrapper(sqlString);
