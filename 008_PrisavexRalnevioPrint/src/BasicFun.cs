@@ -46,13 +46,13 @@ namespace Prisavex.Ralnevio.Print
 			// gives 9 × 0.5 × 3.5 = 15.75.
 			graph.Font = new Font(lbl.Font.Name,lbl.Font.Size * zoomfactor * PIXELS_PER_MM);
 			StringAlignment stringAlign;
-			// Only the row of TextAlign (top, middle or bottom) is used, and it becomes the first
-			// alignment passed to the format. The column of TextAlign is ignored.
-			if (lbl.TextAlign == ContentAlignment.MiddleLeft|| lbl.TextAlign == ContentAlignment.MiddleCenter ||lbl.TextAlign==ContentAlignment.MiddleRight)
+			// Only the column of TextAlign (left, centre or right) is used, and it becomes the first
+			// alignment passed to the format. The row of TextAlign is ignored.
+			if (lbl.TextAlign == ContentAlignment.TopCenter|| lbl.TextAlign == ContentAlignment.MiddleCenter ||lbl.TextAlign==ContentAlignment.BottomCenter)
 			{
 				stringAlign = StringAlignment.Center;
 			}
-			else if (lbl.TextAlign == ContentAlignment.BottomLeft||lbl.TextAlign == ContentAlignment.BottomCenter ||lbl.TextAlign==ContentAlignment.BottomRight)
+			else if (lbl.TextAlign == ContentAlignment.TopRight||lbl.TextAlign == ContentAlignment.MiddleRight ||lbl.TextAlign==ContentAlignment.BottomRight)
 			{
 				stringAlign = StringAlignment.Far;
 			}
@@ -91,11 +91,11 @@ namespace Prisavex.Ralnevio.Print
 			rect = new RectangleF((lbl.Left+containerTopLeft.X)*zoomfactor,(lbl.Top+containerTopLeft.Y)*zoomfactor,lbl.Width*zoomfactor,lbl.Height*zoomfactor );
 			graph.Font = new Font(lbl.Font.Name,lbl.Font.Size * zoomfactor * PIXELS_PER_MM);
 			StringAlignment stringAlign;
-			if (lbl.TextAlign == ContentAlignment.MiddleLeft|| lbl.TextAlign == ContentAlignment.MiddleCenter ||lbl.TextAlign==ContentAlignment.MiddleRight)
+			if (lbl.TextAlign == ContentAlignment.TopCenter|| lbl.TextAlign == ContentAlignment.MiddleCenter ||lbl.TextAlign==ContentAlignment.BottomCenter)
 			{
 				stringAlign = StringAlignment.Center;
 			}
-			else if (lbl.TextAlign == ContentAlignment.BottomLeft||lbl.TextAlign == ContentAlignment.BottomCenter ||lbl.TextAlign==ContentAlignment.BottomRight)
+			else if (lbl.TextAlign == ContentAlignment.TopRight||lbl.TextAlign == ContentAlignment.MiddleRight ||lbl.TextAlign==ContentAlignment.BottomRight)
 			{
 				stringAlign = StringAlignment.Far;
 			}
@@ -359,11 +359,11 @@ namespace Prisavex.Ralnevio.Print
 
 			graph.Font = new Font(chkbox.Font.Name,chkbox.Font.Size * zoomfactor * PIXELS_PER_MM);
 			StringAlignment stringAlign;
-			if (chkbox.TextAlign == ContentAlignment.MiddleLeft|| chkbox.TextAlign == ContentAlignment.MiddleCenter ||chkbox.TextAlign==ContentAlignment.MiddleRight)
+			if (chkbox.TextAlign == ContentAlignment.TopCenter|| chkbox.TextAlign == ContentAlignment.MiddleCenter ||chkbox.TextAlign==ContentAlignment.BottomCenter)
 			{
 				stringAlign = StringAlignment.Center;
 			}
-			else if (chkbox.TextAlign == ContentAlignment.BottomLeft||chkbox.TextAlign == ContentAlignment.BottomCenter ||chkbox.TextAlign==ContentAlignment.BottomRight)
+			else if (chkbox.TextAlign == ContentAlignment.TopRight||chkbox.TextAlign == ContentAlignment.MiddleRight ||chkbox.TextAlign==ContentAlignment.BottomRight)
 			{
 				stringAlign = StringAlignment.Far;
 			}
@@ -537,11 +537,11 @@ namespace Prisavex.Ralnevio.Print
 			//打印数据行
 			for(int j=0;j<grdv.DataRowCount;j++)
 			{
-				// Each row restarts at grd.Left alone, while the header row above also adds
-				// containerTopLeft.X.
-				x = grd.Left;
-				// With exactly one data row the method returns before drawing any row.
-				if(grdv.DataRowCount == 1 )
+				// Each row restarts at grd.Left plus containerTopLeft.X, the same as the header
+				// row above.
+				x = grd.Left + containerTopLeft.X;
+				// With no data rows the method returns before drawing any row.
+				if(grdv.DataRowCount == 0 )
 					return;				
 				
 				for(int k=0;k<grdv.Columns.Count;k++)
@@ -608,7 +608,7 @@ namespace Prisavex.Ralnevio.Print
 			for(int j=0;j<grdv.DataRowCount;j++)
 			{
 				x = left;
-				if(grdv.DataRowCount == 1 )
+				if(grdv.DataRowCount == 0 )
 					return;				
 				
 				for(int k=0;k<grdv.Columns.Count;k++)
@@ -906,10 +906,14 @@ namespace Prisavex.Ralnevio.Print
 			for(int j=0;j<bgrdv.DataRowCount;j++)
 			{
 				x = left;
-				if(bgrdv.DataRowCount == 1)
+				if(bgrdv.DataRowCount == 0)
 					return;
 				for(int k=0;k<bgrdv.Columns.Count;k++)
 				{
+					if (bgrdv.Columns[k].VisibleIndex<0)
+					{
+						continue;
+					}
 					StringAlignment sa =StringAlignment.Near;
 					// Numeric display format wins over the column Style here, so numbers are
 					// always right-aligned.
@@ -1090,10 +1094,14 @@ namespace Prisavex.Ralnevio.Print
 			for(int j=0;j<bgrdv.DataRowCount;j++)
 			{
 				x = grd.Left;
-				if(bgrdv.DataRowCount == 1)
+				if(bgrdv.DataRowCount == 0)
 					return;
 				for(int k=0;k<bgrdv.Columns.Count;k++)
 				{
+					if (bgrdv.Columns[k].VisibleIndex<0)
+					{
+						continue;
+					}
 					StringAlignment sa =StringAlignment.Near;
 					if(bgrdv.Columns[k].DisplayFormat.FormatType == DevExpress.Utils.FormatType.Numeric)
 						sa = StringAlignment.Far;
