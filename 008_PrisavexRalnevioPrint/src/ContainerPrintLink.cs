@@ -121,7 +121,7 @@ namespace Prisavex.Ralnevio.Print
                 // offset.
                 if (fScaleByWidth > fScaleByHeight)
                 {
-                    float f1 = (float)((printingSystem.PageSettings.UsefulPageSize.Width - 1) * 0.254f / fScaleByHeight);
+                    float f1 = (float)((printingSystem.PageSettings.UsefulPageSize.Width - 1) * 0.254f / fZoomFactor);
                     int i1 = Convert.ToInt32(f1);
                     this.pointContainerTopLeft.X = Math.Abs(sizeDrawAreaPixels.Width - i1) / 2;					
                 }
