@@ -328,6 +328,7 @@ namespace Prisavex.Ralnevio.Proxy
         {
             if (disposing)
             {
+                invoiceData.ProxyToDoListRefreshed -= new EventHandler(invoiceData_ProxyToDoListRefreshed);
                 if (components != null)
                 {
                     components.Dispose();
