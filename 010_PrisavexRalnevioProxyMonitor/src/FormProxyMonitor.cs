@@ -159,6 +159,8 @@ namespace Prisavex.Ralnevio.ProxyMonitor
 		private void buttonStart_Click(object sender, System.EventArgs e)
 		{
 			buttonStart.Enabled = false;
+			try
+			{
 
             System.Runtime.Remoting.RemotingConfiguration.Configure(System.IO.Path.Combine(Application.StartupPath, "Prisavex.Ralnevio.ProxyMonitor.exe.config"));
 
@@ -172,6 +174,13 @@ namespace Prisavex.Ralnevio.ProxyMonitor
 			System.Runtime.Remoting.Channels.ChannelServices.RegisterChannel(tcpChannel);
 			monitorServices = new MonitorServices();
 			monitorProxyRef = System.Runtime.Remoting.RemotingServices.Marshal(monitorServices,"PrisavexProxyMonitor");
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(this, ex.Message);
+				buttonStart.Enabled = true;
+				return;
+			}
 		
             buttonStop.Enabled = true;
 		}
