@@ -168,6 +168,8 @@ namespace Prisavex.Ralnevio.ScannerBase
         {
              FpInfo info=null;
              string fn = Scan(handle);
+             if (fn == null || fn.Length == 0)
+                 return;
              System.Drawing.Bitmap bmap;
              // Copy the bitmap and let the using block close the source, because a Bitmap loaded
              // from a file keeps that file locked and the save below writes to the same path.
@@ -211,13 +213,13 @@ namespace Prisavex.Ralnevio.ScannerBase
                 CurrentSettingItem = item;
                 // SetScanParam runs only when FlatSetting is present. Otherwise scanparam keeps
                 // whatever the previous call built, or all-zero fields if none ran.
+                if (item == null)
+                    throw new ScannerException("参数文件中没有相关设置,Return ID:" + returnValue);
                 if (item.FlatSetting != null)
                 {
                     currentItemSetting = item.FlatSetting;
                     SetScanParam(currentItemSetting);
                 }
-                if (item == null)
-                    throw new ScannerException("参数文件中没有相关设置,Return ID:" + returnValue);
 
                 //获取保存的文件名
                 fileName = GetFileNameBeforeScan();
@@ -226,10 +228,12 @@ namespace Prisavex.Ralnevio.ScannerBase
                 // so a longer path is cut to fit.
                 scanparam.sSaveFilePath = fileName;
                 // Only negative codes count as failure. Code 0, where the user pressed ESC, falls
-                // through and the file name is still returned.
+                // through and an empty file name is returned.
                 int ret = MScan(scanparam);
                 if (ret < 0)
                     throw new ScannerException(GetScanErrorMessage(ret));
+                if (ret == 0)
+                    fileName = "";
             }
             finally
             {
