@@ -34,7 +34,7 @@ namespace Prisavex.Ralnevio.Validation
 
 			// Only a 28-character MW1 expects a 12-character JQBH. Any other length expects JQBH
 			// to be empty.
-			int length = mw1.Length == 28 ? 12 : 0;
+			int length = (mw1 != null && mw1.Length == 28) ? 12 : 0;
 			if ((length == 0 && jqbh != null && jqbh.Length > 0) ||
 				(length > 0 && (jqbh == null || jqbh.Length != length)))
 			{
