@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace Prisavex.Ralnevio.App
 {
 	/// <summary>
-	/// 台帐表格：整行选中，当前行变化时触发 OnSelectRowChanged，按 Delete 键时触发 OnDeleteRow；
+	/// 台帐表格：整行选中，当前行变化时触发 OnSelectRowChanged，按 Delete 键时触发 OnDeleteRow（没有人处理它时触发 KeyDown）；
 	/// Count 和 Position 是所绑定数据的行数和当前行（无数据时为 -1）。
 	/// </summary>
 	public class TZDataGridBase : DataGrid
@@ -336,6 +336,8 @@ namespace Prisavex.Ralnevio.App
 			{
 				if (OnDeleteRow != null)
 					OnDeleteRow(this, EventArgs.Empty);
+				else
+					OnKeyDown(new KeyEventArgs(keyData));
 				return true;
 			}
 			// 没有行时 Mono 的表格移动当前格会越界：移动键不处理，Tab 移到下一个控件
