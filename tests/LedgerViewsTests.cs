@@ -373,6 +373,53 @@ namespace Prisavex.Ralnevio.Tests
         }
 
         [Fact]
+        public void PrintedListKeepsThePassedCopyOfAnInvoiceAndLeavesOutTheRowDeletedByTheUser()
+        {
+            LedgerData data = new LedgerData(manager, "3200000015");
+            data.Scan(data.Now.AddHours(-2), "00000001", "00000002", "00000003");
+            data.Send("A", "3200000015A", data.Now.AddHours(-1), "00000001", "00000002", "00000003");
+            // 00000001 and 00000002 carry the same cipher text; the first failed, the second passed.
+            data.Result("00000001", "0", "01000000");
+            data.Result("00000002", "1", null);
+            data.Result("00000003", "1", null);
+            Manager.DataBase db = Manager.DataBaseFactory.CreateDataBase();
+            Manager.DBCommandWrapper other = db.GetSqlStringCommandWrapper("UPDATE DKL SET MW=" + db.ParameterToken + "MW WHERE FPHM=" + db.ParameterToken + "FPHM");
+            other.AddInParameter(db.ParameterToken + "MW", DbType.String, LedgerData.MW.Replace('0', '9'));
+            other.AddInParameter(db.ParameterToken + "FPHM", DbType.String, "00000003");
+            db.ExecuteNonQuery(other);
+            System.Reflection.MethodInfo processDialogKey = typeof(Control).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            using (FormDyqd list = new FormDyqd())
+            using (Dialogs dialogs = new Dialogs(Dialogs.Answer(DialogResult.Yes)))
+            {
+                list.Show();
+                Application.DoEvents();
+                DateTimePicker from = (DateTimePicker)Dialogs.Named(list, "dateTimePickerFSRQC"), to = (DateTimePicker)Dialogs.Named(list, "dateTimePickerFSRQZ");
+                to.Value = DateTime.Now;
+                from.Value = DateTime.Today;
+                ((ComboBox)Dialogs.Named(list, "comboBoxRZJG")).SelectedIndex = 0;
+                ((Button)Dialogs.Named(list, "buttonCx")).PerformClick();
+                DataGrid grid = (DataGrid)Dialogs.Named(list, "dataGridQd");
+                DataTable table = ((DataSet)grid.DataSource).Tables[grid.DataMember];
+                Assert.Equal(new string[] { "00000002", "00000003" }, FPHMs(table));
+
+                // The Delete key takes 00000003 out of the list once the user says yes.
+                grid.CurrentRowIndex = table.Rows.IndexOf(table.Select("FPHM='00000003'")[0]);
+                grid.Focus();
+                processDialogKey.Invoke(grid, new object[] { Keys.Delete });
+                Assert.Equal(new string[] { "00000002" }, FPHMs(table));
+
+                // Preview and print put back the period of the query, whichever way the pickers moved since.
+                from.Value = DateTime.Today.AddDays(-30);
+                to.Value = DateTime.Today.AddDays(-20);
+                ((Button)Dialogs.Named(list, "buttonpreview")).PerformClick();
+                Assert.Equal(DateTime.Today, from.Value);
+                Assert.Equal("合计:  1  份", Dialogs.Named(list, "labelHJZS").Text);
+                ((Button)Dialogs.Named(list, "buttonPrint")).PerformClick();
+                Assert.Equal("Y", SendReceiveTests.Query("SELECT FLD1 FROM RZSF", data.Account.Dzbszhh).Rows[0]["FLD1"]);
+            }
+        }
+
+        [Fact]
         public void LedgerQueryFromEitherMainViewShowsAndPrintsItsRows()
         {
             LedgerData data = LedgerData.EveryStatus(manager, "3200000013");

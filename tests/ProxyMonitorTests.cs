@@ -54,6 +54,20 @@ namespace Prisavex.Ralnevio.Tests
             return manager.DataSetManager.DataTableCZYHH.Select("CZYBH='" + czybh + "'");
         }
 
+        [Fact]
+        public void StartWithAPortThatIsNoNumberSaysSoAndCanBeClickedAgain()
+        {
+            using (FormProxyMonitor other = new FormProxyMonitor())
+            using (Dialogs dialogs = new Dialogs(Dialogs.Answer(DialogResult.OK)))
+            {
+                other.Show();
+                Get<TextBox>(other, "textBoxPort").Text = "abc";
+                Get<Button>(other, "buttonStart").PerformClick();
+                Assert.Single(dialogs.Texts);
+                Assert.True(Get<Button>(other, "buttonStart").Enabled);
+            }
+        }
+
         /// <summary>Calls the service from another thread while this (the window's) thread keeps pumping.</summary>
         private static void CallAside(Action call)
         {

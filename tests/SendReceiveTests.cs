@@ -189,6 +189,17 @@ namespace Prisavex.Ralnevio.Tests
             Assert.True(File.Exists(Path.Combine(Path.Combine(account.RootDirectory, "HZ"), rzsf.Rows[0]["HZHM"] + ".xml")));
             // The receipt is fetched once.
             Assert.Equal(0, account.ReceiveHZ(null));
+
+            // A receipt package in the digest format (the signer's certificate, the envelope, the PEM
+            // signature), as a receipt that names JDCAXLH comes, opens with the account's key too.
+            string receipt = Path.Combine(Path.Combine(account.RootDirectory, "HZ"), rzsf.Rows[0]["HZHM"] + ".xml");
+            string zip = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".zip");
+            Zip.ZipUtility.ZipFiles(new string[] { receipt }, zip);
+            string serverKey = Path.Combine(Application.StartupPath, "../../taxserver/certs/ServerKey.key");
+            byte[] package = CAUtility.EncrytAndSignWithAbstract(File.ReadAllBytes(zip), "", serverKey,
+                Path.Combine(account.Group.CADirectory, CAUtility.UserCertFileName), "", CALoadType.File, manager.SWJGCertFile);
+            File.Delete(zip);
+            Assert.Equal(File.ReadAllBytes(receipt), account.VerifyDecrytUnZipHZ(package, true));
         }
 
         [Fact]
