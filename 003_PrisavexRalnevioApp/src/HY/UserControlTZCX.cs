@@ -700,18 +700,17 @@ namespace Prisavex.Ralnevio.App.HY
 
 			object jeObject,seObject;
 			// Compute returns DBNull when no row has a value, so each sum is checked before
-			// casting. The variable names are crossed over (jeObject holds the tax sum and
-			// seObject the amount sum); the assignments to SEHJ and JEHJ are what count.
-			jeObject=dataTableDKL.Compute("SUM(DisplaySE)",string.Empty);
-			if(jeObject==System.DBNull.Value)
+			// casting.
+			seObject=dataTableDKL.Compute("SUM(DisplaySE)",string.Empty);
+			if(seObject==System.DBNull.Value)
 				SEHJ=0;
 			else
-				SEHJ=(decimal)jeObject;
-			seObject=dataTableDKL.Compute("SUM(DisplayJE)",string.Empty);
-			if(seObject==System.DBNull.Value)
+				SEHJ=(decimal)seObject;
+			jeObject=dataTableDKL.Compute("SUM(DisplayJE)",string.Empty);
+			if(jeObject==System.DBNull.Value)
 				JEHJ=0;
 			else
-				JEHJ=(decimal)seObject;
+				JEHJ=(decimal)jeObject;
 
 		}
 
