@@ -16,7 +16,7 @@ namespace Prisavex.Ralnevio.App.HY
     public class FormDyqd : System.Windows.Forms.Form
     {
 
-        private Manager.HY.InvoiceData invDate = Manager.HY.InvoiceData.Instance;
+        private Manager.HY.InvoiceData invoiceData = Manager.HY.InvoiceData.Instance;
 
         private DateTime rzrqc;
         private DateTime rzrqz;
@@ -963,7 +963,7 @@ namespace Prisavex.Ralnevio.App.HY
 
             // The batch table must be loaded before the pickers are set. Setting them fires
             // ValueChanged, which calls Initial_Fspc and reads this table.
-            invDate.LoadDYQDFSPC(dataSetDyqd, dataTableFSPCList.TableName, hyManager.CurrentAccount.Dzbszhh);
+            invoiceData.LoadDYQDFSPC(dataSetDyqd, dataTableFSPCList.TableName, hyManager.CurrentAccount.Dzbszhh);
             // Index 1 is "认证通过", so the first query shows only passing results.
             comboBoxRZJG.SelectedIndex = 1;
             InitDateTimePiceker();
@@ -1024,7 +1024,7 @@ namespace Prisavex.Ralnevio.App.HY
             // by the seed. That keeps the numbers gapless after duplicates go: 5 loaded rows with
             // 2 sharing one MW value end up numbered 1 to 4, with "份数：4 张".
             dataColumnXH.AutoIncrement = false;
-            invDate.LoadDYQPResult(strSql, dataSetDyqd, dataTableDKL.TableName);
+            invoiceData.LoadDYQPResult(strSql, dataSetDyqd, dataTableDKL.TableName);
 
             //生成序号，去掉重复
             int xuhao = 0;
@@ -1164,7 +1164,7 @@ namespace Prisavex.Ralnevio.App.HY
             {
                 fspcs[j] = current[j]["FSPC"] as string;
             }
-            invDate.UpdateDYQD(hyManager.CurrentAccount.Dzbszhh, fspcs);
+            invoiceData.UpdateDYQD(hyManager.CurrentAccount.Dzbszhh, fspcs);
         }
 
         private void buttonpreview_Click(object sender, System.EventArgs e)
