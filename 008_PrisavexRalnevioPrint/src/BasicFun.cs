@@ -60,7 +60,7 @@ namespace Prisavex.Ralnevio.Print
 			{
 				stringAlign = StringAlignment.Near;
 			}
-			stringFormat = new BrickStringFormat((StringFormatFlags)8192,stringAlign,StringAlignment.Center);
+			stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit,stringAlign,StringAlignment.Center);
 			graph.StringFormat = stringFormat;
 
 			// An empty label without a border draws nothing, while an empty bordered label still
@@ -103,7 +103,7 @@ namespace Prisavex.Ralnevio.Print
 			{
 				stringAlign = StringAlignment.Near;
 			}
-			stringFormat = new BrickStringFormat((StringFormatFlags)8192,stringAlign,StringAlignment.Center);
+			stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit,stringAlign,StringAlignment.Center);
 			graph.StringFormat = stringFormat;
 
 			if (lbl.BorderStyle == BorderStyle.None)
@@ -135,7 +135,7 @@ namespace Prisavex.Ralnevio.Print
 			graph.Font = new Font("宋体", 15F * zoomfactor * PIXELS_PER_MM,FontStyle.Bold);
 			StringAlignment stringAlign;
 			stringAlign = StringAlignment.Center;
-			stringFormat = new BrickStringFormat((StringFormatFlags)8192, stringAlign, StringAlignment.Center);
+			stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit, stringAlign, StringAlignment.Center);
 			graph.StringFormat = stringFormat;
 			graph.DrawString(txtLabel,SystemColors.ControlText,rect, BorderSide.None);
  		}
@@ -150,7 +150,7 @@ namespace Prisavex.Ralnevio.Print
 			graph=printingsystem.Graph;
 			rect = new RectangleF((mru.Left+containerTopLeft.X)*zoomfactor,(mru.Top+containerTopLeft.Y)*zoomfactor,mru.Width*zoomfactor,mru.Height*zoomfactor );
 			graph.Font = new Font(mru.Font.Name,mru.Font.Size * zoomfactor * PIXELS_PER_MM);
-			stringFormat = new BrickStringFormat((StringFormatFlags)8192, mru.Properties.Style.HorzAlignmentToStringAlignment(mru.Properties.Style.HAlignment),StringAlignment.Center);
+			stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit, mru.Properties.Style.HorzAlignmentToStringAlignment(mru.Properties.Style.HAlignment),StringAlignment.Center);
 			graph.StringFormat = stringFormat;
 			// Empty text draws nothing, but the font and format are still left set on the graph.
 			if(mru.Text.Length == 0 ) return;
@@ -168,7 +168,7 @@ namespace Prisavex.Ralnevio.Print
 			graph=printingsystem.Graph;
 			rect = new RectangleF((pk.Left+containerTopLeft.X)*zoomfactor,(pk.Top+containerTopLeft.Y)*zoomfactor,pk.Width*zoomfactor,pk.Height*zoomfactor );
 			graph.Font = new Font(pk.Font.Name,pk.Font.Size * zoomfactor * PIXELS_PER_MM);
-			stringFormat = new BrickStringFormat((StringFormatFlags)8192,StringAlignment.Center,StringAlignment.Center);
+			stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit,StringAlignment.Center,StringAlignment.Center);
 			graph.StringFormat = stringFormat;
 			// The date uses a fixed year-month-day pattern regardless of the control's own format.
 			graph.DrawString(pk.Value.ToString("yyyy年MM月dd日"),pk.ForeColor,rect, BorderSide.None);
@@ -199,7 +199,7 @@ namespace Prisavex.Ralnevio.Print
 			graph=printingsystem.Graph;
 			rect = new RectangleF((cet.Left+containerTopLeft.X)*zoomfactor,(cet.Top+containerTopLeft.Y)*zoomfactor,cet.Width*zoomfactor,cet.Height*zoomfactor );
 			graph.Font = new Font(cet.Font.Name,cet.Font.Size * zoomfactor * PIXELS_PER_MM);
-			stringFormat = new BrickStringFormat((StringFormatFlags)8192,StringAlignment.Far,StringAlignment.Center);
+			stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit,StringAlignment.Far,StringAlignment.Center);
 			graph.StringFormat = stringFormat;
 			// The value uses the editor's DisplayFormat string and is always right-aligned.
 			if(cet.BorderStyle == DevExpress.XtraEditors.Controls.BorderStyles.NoBorder)
@@ -219,7 +219,7 @@ namespace Prisavex.Ralnevio.Print
 			graph=printingsystem.Graph;
 			rect = new RectangleF((textedit.Left+containerTopLeft.X)*zoomfactor,(textedit.Top+containerTopLeft.Y)*zoomfactor,textedit.Width*zoomfactor,textedit.Height*zoomfactor );
 			graph.Font = new Font(textedit.Font.Name,textedit.Font.Size * zoomfactor * PIXELS_PER_MM);
-			stringFormat = new BrickStringFormat((StringFormatFlags)8192,textedit.Properties.Style.HorzAlignmentToStringAlignment(textedit.Properties.Style.HAlignment),StringAlignment.Center);
+			stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit,textedit.Properties.Style.HorzAlignmentToStringAlignment(textedit.Properties.Style.HAlignment),StringAlignment.Center);
 			graph.StringFormat = stringFormat;
 			if(textedit.BorderStyle == DevExpress.XtraEditors.Controls.BorderStyles.NoBorder )
 				graph.DrawString(textedit.Text,textedit.ForeColor,rect, BorderSide.None);
@@ -238,7 +238,7 @@ namespace Prisavex.Ralnevio.Print
 			graph=printingsystem.Graph;
 			rect = new RectangleF((lookupedit.Left+containerTopLeft.X)*zoomfactor,(lookupedit.Top+containerTopLeft.Y)*zoomfactor,lookupedit.Width*zoomfactor,lookupedit.Height*zoomfactor );
 			graph.Font = new Font(lookupedit.Font.Name,lookupedit.Font.Size * zoomfactor * PIXELS_PER_MM);
-			stringFormat = new BrickStringFormat((StringFormatFlags)8192,lookupedit.Properties.Style.HorzAlignmentToStringAlignment(lookupedit.Properties.Style.HAlignment),StringAlignment.Center);
+			stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit,lookupedit.Properties.Style.HorzAlignmentToStringAlignment(lookupedit.Properties.Style.HAlignment),StringAlignment.Center);
 			graph.StringFormat = stringFormat;
 			if(lookupedit.BorderStyle == DevExpress.XtraEditors.Controls.BorderStyles.NoBorder )
 				graph.DrawString(lookupedit.Text,lookupedit.ForeColor,rect, BorderSide.None);
@@ -258,7 +258,7 @@ namespace Prisavex.Ralnevio.Print
 			rect = new RectangleF((combobox.Left+containerTopLeft.X)*zoomfactor,(combobox.Top+containerTopLeft.Y)*zoomfactor,combobox.Width*zoomfactor,combobox.Height*zoomfactor );
 			graph.Font = new Font(combobox.Font.Name,combobox.Font.Size * zoomfactor * PIXELS_PER_MM);
 			StringAlignment ha = StringAlignment.Near;
-			stringFormat = new BrickStringFormat((StringFormatFlags)8192,ha,StringAlignment.Center);
+			stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit,ha,StringAlignment.Center);
 			graph.StringFormat = stringFormat;			
 			graph.DrawString(combobox.Text,combobox.ForeColor,rect, BorderSide.None);
 		}
@@ -288,7 +288,7 @@ namespace Prisavex.Ralnevio.Print
 			{
 				stringAlign = StringAlignment.Near;
 			}
-			stringFormat = new BrickStringFormat((StringFormatFlags)8192,stringAlign,StringAlignment.Center);
+			stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit,stringAlign,StringAlignment.Center);
 
 			graph.StringFormat = stringFormat;
 
@@ -323,7 +323,7 @@ namespace Prisavex.Ralnevio.Print
 			{
 				stringAlign = StringAlignment.Near;
 			}
-			stringFormat = new BrickStringFormat((StringFormatFlags)8192,stringAlign,StringAlignment.Center);
+			stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit,stringAlign,StringAlignment.Center);
 
 			graph.StringFormat = stringFormat;
 
@@ -371,7 +371,7 @@ namespace Prisavex.Ralnevio.Print
 			{
 				stringAlign = StringAlignment.Near;
 			}
-			stringFormat = new BrickStringFormat((StringFormatFlags)8192,stringAlign,StringAlignment.Center);
+			stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit,stringAlign,StringAlignment.Center);
 			graph.StringFormat = stringFormat;
 
 			// An empty caption draws only the check box.
@@ -393,7 +393,7 @@ namespace Prisavex.Ralnevio.Print
 			// The tab caption width is estimated at 21 units per character, and the height is
 			// twice the font height.
 			rect = new RectangleF((tpg.Left+containerTopLeft.X)*zoomfactor,(tpg.Top+containerTopLeft.Y)*zoomfactor,tpg.Text.Length*21*zoomfactor,tpg.Font.Height* zoomfactor * 2 );
-			stringFormat = new BrickStringFormat((StringFormatFlags)8192,StringAlignment.Near,StringAlignment.Center);
+			stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit,StringAlignment.Near,StringAlignment.Center);
 			graph.StringFormat = stringFormat;
 			graph.DrawString(tpg.Text,Color.Black,rect, BorderSide.None);
 		}
@@ -460,7 +460,7 @@ namespace Prisavex.Ralnevio.Print
 					else
 						sa = StringAlignment.Center;
 				
-					stringFormatHead = new BrickStringFormat((StringFormatFlags)8192,sa,StringAlignment.Center);
+					stringFormatHead = new BrickStringFormat(StringFormatFlags.LineLimit,sa,StringAlignment.Center);
 					graph.StringFormat = stringFormatHead;
 
 					RectangleF rect = new RectangleF(x*zoomfactor,y*zoomfactor,grdv.Columns[i].VisibleWidth*zoomfactor,headheight*zoomfactor);
@@ -556,7 +556,7 @@ namespace Prisavex.Ralnevio.Print
 						sa = grdv.Columns[k].Style.HorzAlignmentToStringAlignment(grdv.Columns[k].Style.HAlignment);
 					else if (grdv.Columns[k].ColumnEditName == "repositoryItemCalcEditData")
 						sa = StringAlignment.Far;
-					stringFormat1 = new BrickStringFormat((StringFormatFlags)8192,sa,StringAlignment.Center);
+					stringFormat1 = new BrickStringFormat(StringFormatFlags.LineLimit,sa,StringAlignment.Center);
 
 					graph.StringFormat = stringFormat1;
 					
@@ -631,7 +631,7 @@ namespace Prisavex.Ralnevio.Print
 						sa = grdv.Columns[k].Style.HorzAlignmentToStringAlignment(grdv.Columns[k].Style.HAlignment);
 					else if (grdv.Columns[k].ColumnEditName == "repositoryItemCalcEditData")
 						sa = StringAlignment.Far;
-					stringFormat1 = new BrickStringFormat((StringFormatFlags)8192,sa,StringAlignment.Center);
+					stringFormat1 = new BrickStringFormat(StringFormatFlags.LineLimit,sa,StringAlignment.Center);
 
 					graph.StringFormat = stringFormat1;
 
@@ -665,7 +665,7 @@ namespace Prisavex.Ralnevio.Print
 					sa = grdv.Columns[k].Style.HorzAlignmentToStringAlignment(grdv.Columns[k].Style.HAlignment);
 				else if (grdv.Columns[k].ColumnEditName == "repositoryItemCalcEditData")
 					sa = StringAlignment.Far;
-				stringFormat1 = new BrickStringFormat((StringFormatFlags)8192,sa,StringAlignment.Center);
+				stringFormat1 = new BrickStringFormat(StringFormatFlags.LineLimit,sa,StringAlignment.Center);
 
 				graph.StringFormat = stringFormat1;
 					
@@ -842,7 +842,7 @@ namespace Prisavex.Ralnevio.Print
 						sa = StringAlignment.Far;
 					if (thisband.HeaderStyle.HAlignment == DevExpress.Utils.HorzAlignment.Near)
 						sa = StringAlignment.Near;
-					stringFormat1 = new BrickStringFormat((StringFormatFlags)8192,sa,StringAlignment.Center);
+					stringFormat1 = new BrickStringFormat(StringFormatFlags.LineLimit,sa,StringAlignment.Center);
 					graph.StringFormat = stringFormat1;
 
 					graph.DrawString(thisband.Caption,Color.Black,rect, BorderSide.Left | BorderSide.Top | BorderSide.Right| BorderSide.Bottom);
@@ -923,7 +923,7 @@ namespace Prisavex.Ralnevio.Print
 						sa = bgrdv.Columns[k].Style.HorzAlignmentToStringAlignment(bgrdv.Columns[k].Style.HAlignment);
 					else if (bgrdv.Columns[k].ColumnEditName == "repositoryItemCalcEditData")
 						sa = StringAlignment.Far;
-					stringFormat1 = new BrickStringFormat((StringFormatFlags)8192,sa,StringAlignment.Center);
+					stringFormat1 = new BrickStringFormat(StringFormatFlags.LineLimit,sa,StringAlignment.Center);
 
 					graph.StringFormat = stringFormat1;
 					
@@ -950,7 +950,7 @@ namespace Prisavex.Ralnevio.Print
 					sa = bgrdv.Columns[k].Style.HorzAlignmentToStringAlignment(bgrdv.Columns[k].Style.HAlignment);
 				else if (bgrdv.Columns[k].ColumnEditName == "repositoryItemCalcEditData")
 					sa = StringAlignment.Far;
-				stringFormat1 = new BrickStringFormat((StringFormatFlags)8192,sa,StringAlignment.Center);
+				stringFormat1 = new BrickStringFormat(StringFormatFlags.LineLimit,sa,StringAlignment.Center);
 
 				graph.StringFormat = stringFormat1;
 					
@@ -1109,7 +1109,7 @@ namespace Prisavex.Ralnevio.Print
 						sa = bgrdv.Columns[k].Style.HorzAlignmentToStringAlignment(bgrdv.Columns[k].Style.HAlignment);
 					else if (bgrdv.Columns[k].ColumnEditName == "repositoryItemCalcEditData")
 						sa = StringAlignment.Far;
-					stringFormat1 = new BrickStringFormat((StringFormatFlags)8192,sa,StringAlignment.Center);
+					stringFormat1 = new BrickStringFormat(StringFormatFlags.LineLimit,sa,StringAlignment.Center);
 
 					graph.StringFormat = stringFormat1;
 					
@@ -1160,7 +1160,7 @@ namespace Prisavex.Ralnevio.Print
 			BrickGraphics graph;
 			BrickStringFormat stringFormat;
 			StringAlignment sa = StringAlignment.Center;
-			stringFormat = new BrickStringFormat((StringFormatFlags)8192,sa,StringAlignment.Center);
+			stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit,sa,StringAlignment.Center);
 			graph =(BrickGraphics)printingsystem.Graph;
 			graph.StringFormat = stringFormat;
 
@@ -1175,7 +1175,7 @@ namespace Prisavex.Ralnevio.Print
 			{
 				sa = StringAlignment.Near;
 				graph.Font = new Font(grd.CaptionFont.Name,grd.CaptionFont.Size * zoomfactor * PIXELS_PER_MM);
-				stringFormat = new BrickStringFormat((StringFormatFlags)8192,sa,StringAlignment.Center);
+				stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit,sa,StringAlignment.Center);
 				graph.StringFormat = stringFormat;
 				Rectangle rl = grd.GetCellBounds(0,gcolls.Count-1) ;
 				Rectangle rf = grd.GetCellBounds(0,0);
@@ -1209,7 +1209,7 @@ namespace Prisavex.Ralnevio.Print
 					}
 					sa = StringAlignment.Center;
 
-					stringFormat = new BrickStringFormat((StringFormatFlags)8192,sa,StringAlignment.Center);
+					stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit,sa,StringAlignment.Center);
 					graph.StringFormat = stringFormat;
 
 					Rectangle r = grd.GetCellBounds(0,i);
@@ -1233,7 +1233,7 @@ namespace Prisavex.Ralnevio.Print
 			graph.Font = new Font("宋体", 12F * zoomfactor * PIXELS_PER_MM,FontStyle.Bold);
 			StringAlignment stringAlign;
 			stringAlign = StringAlignment.Center;
-			stringFormat = new BrickStringFormat((StringFormatFlags)8192, stringAlign, StringAlignment.Center);
+			stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit, stringAlign, StringAlignment.Center);
 			graph.StringFormat = stringFormat;
 			graph.DrawString(txtLabel,SystemColors.ControlText,rect, BorderSide.None);
 			// The title takes 35 units and the unit line 25, so the grid caption starts 60 units
@@ -1253,7 +1253,7 @@ namespace Prisavex.Ralnevio.Print
 			{
 				stringAlign = StringAlignment.Near;
 				graph.Font = new Font(grd.CaptionFont.Name,grd.CaptionFont.Size * zoomfactor * PIXELS_PER_MM);
-				stringFormat = new BrickStringFormat((StringFormatFlags)8192,stringAlign,StringAlignment.Center);
+				stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit,stringAlign,StringAlignment.Center);
 				graph.StringFormat = stringFormat;
 				Rectangle rl = grd.GetCellBounds(0,gcolls.Count-1) ;
 				Rectangle rf = grd.GetCellBounds(0,0);
@@ -1284,7 +1284,7 @@ namespace Prisavex.Ralnevio.Print
 					}
 					stringAlign = StringAlignment.Center;
 
-					stringFormat = new BrickStringFormat((StringFormatFlags)8192,stringAlign,StringAlignment.Center);
+					stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit,stringAlign,StringAlignment.Center);
 					graph.StringFormat = stringFormat;
 
 					Rectangle r = grd.GetCellBounds(0,i);
@@ -1335,7 +1335,7 @@ namespace Prisavex.Ralnevio.Print
 					// says.
 					if (type == typeof(decimal))
 				 		stringAlign= StringAlignment.Far;
-					stringFormat = new BrickStringFormat((StringFormatFlags)8192,stringAlign,StringAlignment.Center);
+					stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit,stringAlign,StringAlignment.Center);
 			
 					graph.StringFormat = stringFormat;
 					try 
@@ -1423,7 +1423,7 @@ namespace Prisavex.Ralnevio.Print
 						stringAlign=StringAlignment.Center;
 					if (type == typeof(decimal))
 						stringAlign= StringAlignment.Far;
-					stringFormat = new BrickStringFormat((StringFormatFlags)8192,stringAlign,StringAlignment.Center);
+					stringFormat = new BrickStringFormat(StringFormatFlags.LineLimit,stringAlign,StringAlignment.Center);
 			
 					graph.StringFormat = stringFormat;
 					try 
