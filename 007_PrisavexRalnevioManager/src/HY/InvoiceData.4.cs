@@ -10,7 +10,7 @@ namespace Prisavex.Ralnevio.Manager.HY
         /// <summary>
         /// Raised by UpdateDYQD: the backing field of ProxyToDoListRefreshed.
         /// </summary>
-        private EventHandler f;
+        private EventHandler proxyToDoListRefreshed;
 
         /// <summary>
         /// The instance the views share, so that ProxyToDoListRefreshed reaches them all.

@@ -480,8 +480,8 @@ namespace Prisavex.Ralnevio.Manager.HY
                 cmd.AddInParameter(db.ParameterToken + "FSPC", DbType.String, fspc);
                 // Listeners are notified once for each batch number that changed at least one row,
                 // with null sender and args. An empty list raises nothing, and a null list throws.
-                if(db.ExecuteNonQuery(cmd)>0 && f != null)
-                    f(null,null);
+                if(db.ExecuteNonQuery(cmd)>0 && proxyToDoListRefreshed != null)
+                    proxyToDoListRefreshed(null,null);
             }
 
         }
@@ -493,12 +493,12 @@ namespace Prisavex.Ralnevio.Manager.HY
             [MethodImpl(MethodImplOptions.Synchronized)]
             add
             {
-                f += value;
+                proxyToDoListRefreshed += value;
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
-                f -= value;
+                proxyToDoListRefreshed -= value;
             }
         }
 		#region 临时底账
