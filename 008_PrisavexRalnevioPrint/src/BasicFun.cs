@@ -540,9 +540,6 @@ namespace Prisavex.Ralnevio.Print
 				// Each row restarts at grd.Left plus containerTopLeft.X, the same as the header
 				// row above.
 				x = grd.Left + containerTopLeft.X;
-				// With no data rows the method returns before drawing any row.
-				if(grdv.DataRowCount == 0 )
-					return;				
 				
 				for(int k=0;k<grdv.Columns.Count;k++)
 				{
@@ -608,8 +605,6 @@ namespace Prisavex.Ralnevio.Print
 			for(int j=0;j<grdv.DataRowCount;j++)
 			{
 				x = left;
-				if(grdv.DataRowCount == 0 )
-					return;				
 				
 				for(int k=0;k<grdv.Columns.Count;k++)
 				{
@@ -906,8 +901,6 @@ namespace Prisavex.Ralnevio.Print
 			for(int j=0;j<bgrdv.DataRowCount;j++)
 			{
 				x = left;
-				if(bgrdv.DataRowCount == 0)
-					return;
 				for(int k=0;k<bgrdv.Columns.Count;k++)
 				{
 					if (bgrdv.Columns[k].VisibleIndex<0)
@@ -1094,8 +1087,6 @@ namespace Prisavex.Ralnevio.Print
 			for(int j=0;j<bgrdv.DataRowCount;j++)
 			{
 				x = grd.Left;
-				if(bgrdv.DataRowCount == 0)
-					return;
 				for(int k=0;k<bgrdv.Columns.Count;k++)
 				{
 					if (bgrdv.Columns[k].VisibleIndex<0)
