@@ -19,6 +19,8 @@ namespace Prisavex.Ralnevio.Tests
     {
         private readonly Manager.Manager manager = TestLayout.Manager();
 
+        private static readonly System.Reflection.MethodInfo processDialogKey = typeof(Control).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+
         private static string[] FPHMs(DataTable table)
         {
             ArrayList list = new ArrayList();
@@ -325,7 +327,6 @@ namespace Prisavex.Ralnevio.Tests
         public void MoveKeysInAnEmptyGridAreIgnoredAndTabMovesOn()
         {
             LedgerData data = new LedgerData(manager, "3200000014");
-            System.Reflection.MethodInfo processDialogKey = typeof(Control).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
             using (UserControlTZWSHZ wshz = new UserControlTZWSHZ())
             using (Form form = Dialogs.Host(wshz))
             {
@@ -387,7 +388,6 @@ namespace Prisavex.Ralnevio.Tests
             other.AddInParameter(db.ParameterToken + "MW", DbType.String, LedgerData.MW.Replace('0', '9'));
             other.AddInParameter(db.ParameterToken + "FPHM", DbType.String, "00000003");
             db.ExecuteNonQuery(other);
-            System.Reflection.MethodInfo processDialogKey = typeof(Control).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
             using (FormDyqd list = new FormDyqd())
             using (Dialogs dialogs = new Dialogs(Dialogs.Answer(DialogResult.Yes)))
             {

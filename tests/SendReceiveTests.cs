@@ -186,13 +186,13 @@ namespace Prisavex.Ralnevio.Tests
             Assert.Equal(dkl.Rows[0]["HZHM"], rzsf.Rows[0]["HZHM"]);
             Assert.Equal(2, Convert.ToInt32(rzsf.Rows[0]["HZ_FS"]));
             Assert.Equal(1, Convert.ToInt32(rzsf.Rows[0]["HZ_BFFS"]));
-            Assert.True(File.Exists(Path.Combine(Path.Combine(account.RootDirectory, "HZ"), rzsf.Rows[0]["HZHM"] + ".xml")));
+            string receipt = Path.Combine(Path.Combine(account.RootDirectory, "HZ"), rzsf.Rows[0]["HZHM"] + ".xml");
+            Assert.True(File.Exists(receipt));
             // The receipt is fetched once.
             Assert.Equal(0, account.ReceiveHZ(null));
 
             // A receipt package in the digest format (the signer's certificate, the envelope, the PEM
             // signature), as a receipt that names JDCAXLH comes, opens with the account's key too.
-            string receipt = Path.Combine(Path.Combine(account.RootDirectory, "HZ"), rzsf.Rows[0]["HZHM"] + ".xml");
             string zip = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".zip");
             Zip.ZipUtility.ZipFiles(new string[] { receipt }, zip);
             string serverKey = Path.Combine(Application.StartupPath, "../../taxserver/certs/ServerKey.key");
