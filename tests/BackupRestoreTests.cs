@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -81,21 +82,25 @@ namespace Prisavex.Ralnevio.Tests
 
         /// <summary>
         /// Shows the form (its Load starts the work thread), answers the closing message box and
-        /// returns the form's table list (TNAME, TABRECNUM, BACKRECNUM, STATUS).
+        /// returns the form's table list (TNAME, TABRECNUM, BACKRECNUM, STATUS). The work thread
+        /// may not touch the window's controls: Mono then throws, as Windows does.
         /// </summary>
         private static DataTable Run(Form form, string threadField)
         {
+            Control.CheckForIllegalCrossThreadCalls = true;
             form.Show();
             Thread worker = (Thread)form.GetType().GetField(threadField).GetValue(form);
             DateTime end = DateTime.Now.AddSeconds(60);
-            while (worker.IsAlive && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                foreach (Form open in new List<Form>(Application.OpenForms.Cast<Form>()))
-                    if (open.GetType().DeclaringType == typeof(MessageBox))
-                        open.BeginInvoke(new MethodInvoker(open.Close));
-                Thread.Sleep(50);
-            }
+            using (new Dialogs())
+                while (worker.IsAlive && DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                    foreach (Form open in new List<Form>(Application.OpenForms.Cast<Form>()))
+                        if (open.GetType().DeclaringType == typeof(MessageBox))
+                            open.BeginInvoke(new MethodInvoker(open.Close));
+                    Thread.Sleep(50);
+                }
+            Control.CheckForIllegalCrossThreadCalls = false;
             Assert.False(worker.IsAlive);
             DataTable list = null;
             foreach (Control c in form.Controls)
@@ -186,6 +191,82 @@ namespace Prisavex.Ralnevio.Tests
             Assert.Equal("成功", zhxx["STATUS"]);
             Assert.Equal(accounts, zhxx["BACKRECNUM"]);
             Assert.Equal(invoices, Count("DKL", "ZHH", "B901"));
+        }
+
+        /// <summary>
+        /// Closing the window while the work runs stops the work as 取消 does; the window stays
+        /// until the work thread has ended, and then closes.
+        /// </summary>
+        [Fact]
+        public void ClosingWhileBackupOrRestoreRunsKeepsTheWindowUntilTheWorkHasStopped()
+        {
+            Seed("B901");
+            string zip = Backup();
+            FormBackupProgress backup = new FormBackupProgress();
+            backup.labelPath.Text = Path.GetDirectoryName(zip);
+            backup.labelFileName.Text = "wsrzdbbackup-closed.zip";
+            FormRestoreProgress restore = new FormRestoreProgress();
+            restore.labelFileName.Text = zip;
+            foreach (Form form in new Form[] { backup, restore })
+            {
+                form.Show();
+                // The work waits for this thread to show its first count, so it is still running.
+                form.Close();
+                Assert.False(form.IsDisposed);
+                Run(form, form == backup ? "BackupThread" : "RestoreThread");
+                Assert.True(form.IsDisposed);
+            }
+        }
+
+        /// <summary>
+        /// The copy of one table (InsertTable; backup from a server database, and restore): a row
+        /// whose key is already in the target counts as copied; a row the target refuses for any
+        /// other reason, or a target that is not open, fails the table.
+        /// </summary>
+        [Fact]
+        public void TableCopyCountsRowsAlreadyThereAndFailsOnAnyOtherRefusal()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "prisavex-copy-test");
+            Directory.CreateDirectory(dir);
+            string template = Path.Combine(manager.ConfigDirectory, "PRISAVEX.mdb");
+            // The program's OleDbConnection (the Jet stand-in is built into it).
+            Type oleDbConnection = typeof(FormBackupProgress).Assembly.GetType("System.Data.OleDb.OleDbConnection");
+            Func<string, DbConnection> open = delegate(string name)
+            {
+                File.Copy(template, Path.Combine(dir, name), true);
+                DbConnection connection = (DbConnection)Activator.CreateInstance(oleDbConnection, "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Path.Combine(dir, name));
+                connection.Open();
+                return connection;
+            };
+            Action<DbConnection, string> execute = delegate(DbConnection connection, string sql)
+            {
+                DbCommand command = connection.CreateCommand();
+                command.CommandText = sql;
+                command.ExecuteNonQuery();
+            };
+            foreach (Form form in new Form[] { new FormBackupProgress(), new FormRestoreProgress() })
+            {
+                // The source's ZHZ_CY has no key: it holds the same row twice.
+                DbConnection src = open("src.mdb"), des = open("des.mdb");
+                execute(src, "DROP TABLE ZHZ_CY");
+                execute(src, "CREATE TABLE ZHZ_CY (ZBH VARCHAR(50), ZH VARCHAR(50))");
+                execute(src, "INSERT INTO ZHZ_CY VALUES ('G1', 'A')");
+                execute(src, "INSERT INTO ZHZ_CY VALUES ('G1', 'A')");
+                form.GetType().GetField("srcConn", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, src);
+                form.GetType().GetField("desConn", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, des);
+                Func<int> copy = () => (int)form.GetType().GetMethod("InsertTable", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { "ZHZ_CY" });
+
+                Assert.Equal(2, copy());
+                // ZH is required in the target.
+                execute(src, "INSERT INTO ZHZ_CY (ZBH) VALUES ('G2')");
+                using (new Dialogs())
+                {
+                    Assert.Equal(-1, copy());
+                    des.Close();
+                    Assert.Equal(-1, copy());
+                }
+                src.Close();
+            }
         }
 
         [Fact]

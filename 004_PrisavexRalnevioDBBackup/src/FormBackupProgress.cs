@@ -315,6 +315,7 @@ namespace  Prisavex.Ralnevio.DBBackup
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "正在备份";
             this.Load += new System.EventHandler(this.FormProgress_Load);
+            this.Closing += new System.ComponentModel.CancelEventHandler(this.FormProgress_Closing);
             this.Closed += new System.EventHandler(this.FormProgress_Closed);
             ((System.ComponentModel.ISupportInitialize)(this.dataSet1)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.dataTableBackup)).EndInit();
@@ -343,7 +344,11 @@ namespace  Prisavex.Ralnevio.DBBackup
 			if(versionType==VersionType.Jcbb) //单机版强制为access数据库
 				dbType=DataBaseType.Access;
 			
-			this.InitThis();
+			if(!this.InitThis())
+			{
+				this.Close();
+				return;
+			}
 
 		   // The work runs on a separate thread so the dialog can repaint and take a cancel click
 		   // during the copy.
@@ -358,7 +363,7 @@ namespace  Prisavex.Ralnevio.DBBackup
 			Backup();			
 		}
 		//初始化
-		private void InitThis()
+		private bool InitThis()
 		{
 			//备份数据表信息
 			Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("Prisavex.Ralnevio.DBBackup.BackupTables.xml");
@@ -414,8 +419,9 @@ namespace  Prisavex.Ralnevio.DBBackup
 			{
                 Prisavex.Ralnevio.Util.StaticLib.WrtieErrorLog(exp.ToString());//记录错误日志
 				MessageBox.Show(exp.ToString());
+				return false;
 			}	
-
+			return true;
 		}
 		//计算表中记录数
 		private void ShowTablesRecNum()
@@ -432,7 +438,8 @@ namespace  Prisavex.Ralnevio.DBBackup
 					srcReader=srcCmd.ExecuteReader();
 					srcReader.Read();
 					// A failing count is ignored and leaves TABRECNUM empty for that table.
-					dataTableBackup.Rows[i]["TABRECNUM"]=int.Parse(srcReader.GetValue(0).ToString()); 
+					int recNum=int.Parse(srcReader.GetValue(0).ToString());
+					this.Invoke(new MethodInvoker(delegate { dataTableBackup.Rows[i]["TABRECNUM"]=recNum; })); 
 					srcReader.Close();
 				}
 				catch{}
@@ -446,7 +453,7 @@ namespace  Prisavex.Ralnevio.DBBackup
 				string tname=dataTableBackup.Rows[i]["TNAME"].ToString();
 				// Every row with a matching name is updated, not just the first.
 				if(tname.CompareTo(tabname)==0)
-					dataTableBackup.Rows[i]["BACKRECNUM"]=num;
+					this.Invoke(new MethodInvoker(delegate { dataTableBackup.Rows[i]["BACKRECNUM"]=num; }));
 			}
 		}
 		//显示操作情况
@@ -456,7 +463,17 @@ namespace  Prisavex.Ralnevio.DBBackup
 			{
 				string tname=dataTableBackup.Rows[i]["TNAME"].ToString();
 				if(tname.CompareTo(tabname)==0)
-					dataTableBackup.Rows[i]["STATUS"]=msg;
+					this.Invoke(new MethodInvoker(delegate { dataTableBackup.Rows[i]["STATUS"]=msg; }));
+			}
+		}
+		// Closing while the backup runs stops it as 取消 does; the form stays until the work
+		// thread has ended, so the connections are not closed under it.
+		private void FormProgress_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+		{
+			if(BackupThread!=null && BackupThread.IsAlive)
+			{
+				this.bCancel=true;
+				e.Cancel=true;
 			}
 		}
 		//窗体关闭时
@@ -568,10 +585,13 @@ namespace  Prisavex.Ralnevio.DBBackup
 					catch{}
 				
 					//备份是否成功对话框
-					Text="数据备份";
-					this.labelBackupPrompt.Text="备份成功！";
-					this.buttonCancel.Text="确定(&O)";
-					MessageBox.Show(this,"备份成功！");
+					this.Invoke(new MethodInvoker(delegate
+					{
+						Text="数据备份";
+						this.labelBackupPrompt.Text="备份成功！";
+						this.buttonCancel.Text="确定(&O)";
+						MessageBox.Show(this,"备份成功！");
+					}));
 				}
 				catch(Exception exp)
 				{
@@ -584,9 +604,12 @@ namespace  Prisavex.Ralnevio.DBBackup
 			{
 				try
 				{
+					// Jet keeps the .tmp file open until its connection is closed.
+					if(desConn!=null)
+						desConn.Close();
 					File.Delete(desTempFilePath);
 					StaticLib.WriteLog("备份失败");//记录错误日志
-					MessageBox.Show(this,"备份失败");
+					this.Invoke(new MethodInvoker(delegate { MessageBox.Show(this,"备份失败"); }));
 				}
 				catch{}
 			}
@@ -603,11 +626,14 @@ namespace  Prisavex.Ralnevio.DBBackup
 				//0-复制数据库文件
 				File.Copy(accessDBPath,Path.Combine(labelPath.Text,desFileMainName+".mdb"),true);
 				//2-认为操作成功								
-				for(int i=0;i<dataTableBackup.Rows.Count;i++)
+				this.Invoke(new MethodInvoker(delegate
 				{
-					dataTableBackup.Rows[i]["BACKRECNUM"]=dataTableBackup.Rows[i]["TABRECNUM"];
-					dataTableBackup.Rows[i]["STATUS"]="成功";
-				}
+					for(int i=0;i<dataTableBackup.Rows.Count;i++)
+					{
+						dataTableBackup.Rows[i]["BACKRECNUM"]=dataTableBackup.Rows[i]["TABRECNUM"];
+						dataTableBackup.Rows[i]["STATUS"]="成功";
+					}
+				}));
 			}
 			catch (Exception exp)
 			{
@@ -752,9 +778,9 @@ namespace  Prisavex.Ralnevio.DBBackup
 				}
 				catch (OleDbException exe)
 				{				
-					// Rows failing with this code still count as backed up and copying continues.
-					// Any other OleDbException ends the table with -1.
-					if(exe.ErrorCode==-2147467259)//主关键字重复错误
+					// A row whose key is already there still counts as backed up and copying
+					// continues. Any other OleDbException ends the table with -1.
+					if(exe.Errors[0].SQLState=="3022")//主关键字重复错误
 					{
 				        num=num+1;
 					}
@@ -771,9 +797,8 @@ namespace  Prisavex.Ralnevio.DBBackup
                     Prisavex.Ralnevio.Util.StaticLib.WrtieErrorLog(other.ToString());//记录错误日志
 					MessageBox.Show(other.ToString());
 					srcReader.Close();
-					// A non-OLE DB error stops the table but returns the rows inserted so far, so
-					// it is not reported as a failure.
-					return (num);
+					// A non-OLE DB error stops the table, which then counts as failed.
+					return (-1);
 				}
 				// Checked after each row. Returning -1 makes the table, and so the whole backup,
 				// count as failed.

@@ -309,6 +309,7 @@ namespace Prisavex.Ralnevio.DBBackup
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "正在恢复...";
 			this.Load += new System.EventHandler(this.FormRestoreProgress_Load);
+			this.Closing += new System.ComponentModel.CancelEventHandler(this.FormRestoreProgress_Closing);
 			this.Closed += new System.EventHandler(this.FormRestoreProgress_Closed);
 			((System.ComponentModel.ISupportInitialize)(this.dataSet1)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.dataTableBackup)).EndInit();
@@ -420,15 +421,18 @@ namespace Prisavex.Ralnevio.DBBackup
 
 			if(Restore())
 			{
-				this.Text = "数据备份";
-				this.labelBackupPrompt.Text = "恢复成功！";
-				this.buttonCancel.Text = "确定(&O)";
-				MessageBox.Show(this,"恢复成功！");
+				this.Invoke(new MethodInvoker(delegate
+				{
+					this.Text = "数据备份";
+					this.labelBackupPrompt.Text = "恢复成功！";
+					this.buttonCancel.Text = "确定(&O)";
+					MessageBox.Show(this,"恢复成功！");
+				}));
 			}
 			else
 			{
 				StaticLib.WriteLog("恢复失败");
-				MessageBox.Show(this,"恢复失败");
+				this.Invoke(new MethodInvoker(delegate { MessageBox.Show(this,"恢复失败"); }));
 			}
 		}
 
@@ -443,7 +447,8 @@ namespace Prisavex.Ralnevio.DBBackup
 				OleDbCommand cmd = new OleDbCommand("select count(*) from "+tname,srcConn);
 				dr = cmd.ExecuteReader(); 
 				dr.Read();
-				dataTableBackup.Rows[i]["TABRECNUM"] = int.Parse(dr.GetValue(0).ToString());
+				int recNum = int.Parse(dr.GetValue(0).ToString());
+				this.Invoke(new MethodInvoker(delegate { dataTableBackup.Rows[i]["TABRECNUM"] = recNum; }));
 				dr.Close();
 			}
 		}
@@ -456,7 +461,7 @@ namespace Prisavex.Ralnevio.DBBackup
 				// The name match is exact and case-sensitive, and every row with that name is
 				// updated.
 				if(tname.CompareTo(tabname) == 0)
-					dataTableBackup.Rows[i]["BACKRECNUM"] = num;
+					this.Invoke(new MethodInvoker(delegate { dataTableBackup.Rows[i]["BACKRECNUM"] = num; }));
 			}
 		}
 
@@ -466,7 +471,7 @@ namespace Prisavex.Ralnevio.DBBackup
 			{
 				string tname = dataTableBackup.Rows[i]["TNAME"].ToString();
 				if(tname.CompareTo(tabname) == 0)
-					dataTableBackup.Rows[i]["STATUS"] = msg;
+					this.Invoke(new MethodInvoker(delegate { dataTableBackup.Rows[i]["STATUS"] = msg; }));
 			}
 		}
 
@@ -624,9 +629,10 @@ namespace Prisavex.Ralnevio.DBBackup
 				}
 				catch(OleDbException ex)
 				{
-					// These two error codes count the row as restored and the copy goes on. Any
-					// other OleDb error stops the table with -1.
-					if(ex.ErrorCode != -2147467259 &&ex.ErrorCode != -2147217873)
+					// A row whose key is already there (Jet's 3022, SQL Server's integrity
+					// violation) counts as restored and the copy goes on. Any other OleDb error
+					// stops the table with -1.
+					if(ex.Errors[0].SQLState != "3022" &&ex.ErrorCode != -2147217873)
 					{
 						StaticLib.WrtieErrorLog(ex.ToString());
 						MessageBox.Show(ex.ToString());
@@ -643,7 +649,7 @@ namespace Prisavex.Ralnevio.DBBackup
 					StaticLib.WrtieErrorLog(ex.ToString());
 					MessageBox.Show(ex.ToString());
 					drSrc.Close();
-					return bakNum;
+					return -1;
 				}
 
 				// Cancel is checked only after each row. The -1 makes Restore stop and report
@@ -704,6 +710,17 @@ namespace Prisavex.Ralnevio.DBBackup
 
 
 				this.Close();
+			}
+		}
+
+		private void FormRestoreProgress_Closing(object sender, CancelEventArgs e)
+		{
+			// Closing while the restore runs stops it as 取消 does; the form stays until the
+			// work thread has ended, so the connections are not closed under it.
+			if(RestoreThread != null && RestoreThread.IsAlive)
+			{
+				bCancel = true;
+				e.Cancel = true;
 			}
 		}
 

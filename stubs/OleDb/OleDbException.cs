@@ -20,25 +20,37 @@ namespace System.Data.OleDb
         /// <summary>DB_E_PARAMNOTOPTIONAL: no value given for a parameter.</summary>
         internal const int DB_E_PARAMNOTOPTIONAL = unchecked((int)0x80040E10);
 
+        private readonly OleDbErrorCollection errors;
+
         internal OleDbException(string message, int errorCode)
             : base(message, errorCode)
         {
+            errors = new OleDbErrorCollection(new OleDbError(string.Empty));
         }
 
-        internal OleDbException(string message, int errorCode, Exception inner)
+        internal OleDbException(string message, int errorCode, string jetError, Exception inner)
             : base(message, inner)
         {
             HResult = errorCode;
+            errors = new OleDbErrorCollection(new OleDbError(jetError));
+        }
+
+        /// <summary>The provider's one error.</summary>
+        public OleDbErrorCollection Errors
+        {
+            get { return errors; }
         }
 
         /// <summary>The provider's error for a failure in SQLite.</summary>
         internal static OleDbException FromSqlite(SqliteException ex)
         {
             int code;
+            string jetError = string.Empty;
             string message = ex.Message;
-            if (ex.ErrorCode == SQLiteErrorCode.Constraint)
+            if (ex.ErrorCode == SQLiteErrorCode.Constraint && (message.IndexOf("UNIQUE", StringComparison.OrdinalIgnoreCase) >= 0 || message.IndexOf("PRIMARY KEY", StringComparison.OrdinalIgnoreCase) >= 0))
             {
                 code = E_FAIL;
+                jetError = "3022";
                 message = "The changes you requested to the table were not successful because they would create duplicate values in the index, primary key, or relationship. (" + ex.Message.Replace("\n", " ") + ")";
             }
             else if (message.IndexOf("no such table", StringComparison.OrdinalIgnoreCase) >= 0)
@@ -47,7 +59,44 @@ namespace System.Data.OleDb
                 code = DB_E_ERRORSINCOMMAND;
             else
                 code = E_FAIL;
-            return new OleDbException(message.Replace("\n", " "), code, ex);
+            return new OleDbException(message.Replace("\n", " "), code, jetError, ex);
+        }
+    }
+
+    /// <summary>The errors of an OleDbException (one here).</summary>
+    public sealed class OleDbErrorCollection
+    {
+        private readonly OleDbError error;
+
+        internal OleDbErrorCollection(OleDbError error)
+        {
+            this.error = error;
+        }
+
+        public OleDbError this[int index]
+        {
+            get
+            {
+                if (index != 0)
+                    throw new ArgumentOutOfRangeException("index");
+                return error;
+            }
+        }
+    }
+
+    /// <summary>One provider error. SQLState is Jet's error number for a duplicate key, 3022; empty for the other failures.</summary>
+    public sealed class OleDbError
+    {
+        private readonly string sqlState;
+
+        internal OleDbError(string sqlState)
+        {
+            this.sqlState = sqlState;
+        }
+
+        public string SQLState
+        {
+            get { return sqlState; }
         }
     }
 }
