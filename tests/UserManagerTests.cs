@@ -132,6 +132,48 @@ namespace Prisavex.Ralnevio.Tests
             }
         }
 
+        /// <summary>
+        /// A delete that the database refuses is shown and rolled back: the operator keeps its
+        /// roles, and the next delete, once allowed, goes through on the same connection.
+        /// </summary>
+        [Fact]
+        public void MultiUserDeleteThatTheDatabaseRefusesIsShownAndRolledBack()
+        {
+            Execute("INSERT INTO CZY(BH, XM, MM, YHLX) VALUES('D02', '拒删', '', '1')");
+            Execute("INSERT INTO CZY_JS(BH, JS) VALUES('D02', '1')");
+            string config = Path.Combine(manager.ConfigDirectory, "VersionSetting.xml");
+            string saved = File.ReadAllText(config);
+            File.WriteAllText(config, saved.Replace("<VersionType>0</VersionType>", "<VersionType>2</VersionType>"));
+            FormMultiUserManager form = new FormMultiUserManager();
+            try
+            {
+                form.Show();
+                Application.DoEvents();
+                DataSet10 list = Get<DataSet10>(form, "dataSet10");
+                Func<int> delete = delegate
+                {
+                    form.BindingContext[list, "userManager1"].Position = list.Tables["userManager1"].Rows.IndexOf(FindRow(list.Tables["userManager1"], "D02"));
+                    using (Dialogs dialogs = new Dialogs(Dialogs.Answer(DialogResult.Yes)))
+                    {
+                        Click(form, "buttonDelete");
+                        return dialogs.Texts.Count;
+                    }
+                };
+
+                Execute("CREATE TRIGGER CZY_KEEP BEFORE DELETE ON CZY BEGIN SELECT RAISE(ABORT, 'in use'); END");
+                Assert.Equal(2, delete());
+                Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM CZY_JS WHERE BH=", "D02")));
+                Execute("DROP TRIGGER CZY_KEEP");
+                Assert.Equal(1, delete());
+                Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM CZY WHERE BH=", "D02")));
+            }
+            finally
+            {
+                form.Close();
+                File.WriteAllText(config, saved);
+            }
+        }
+
         [Fact]
         public void AccountsOfAGroupChosenInFormYHGLAreGrantedToTheOperator()
         {

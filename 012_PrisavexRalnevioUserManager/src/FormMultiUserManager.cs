@@ -537,14 +537,14 @@ namespace Prisavex.Ralnevio.UserManager
 				dbCommandCZY.Transaction = dbTransaction;
 				dbCommandCZY.Parameters.AddWithValue("BH", strBH);
 				
-				dbCommandCZY.CommandText = "delete from CZY_JS where BH=?";
-				dbCommandCZY.ExecuteNonQuery();
-
-				dbCommandCZY.CommandText = "delete from CZY where BH=?";
-				dbCommandCZY.ExecuteNonQuery();
-
 				try
 				{
+					dbCommandCZY.CommandText = "delete from CZY_JS where BH=?";
+					dbCommandCZY.ExecuteNonQuery();
+
+					dbCommandCZY.CommandText = "delete from CZY where BH=?";
+					dbCommandCZY.ExecuteNonQuery();
+
 					dbTransaction.Commit();
 				}
 				catch(Exception ex)
