@@ -207,8 +207,9 @@ namespace Prisavex.Ralnevio.Tests
         }
 
         /// <summary>
-        /// Starts 自动收取回执 with the key password given, waits (handling the form's messages) until
-        /// done says so or a minute has passed, and stops it. Returns the form's result rows.
+        /// Starts 自动收取回执 with the key password given, as a timer tick does while that run still
+        /// works, waits (handling the form's messages) until done says so or a minute has passed,
+        /// and stops it. Returns the form's result rows.
         /// </summary>
         private static DataTable AutoReceive(string password, Func<DataTable, bool> done)
         {
@@ -218,6 +219,7 @@ namespace Prisavex.Ralnevio.Tests
             form.Controls["textBoxSTMM"].Text = password;
             Button startOrStop = (Button)form.Controls["buttonStartOrStop"];
             startOrStop.PerformClick();
+            ((FormProxyAutoReceive)form).Start();
             DateTime until = DateTime.Now.AddMinutes(1);
             while (DateTime.Now < until)
             {
@@ -252,11 +254,32 @@ namespace Prisavex.Ralnevio.Tests
             SendAndReceive(first, false);
             SendAndReceive(second, false);
 
-            AutoReceive("88888888", rows => SendReceiveTests.Query("SELECT HZHM FROM RZSF", "P1112").Rows[0]["HZHM"] is string);
+            DataTable result = AutoReceive("88888888", rows => SendReceiveTests.Query("SELECT HZHM FROM RZSF", "P1112").Rows[0]["HZHM"] is string);
 
+            // One run: each account has its one row.
+            Assert.Single(result.Select("NSRMC='代理P1111'"));
             Assert.Equal("10,11", Statuses("P1111"));
             Assert.Equal("10", Statuses("P1112"));
             Assert.Equal(1, Convert.ToInt32(SendReceiveTests.Query("SELECT HZ_BFFS FROM RZSF", "P1111").Rows[0]["HZ_BFFS"]));
+        }
+
+        /// <summary>
+        /// Each USB group reads the inserted key: a later group bound to another certificate is
+        /// told so before any login.
+        /// </summary>
+        [Fact]
+        public void AutoReceiveChecksTheInsertedKeyForEachUsbGroup()
+        {
+            Group first = NewGroup("P11U1", true), second = NewGroup("P11U2", true);
+            first.CAType = second.CAType = CALoadType.USB;
+            second.OnlyThisCA = true;
+            second.CAXLH = "another key";
+            NewAccount(first, "P1131");
+            NewAccount(second, "P1132");
+
+            DataTable result = AutoReceive("88888888", rows => rows.Select("NSRMC='代理P1132' AND (SQJG LIKE '%不匹配%' OR JSSL=0)").Length > 0);
+
+            Assert.Equal("插入的USB证书与帐户组指定的CA证书不匹配！", result.Select("NSRMC='代理P1132'")[0]["SQJG"]);
         }
 
         [Fact]

@@ -65,6 +65,7 @@ namespace Prisavex.Ralnevio.Proxy
 		private string errorMessageString;
 		private byte[] hzbytes;
 		private RZHzsjb hzsjb;
+		private Thread receiveThread;
 		private System.Windows.Forms.DataGrid dataGridTJ;
 		private System.Windows.Forms.DataGridTableStyle dataGridTableStyle1;
 		private System.Windows.Forms.DataGridTableStyle dataGridTableStyle2;
@@ -732,8 +733,8 @@ namespace Prisavex.Ralnevio.Proxy
 
 		/// <summary>
 		/// Worker-thread body started by Start. It adds one row per account, plus one more row for
-		/// every receipt after that account's first. usbInsert is shared by all groups, so device
-		/// setup happens at most once per run; every account logs in.
+		/// every receipt after that account's first. Device setup happens once per USB group, which
+		/// checks and signs with the certificate inserted; every account logs in.
 		/// </summary>
 		private void StartAutoReceive()
 		{
@@ -756,9 +757,9 @@ namespace Prisavex.Ralnevio.Proxy
 				acconutRow = this.manager.DataSetManager.DataTableGroup.GetGroupRow(group);
 
 	
-				// This is set per group, but usbInsert is not reset per group. A later USB group
-				// therefore reuses the certificate read and signature from the first one.
+				// Each USB group reads the inserted certificate and signs anew.
 				this.manager.InitialUSBOnce = group.CAType == CALoadType.USB;
+				usbInsert = false;
 				IDictionaryEnumerator accountenum = group.Accounts.GetEnumerator();
 				while (accountenum.MoveNext()) 
 				{
@@ -788,8 +789,7 @@ namespace Prisavex.Ralnevio.Proxy
 							//独享证书和插入证书不同
 							string cainfo=ca.ID;
 							// On a mismatch with a group bound to one certificate, break leaves
-							// this group's account loop. usbInsert is still set, so later groups
-							// skip device setup.
+							// this group's account loop.
 							if(group.OnlyThisCA && cainfo!=group.CAXLH && !this.manager.IsDefaultGroup(group.GroupName))
 							{
 								this.progressMessage="插入的USB证书与帐户组指定的CA证书不匹配！";
@@ -845,7 +845,6 @@ namespace Prisavex.Ralnevio.Proxy
 							HZXZQQXY hzxzqqxy;
 							HZXZQQ hzxzqq=account.GetHZXZQQ();
 							hzxzqqxy = httpClient.DownloadHzlb(hzxzqq);
-							this.progressMessage=hzxzqqxy.CWXX;
 							// An empty or absent receipt list moves straight to the next account.
 							// The row keeps only the progress text.
 							if(hzxzqqxy == null || hzxzqqxy.HZH == null || hzxzqqxy.HZH.Length==0)
@@ -853,6 +852,7 @@ namespace Prisavex.Ralnevio.Proxy
 								progressMessage="无可下载回执";
 								continue;
 							}
+							this.progressMessage=hzxzqqxy.CWXX;
 
 							DataRow rowNew;
 							// index is 1-based for the progress text. With 3 receipts the second
@@ -967,14 +967,16 @@ namespace Prisavex.Ralnevio.Proxy
 		}
 
 		/// <summary>
-		/// Each call starts a separate thread. Nothing here prevents two runs from overlapping when
-		/// ticks come faster than a run finishes.
+		/// Starts a run on its own thread, unless the previous run is still working: a tick that
+		/// comes before a run finishes starts none.
 		/// </summary>
 		public void Start()
 		{
+			if(receiveThread != null && receiveThread.IsAlive)
+				return;
 			ThreadStart ts = new ThreadStart(StartAutoReceive);
-			Thread t = new Thread(ts);
-			t.Start();
+			receiveThread = new Thread(ts);
+			receiveThread.Start();
 		}
 
 
