@@ -271,7 +271,7 @@ namespace Prisavex.Ralnevio.Manager
 		{
 			DataBase dataBase = DataBaseFactory.CreateDataBase();
 			string sqlString = "SELECT COUNT(*) FROM DKL WHERE " + dataBase.GetMonthFilterString("LRSJ", yf) +
-							   " AND (RZZT='11' OR RZZT='12' OR RZZT='22' OR RZZT='22' OR RZZT='23') AND ZHH=" +
+							   " AND (RZZT='11' OR RZZT='12' OR RZZT='21' OR RZZT='22' OR RZZT='23') AND ZHH=" +
 							   dataBase.ParameterToken + "ZHH";
 			DBCommandWrapper sqlWrapper = dataBase.GetSqlStringCommandWrapper(sqlString);
 			sqlWrapper.AddInParameter(dataBase.ParameterToken + "ZHH", DbType.String, zhh);
