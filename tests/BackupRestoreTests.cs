@@ -81,9 +81,9 @@ namespace Prisavex.Ralnevio.Tests
         }
 
         /// <summary>
-        /// Shows the form (its Load starts the work thread), answers the closing message box and
-        /// returns the form's table list (TNAME, TABRECNUM, BACKRECNUM, STATUS). The work thread
-        /// may not touch the window's controls: Mono then throws, as Windows does.
+        /// Shows the form (its Load starts the work thread), answers the message boxes and returns
+        /// the form's table list (TNAME, TABRECNUM, BACKRECNUM, STATUS). The work thread may not
+        /// touch the window's controls: Mono then throws, as Windows does.
         /// </summary>
         private static DataTable Run(Form form, string threadField)
         {
@@ -95,9 +95,6 @@ namespace Prisavex.Ralnevio.Tests
                 while (worker.IsAlive && DateTime.Now < end)
                 {
                     Application.DoEvents();
-                    foreach (Form open in new List<Form>(Application.OpenForms.Cast<Form>()))
-                        if (open.GetType().DeclaringType == typeof(MessageBox))
-                            open.BeginInvoke(new MethodInvoker(open.Close));
                     Thread.Sleep(50);
                 }
             Control.CheckForIllegalCrossThreadCalls = false;

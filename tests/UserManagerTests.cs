@@ -100,8 +100,11 @@ namespace Prisavex.Ralnevio.Tests
             return null;
         }
 
-        [Fact]
-        public void MultiUserListShowsAnAddedOperatorWithBothRolesAndHidesTheAdministrator()
+        /// <summary>
+        /// Runs act on FormMultiUserManager shown as the multi-user edition (VersionType 2) shows it,
+        /// then closes it and puts the settings back.
+        /// </summary>
+        private void WithMultiUserManager(Action<FormMultiUserManager> act)
         {
             string config = Path.Combine(manager.ConfigDirectory, "VersionSetting.xml");
             string saved = File.ReadAllText(config);
@@ -111,6 +114,20 @@ namespace Prisavex.Ralnevio.Tests
             {
                 form.Show();
                 Application.DoEvents();
+                act(form);
+            }
+            finally
+            {
+                form.Close();
+                File.WriteAllText(config, saved);
+            }
+        }
+
+        [Fact]
+        public void MultiUserListShowsAnAddedOperatorWithBothRolesAndHidesTheAdministrator()
+        {
+            WithMultiUserManager(form =>
+            {
                 WhenOpen<FormDetail>(detail =>
                 {
                     Get<TextBox>(detail, "textBoxBH").Text = "M01";
@@ -124,12 +141,7 @@ namespace Prisavex.Ralnevio.Tests
                 DataTable list = Get<DataSet10>(form, "dataSet10").Tables["userManager1"];
                 Assert.Equal("扫描录入、收取回执", FindRow(list, "M01")["QX"]);
                 Assert.Null(FindRow(list, "manager"));
-            }
-            finally
-            {
-                form.Close();
-                File.WriteAllText(config, saved);
-            }
+            });
         }
 
         /// <summary>
@@ -141,14 +153,8 @@ namespace Prisavex.Ralnevio.Tests
         {
             Execute("INSERT INTO CZY(BH, XM, MM, YHLX) VALUES('D02', '拒删', '', '1')");
             Execute("INSERT INTO CZY_JS(BH, JS) VALUES('D02', '1')");
-            string config = Path.Combine(manager.ConfigDirectory, "VersionSetting.xml");
-            string saved = File.ReadAllText(config);
-            File.WriteAllText(config, saved.Replace("<VersionType>0</VersionType>", "<VersionType>2</VersionType>"));
-            FormMultiUserManager form = new FormMultiUserManager();
-            try
+            WithMultiUserManager(form =>
             {
-                form.Show();
-                Application.DoEvents();
                 DataSet10 list = Get<DataSet10>(form, "dataSet10");
                 Func<int> delete = delegate
                 {
@@ -166,12 +172,7 @@ namespace Prisavex.Ralnevio.Tests
                 Execute("DROP TRIGGER CZY_KEEP");
                 Assert.Equal(1, delete());
                 Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM CZY WHERE BH=", "D02")));
-            }
-            finally
-            {
-                form.Close();
-                File.WriteAllText(config, saved);
-            }
+            });
         }
 
         [Fact]
